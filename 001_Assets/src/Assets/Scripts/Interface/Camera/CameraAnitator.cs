@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+
+[Serializable]
+[ExecuteInEditMode]
+public class CameraAnitator : MonoBehaviour{
+
+	public CameraAnitator() {}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+[System.Serializable]
+[AddComponentMenu("Teltatix Assets NG/Service/Utils/ExecuteInEditMode")]
+[ExecuteInEditMode]
+public class kExecuteInEditMode : kAsset {
+    [System.NonSerialized]
+    public static int screenWidth;
+    [System.NonSerialized]
+    public static int screenHeight;
+
+	public override void Update() {
+        screenWidth = Screen.width;
+        screenHeight = Screen.height;
+	}
+	
+	public override void Main() {
+
+	}
+}
