@@ -66,7 +66,7 @@ public class MathFLineRenderer : MonoBehaviour
 		lineRenderer.SetVertexCount(lineResolution); // The number of points on the Line
 		results = new float[expressions.Length];
 		
-		float length = (X.endValue - X.startValue) / (lineResolution);
+		float length = (X.endValue - X.startValue) / (lineResolution - 1);
 		string[] theExpression;
 		
 		for(int j = 0; j < lineResolution; j++)

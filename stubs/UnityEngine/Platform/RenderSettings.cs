@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.RenderSettings (Unity's engine is not available here): the scene's fog settings as plain values.
+namespace UnityEngine
+{
+    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
+        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
+        public static float fogDensity { get; set; } = 0.01f;
+        public static float fogStartDistance { get; set; }
+        public static float fogEndDistance { get; set; } = 300f;
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.Material and Shader (Unity's engine is not available here): a material keeps its properties in
+// dictionaries; a shader is a name (Shader.Find always finds one).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+
+        Shader(string shaderName) { name = shaderName; }
+        public static Shader Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            Shader s;
+            if (!found.TryGetValue(name, out s) || !s) found[name] = s = new Shader(name);
+            return s;
+        }
+        public bool isSupported { get { return true; } }
+        // The queue the shader's tags would give: Transparent shaders draw at 3000, others at 2000 (Geometry).
+        public int renderQueue { get { return name.StartsWith("Transparent/") || name.StartsWith("Particles/") ? 3000 : 2000; } }
+        public static int PropertyToID(string name)
+        {
+            int id;
+            if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
+            return id;
+        }
+    }
+
+    public class Material : Object
+    {
+        Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+        HashSet<string> keywords = new HashSet<string>();
+        int queue = -1;
+        Shader shaderValue;
+
+        // The properties Unity's shaders commonly declare; a property set on the material counts as declared too.
+        static readonly HashSet<string> common = new HashSet<string> { "_Color", "_MainTex" };
+
+        internal Material() : this(Shader.Find("Standard")) { }
+        public Material(Shader shader) { name = ""; shaderValue = shader; vectors["_Color"] = (Vector4)Color.white; }
+        public Material(Material source) { name = source.name; CopyFrom(source); }
+
+        void CopyFrom(Material source)
+        {
+            shaderValue = source.shaderValue; queue = source.queue;
+            vectors = new Dictionary<string, Vector4>(source.vectors);
+            floats = new Dictionary<string, float>(source.floats);
+            textures = new Dictionary<string, Texture>(source.textures);
+            offsets = new Dictionary<string, Vector2>(source.offsets);
+            scales = new Dictionary<string, Vector2>(source.scales);
+            keywords = new HashSet<string>(source.keywords);
+        }
+        internal override void ResetAfterClone() { CopyFrom(this); }
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            var s = shaderValue; int q = queue;
+            CopyFrom(mat);
+            shaderValue = s; queue = q;
+        }
+
+        public Shader shader { get { return shaderValue; } set { shaderValue = value; } }
+        public int renderQueue
+        {
+            get { return queue >= 0 ? queue : shaderValue != null ? shaderValue.renderQueue : 2000; }
+            set { queue = value; }
+        }
+        public bool HasProperty(string propertyName)
+        {
+            return common.Contains(propertyName) || vectors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName)
+                || offsets.ContainsKey(propertyName) || scales.ContainsKey(propertyName);
+        }
+
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+        public void SetColor(string propertyName, Color value) { vectors[propertyName] = value; }
+        public Color GetColor(string propertyName) { Vector4 v; return vectors.TryGetValue(propertyName, out v) ? (Color)v : new Color(0f, 0f, 0f, 0f); }
+        public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
+        public Vector4 GetVector(string propertyName) { Vector4 v; return vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
+        public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+        public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
+        public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
+        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
+        public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
+        public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
+        public void SetTextureOffset(string propertyName, Vector2 value) { offsets[propertyName] = value; }
+        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+        public void SetTextureScale(string propertyName, Vector2 value) { scales[propertyName] = value; }
+        public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
+
+        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+    }
+}

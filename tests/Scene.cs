@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts a view as the Player does, on a fresh engine.
+static class Scene
+{
+    public static void Load(string view, params string[] settings)
+    {
+        PlayerLoop.Reset();
+        Views.LoadScene(view, settings);
+    }
+
+    public static T Get<T>(string path) where T : Component
+    {
+        return PlayerLoop.FindPath(path, true).GetComponent<T>();
+    }
+
+    public static string TempFolder()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "rp-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+}
