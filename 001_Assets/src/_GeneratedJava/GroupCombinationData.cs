@@ -9,14 +9,14 @@ public class GroupCombinationData
 	[HideInInspector]
 	public string name;
 
-	public GroupRenderSwitcherData[] groupData = new GroupRenderSwitcherData[0];
+	public GroupData[] groupData = new GroupData[0];
 
-	public GroupCombinationData(GroupRenderSwitcherData[] _groups)
+	public GroupCombinationData(GroupData[] _groups)
 	{
 		int i = default(int);
 		int j = default(int);
 		name = string.Empty;
-		groupData = new GroupRenderSwitcherData[_groups.Length];
+		groupData = new GroupData[_groups.Length];
 		for (i = 0; i < _groups.Length; i++)
 		{
 			groupData[i] = _groups[i];

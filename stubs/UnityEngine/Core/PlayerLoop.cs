@@ -340,6 +340,9 @@ namespace UnityEngine
                 TreeLines(go, 0, true, sb);
             }
             foreach (var line in GUIHost.Describe()) sb.Append("GUI ").Append(line).Append('\n');
+            foreach (var d in Graphics.MeshDraws.Where(d => d.frame == Time.frameCount))
+                sb.Append("DrawMesh ").Append(d.mesh ? ShownText.Q(d.mesh.name) : "null").Append(" material ").Append(d.material ? ShownText.Q(d.material.name) : "null")
+                  .Append(" at ").Append(d.matrix.MultiplyPoint3x4(Vector3.zero).ToString("0.###")).Append(" layer ").Append(d.layer).Append('\n');
             return sb.ToString();
         }
 

@@ -169,7 +169,7 @@ namespace UnityEngine
                     foreach (var p in c.EnumerateObject())
                     {
                         if (p.Name == "type") continue;
-                        if (p.Name == "enabled") ((Behaviour)comp).enabled = p.Value.GetBoolean();
+                        if (p.Name == "enabled" && comp is Behaviour) ((Behaviour)comp).enabled = p.Value.GetBoolean();
                         else SetMember(comp, type, p.Name, p.Value, late, context);
                     }
                 }

@@ -170,6 +170,7 @@ namespace UnityEngine
             string s = (orthographic ? "ortho size " + ShownText.F(orthographicSize) : "fov " + ShownText.F(fieldOfView)) + " near " + ShownText.F(nearClipPlane)
                 + " far " + ShownText.F(farClipPlane) + " pos " + transform.position + " rot " + transform.eulerAngles;
             if (cullingMask != -1) s += " mask " + cullingMask;
+            if (transparencySortMode != TransparencySortMode.Default) s += " sort " + transparencySortMode;
             if (targetTexture != null) s += " target " + targetTexture.width + "x" + targetTexture.height;
             return s;
         }

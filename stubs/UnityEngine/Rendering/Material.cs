@@ -99,5 +99,17 @@ namespace UnityEngine
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
         public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+
+        // What `tree` shows of the properties set beyond the colour: textures, other colours, floats, texture offsets and scales.
+        internal string Shown()
+        {
+            var s = "";
+            foreach (var t in textures) if (t.Value != null) s += t.Key == "_MainTex" ? " tex " + t.Value.name : " " + t.Key + " " + t.Value.name;
+            foreach (var v in vectors) if (v.Key != "_Color") s += " " + v.Key + " " + ShownText.C(v.Value);
+            foreach (var f in floats) s += " " + f.Key + " " + ShownText.F(f.Value);
+            foreach (var o in offsets) s += " " + o.Key + " offset " + o.Value.ToString("0.###");
+            foreach (var o in scales) s += " " + o.Key + " scale " + o.Value.ToString("0.###");
+            return s;
+        }
     }
 }

@@ -94,6 +94,11 @@ namespace UnityEngine
                 }
             norms = n.Select(v => v.normalized).ToArray();
         }
+        internal string Shown()
+        {
+            return "mesh " + ShownText.Q(name) + " " + vertexCount + " vertices " + triangles.Length / 3 + " triangles"
+                + (cols.Length > 0 ? " colors " + string.Join(" ", cols.Distinct().Select(ShownText.C)) : "");
+        }
         public void Optimize() { }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }

@@ -86,7 +86,7 @@ namespace UnityEngine
         {
             if (shared.Length == 0) return "no material";
             return string.Join("; ", shared.Select(m => m == null ? "null" : m.name + " " + ShownText.C(m.color) + " q" + m.renderQueue
-                + (m.mainTexture != null ? " tex " + m.mainTexture.name : "")));
+                + m.Shown()));
         }
         internal override string Shown() { return (enabled ? "" : "(disabled) ") + MaterialsShown() + (sortingOrder != 0 ? " order " + sortingOrder : ""); }
     }
@@ -103,6 +103,7 @@ namespace UnityEngine
             b = sharedMesh != null ? sharedMesh.bounds : default(Bounds);
             return sharedMesh != null;
         }
+        internal override string Shown() { return base.Shown() + "; " + (sharedMesh == null ? "no mesh" : sharedMesh.Shown()); }
     }
 
     public class LineRenderer : Renderer
@@ -194,7 +195,7 @@ namespace UnityEngine
         }
         internal override string Shown()
         {
-            return meshValue == null ? "no mesh" : "mesh " + ShownText.Q(meshValue.name) + " " + meshValue.vertexCount + " vertices " + meshValue.triangles.Length / 3 + " triangles";
+            return meshValue == null ? "no mesh" : meshValue.Shown();
         }
     }
 }
