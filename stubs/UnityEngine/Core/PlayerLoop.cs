@@ -52,7 +52,13 @@ namespace UnityEngine
             return null;
         }
 
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         public static Type FindType(string name)
+        {
+            if (types.TryGetValue(name, out var known)) return known;
+            return types[name] = SearchType(name);
+        }
+        static Type SearchType(string name)
         {
             Type found = null;
             for (int pass = 0; pass < 2 && found == null; pass++)
@@ -318,7 +324,7 @@ namespace UnityEngine
                 foreach (var item in (IList)v) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (type.IsSerializable && (type.Namespace == null || !type.Namespace.StartsWith("System")))
+            if (type.IsDefined(typeof(SerializableAttribute), false) && (type.Namespace == null || !type.Namespace.StartsWith("System")))
             {
                 var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
                 map[v] = copy;

@@ -194,7 +194,7 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft.Namespace?.StartsWith("System") != true)
+                    else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft.Namespace?.StartsWith("System") != true)
                     {
                         var v = Activator.CreateInstance(ft);
                         Defaults(v, depth + 1);
