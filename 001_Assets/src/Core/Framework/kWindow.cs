@@ -1,0 +1,3 @@
+// The base of the framework's windows.
+public partial class kWindow : kGUIBase {
+}
