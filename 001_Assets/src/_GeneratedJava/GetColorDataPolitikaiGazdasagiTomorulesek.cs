@@ -43,6 +43,7 @@ public class GetColorDataPolitikaiGazdasagiTomorulesek : MonoBehaviour
 		{
 			array2 = logic.edit.meshParent.GetComponentsInChildren(typeof(Renderer));
 		}
+		if (array2 == null) return;
 		eventGuiNode = kData.language.dataXML.children[eventGuiXmlIndex].children[eventGuiContentNum];
 		node = kData.language.dataXML.children[xmlChildNum];
 		for (i = 0; i < eventGuiNode.children.Length; i++)
@@ -56,7 +57,7 @@ public class GetColorDataPolitikaiGazdasagiTomorulesek : MonoBehaviour
 				{
 					if (matchDelimiter != string.Empty)
 					{
-						array = node.children[j].attributes[searchParameter].Split(matchDelimiter[0]);
+						array = node.children[j].attributes[searchParameter].Split(new string[] { matchDelimiter }, StringSplitOptions.None);
 						if (IsStringInArray(text, array))
 						{
 							flag = true;

@@ -29,6 +29,7 @@ public class GlobalMoleculeTextFacing : MonoBehaviour
 
 	public virtual void Update()
 	{
+		if (!isFacing || !k.cameraManager || !k.cameraManager.GetCurrentCamera()) return;
 		Camera component = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
 		for (int i = 0; i < texts.Length; i++)
 		{

@@ -171,6 +171,7 @@ namespace UnityEngine
                 + " far " + ShownText.F(farClipPlane) + " pos " + transform.position + " rot " + transform.eulerAngles;
             if (cullingMask != -1) s += " mask " + cullingMask;
             if (targetTexture != null) s += " target " + targetTexture.width + "x" + targetTexture.height;
+            if (depthTextureMode != DepthTextureMode.None) s += " depth " + depthTextureMode;
             return s;
         }
     }

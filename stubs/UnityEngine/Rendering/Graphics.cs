@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Graphics and Gizmos (Unity's engine is not available here): nothing is drawn;
-// Graphics.DrawMesh calls of the latest frame that drew are kept in a list for tests and the host.
+// Graphics.DrawMesh calls of the latest frame that drew are kept in a list for tests and the host, Gizmos.DrawIcon calls too.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -35,8 +35,10 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static void DrawIcon(Vector3 center, string name) { }
-        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
+        // The DrawIcon calls so far (the editor draws gizmos: a test calls OnDrawGizmos).
+        public static readonly List<KeyValuePair<Vector3, string>> Icons = new List<KeyValuePair<Vector3, string>>();
+        public static void DrawIcon(Vector3 center, string name) { Icons.Add(new KeyValuePair<Vector3, string>(center, name)); }
+        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { DrawIcon(center, name); }
         public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 }

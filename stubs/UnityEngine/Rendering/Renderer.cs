@@ -86,7 +86,8 @@ namespace UnityEngine
         {
             if (shared.Length == 0) return "no material";
             return string.Join("; ", shared.Select(m => m == null ? "null" : m.name + " " + ShownText.C(m.color) + " q" + m.renderQueue
-                + (m.mainTexture != null ? " tex " + m.mainTexture.name : "")));
+                + (m.mainTexture != null ? " tex " + m.mainTexture.name : "")
+                + (m.mainTextureScale != Vector2.one || m.mainTextureOffset != Vector2.zero ? " tiling " + m.mainTextureScale + " offset " + m.mainTextureOffset : "")));
         }
         internal override string Shown() { return (enabled ? "" : "(disabled) ") + MaterialsShown() + (sortingOrder != 0 ? " order " + sortingOrder : ""); }
     }

@@ -1,12 +1,8 @@
 using UnityEngine;
 
-// A camera of the scene under the camera manager: the Camera on its object and the target it looks at.
+// A camera of the scene under the camera manager (its Camera is on its object) and the target it looks at.
 public partial class kCameraControl : kAsset {
 	public Transform target;
-
-	public Camera camera {
-		get { return GetComponent<Camera>(); }
-	}
 }
 
 // The kinds of camera controls: orbiting a target, fixed, free view.

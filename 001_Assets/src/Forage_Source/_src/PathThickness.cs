@@ -34,7 +34,7 @@ public class PathThickness : MonoBehaviour {
     public virtual void  Update (){
         if (k.cameraManager){
             camControl = k.cameraManager.GetCurrentCamera();
-            cam = camControl.camera;
+            cam = camControl ? camControl.camera : null;
             if (camControl && cam && camControl.target){
                 camDis = Vector3.Distance(cam.transform.position, camControl.target.transform.position);
                 lerp = ((camDis - minDistance) / (maxDistance - minDistance));

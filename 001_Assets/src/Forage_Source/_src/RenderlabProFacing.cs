@@ -31,7 +31,7 @@ public class RenderlabProFacing : MonoBehaviour {
     
     
     public virtual void  Update (){
-        var currentCam = k.cameraManager.GetCurrentCamera();
+        var currentCam = k.cameraManager ? k.cameraManager.GetCurrentCamera() : null;
         if (currentCam && enableFacing)DoFacing(currentCam.transform.position);
     }
     
