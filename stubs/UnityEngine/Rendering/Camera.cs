@@ -172,6 +172,7 @@ namespace UnityEngine
             if (cullingMask != -1) s += " mask " + cullingMask;
             if (transparencySortMode != TransparencySortMode.Default) s += " sort " + transparencySortMode;
             if (targetTexture != null) s += " target " + targetTexture.width + "x" + targetTexture.height;
+            if (depthTextureMode != DepthTextureMode.None) s += " depth " + depthTextureMode;
             return s;
         }
     }
