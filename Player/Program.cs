@@ -36,7 +36,10 @@ static class Program
     {
         switch (w[0])
         {
-            case "frames": PlayerLoop.Frames(int.Parse(w[1])); break;
+            case "frames":
+                // A frame lasts up to its 0.02 s while downloads are under way, as on a device.
+                for (int i = int.Parse(w[1]); i > 0; i--) { PlayerLoop.Frame(); WWW.WaitForPending(20); }
+                break;
             case "tree": Console.Write(PlayerLoop.Tree(w.Length > 1 ? string.Join(" ", w.Skip(1)) : null)); break;
             case "press":
                 var point = new Vector2(float.Parse(w[1]), float.Parse(w[2]));

@@ -189,7 +189,7 @@ namespace UnityEngine
             for (var t = target.GetType(); t != null && t != typeof(object) && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.UI"; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
                     var ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
