@@ -279,7 +279,9 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                var instance = Activator.CreateInstance(t, true);
+                // Unity's serializer makes a class that has no parameterless constructor without running one.
+                var instance = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                 if (!t.IsValueType) Defaults(instance, 1);
                 foreach (var p in v.EnumerateObject()) SetMember(instance, t, p.Name, p.Value, late, context);
                 return instance;

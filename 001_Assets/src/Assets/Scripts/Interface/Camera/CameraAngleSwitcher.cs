@@ -57,7 +57,7 @@ public class CameraAngleSwitcherGroupData {
 	}
 	
 	public virtual void UpdateSlider() {
-		switchSliderUnitSize = 1.0f / (switchOrder.Length - 1);
+		switchSliderUnitSize = 1.0f / Mathf.Max(1, switchOrder.Length - 1);
 		switchSliderValue = switchSlider / switchSliderUnitSize;
 		if (updateIndexByDrag) {
 			switchOrderIndex = (int)Mathf.Floor(switchSliderValue);
@@ -184,8 +184,7 @@ public class CameraAngleSwitcher : MonoBehaviour {
 				if (groupData[i].cameraData[0].cameraControl.camera.cullingMask == cameraControl.camera.cullingMask)
 					g = i;
 				if (groupData[i].cameraData[0].cameraControl == cameraControl){
-					g = -1;
-					break;
+					return;
 				}
 			}
 		}
@@ -325,7 +324,10 @@ public class CameraAngleSwitcher : MonoBehaviour {
 					if (groupData[i].switchOrder.Length == 0)
 						groupData[i].switchOrder = (int[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), groupData[i].switchOrder, new int[1]);
 					if (groupData[i].switchOrder.Length > 0) {
+						int editedGroupIndex = groupIndex;
+						groupIndex = i;
 						UpdateCurrentMetrics(groupData[i].cameraData[groupData[i].switchOrder[groupData[i].switchOrder.Length - 1]].cameraControl);
+						groupIndex = editedGroupIndex;
 						float lowestDistance = Mathf.Infinity;
 						int lowestDistanceValueIndex = -1;
 						float lowestAngle = Mathf.Infinity;
@@ -404,7 +406,7 @@ public class CameraAngleSwitcher : MonoBehaviour {
 		float lowestAngle = 360.0f;
 		int cameraToSwitchIndex = -1;
 		for (int j = 0; j < groupData[groupIndex].cameraData.Length; j ++){
-			if (Mathf.Abs(groupData[groupIndex].cameraData[j].GetCurrentAngle()) < lowestAngle && Mathf.Abs(groupData[groupIndex].cameraData[j].GetCurrentAngle()) > 0){
+			if (Mathf.Abs(groupData[groupIndex].cameraData[j].GetCurrentAngle()) < lowestAngle && groupData[groupIndex].cameraData[j].GetCurrentAngle() > 0){
 				lowestAngle = Mathf.Abs(groupData[groupIndex].cameraData[j].GetCurrentAngle());
 				cameraToSwitchIndex = j;
 			}
