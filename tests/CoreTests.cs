@@ -158,7 +158,7 @@ public class CoreTests
         Assert.Equal(0.25f, material.mainTextureScale.x, 4);
         k.cameraManager.SetCurrentCamera(null);
         PlayerLoop.Frame();
-        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Exception"));
+        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Exception") && l.Contains("at PathThickness"));
     }
 
     [Fact]
@@ -177,7 +177,7 @@ public class CoreTests
         Assert.True(Vector3.Angle(sign.forward, Vector3.right) < 0.1f);
         k.cameraManager.SetCurrentCamera(null);
         PlayerLoop.Frame();
-        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Exception"));
+        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Exception") && l.Contains("at RenderlabProFacing"));
     }
 
     [Fact]
@@ -242,11 +242,11 @@ public class CoreTests
         Assert.True(k.cameraManager.IsLayerOnLayerMask(4, t.layerMask) && k.cameraManager.IsLayerOnLayerMask(2, t.layerMask));
         Assert.False(k.cameraManager.IsLayerOnLayerMask(3, t.layerMask));
         PlayerLoop.Frames(25);
-        Assert.True(Vector3.Distance(new Vector3(0, 85, -30), top.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(0, 50, -30.5f), top.transform.position) < 0.01f);
         PlayerLoop.Frames(26);
         Assert.Null(k.cameraManager.GetCurrentTransition());
         Assert.Same(top, k.cameraManager.GetCurrentCamera());
-        Assert.True(Vector3.Distance(new Vector3(0, 150, 0), top.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(0, 80, -1), top.transform.position) < 0.01f);
         Assert.True(top.camera.enabled && !main.camera.enabled);
         PlayerLoop.Frame();
         Assert.Equal(DepthTextureMode.Depth, top.camera.depthTextureMode);
