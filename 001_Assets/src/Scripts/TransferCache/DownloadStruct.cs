@@ -303,6 +303,7 @@ public class DownloadStruct {
 	}
 
 	public virtual void DownloadFileCallback( System.Object sender, AsyncCompletedEventArgs e ) {
+		if ( e.Error != null ) { error = e.Error.ToString(); isDone = true; progress = 1f; return; }
 		downloadMethod = DownloadMethod.UnityWWW;
 		fileDownloaded = true;
 	}
@@ -341,7 +342,7 @@ public class DownloadStruct {
 	}
 	public virtual void LoadImageIntoTexture ( Texture2D _texture )
 	{
-		_texture = texture;
+		www.LoadImageIntoTexture(_texture);
 	}
 	public virtual Texture2D GetTexture ()
 	{
@@ -422,7 +423,7 @@ public class DownloadStruct {
 								www.LoadImageIntoTexture(texture);
 							}
 						}
-						if ( downloadType == DownloadType.Audio ) audioClip = www.GetAudioClip(false,name.IndexOf("music")>-1,AudioType.OGGVORBIS);
+						if ( downloadType == DownloadType.Audio ) audioClip = www.GetAudioClip(false,name.IndexOf("music")>-1,kExternalAudioTypeExtensions.GetAudioType(kUtils.ExtractExtension(name)));
 					} else if ( !isFallback ) {                        
                         isFallback = true;
                         url = fallbackUrl;

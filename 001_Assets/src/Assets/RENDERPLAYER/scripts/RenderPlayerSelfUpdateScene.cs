@@ -31,9 +31,10 @@ public class RenderPlayerSelfUpdateScene : MonoBehaviour
 		yield break;
 	}
 	
-	public virtual void OpenStore()
+	public virtual IEnumerator OpenStore()
 	{
 		www = k.downloadManager.CreateDownload("https://editor.updates.example/elnono3D/service_ng/install/update/version.txt");
+		yield return StartCoroutine(www.WaitForDownload());
 		if (string.IsNullOrEmpty(www.error))
 		{
 			versionObject = LitJson.JsonMapper.ToObject<LitJson.JsonData>(kJson.CleanJsonDataString(www.text));
@@ -44,11 +45,12 @@ public class RenderPlayerSelfUpdateScene : MonoBehaviour
 		Application.Quit();
 	}
 	
-	public virtual void DownloadUpdater()
+	public virtual IEnumerator DownloadUpdater()
 	{
 		if (updater_url != null)
 		{
 			www = k.downloadManager.CreateDownload(updater_url);
+			yield return StartCoroutine(www.WaitForDownload());
 			if (string.IsNullOrEmpty(www.error))
 			{
 				if (System.IO.File.Exists(Application.dataPath + "/" + UPDATER_FILE_NAME))
@@ -110,7 +112,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 			RenderSharp.Debug.Log("Updater: Looking for version file (" + baseURL + VERSION_FILE_SUBPATH + ")");
 			if (IsUpdateEnabled() && !string.IsNullOrEmpty(baseURL))
 			{
-				StartCoroutine_Auto(CheckUpdateForOtherPlatforms());
+				StartCoroutine_Auto(Application.platform == RuntimePlatform.WindowsPlayer ? CheckForUpdates() : CheckUpdateForOtherPlatforms());
 			}
 			else
 			{

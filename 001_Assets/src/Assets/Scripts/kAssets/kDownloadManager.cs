@@ -32,6 +32,7 @@ public class kDownloadManager : kAsset {
 	}
 	public override void Start() {
 		downloadDirectory = Application.persistentDataPath + "/TempDownloadFiles/";
+		if (!kUtils.StringEmpty(editorProxySettings.server)) SetProxySettings(editorProxySettings.server, editorProxySettings.username, editorProxySettings.password);
 	}
 	public override void Update() {
 		foreach (DownloadStruct download in downloads) {
@@ -137,7 +138,7 @@ public class kDownloadManager : kAsset {
 		_url = RemoveDoubleSlashInUrl(_url);
 
 		for (int a = 0; a < downloads.Length; a++) {
-			if (downloads[a].url == _url) return downloads[a];
+			if (downloads[a].url == _url && !downloads[a].GetIsAborted() && String.IsNullOrEmpty(downloads[a].error)) return downloads[a];
 		}
         d = new DownloadStruct(_url, _version, _crc, _downloadsToWait);
         d.SetForceSecureProtocol(protocolSwitch);

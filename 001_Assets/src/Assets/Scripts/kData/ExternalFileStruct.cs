@@ -54,8 +54,8 @@ public class ExternalFileStruct {
 	}
     public virtual void GetAudioClip(ExternalAudioType audioType) {
         if (download != null) {
-            string ex = kUtils.ExtractExtension(download.url);
-			if (download.isDone || kExternalAudioTypeExtensions.GetAudioType(ex) == AudioType.OGGVORBIS) if(ex.Length > 0) {
+            string ex = kUtils.ExtractExtension(kUtils.ClearUrlParameterListFromEnd(download.url));
+			if (download.isDone) if(ex.Length > 0) {
                 if (kExternalAudioTypeExtensions.GetAudioType(ex) == AudioType.OGGVORBIS) {
                     MemoryStream memoryStream = new MemoryStream(download.bytes);
                     vorbis = new NVorbis.VorbisReader(memoryStream, false);
@@ -64,7 +64,7 @@ public class ExternalFileStruct {
                     int channels = vorbis.Channels;
                     int rate = vorbis.SampleRate;
                     int numChannelsTimesSamples = (int)vorbis.TotalSamples;
-                    audioClip = AudioClip.Create("ogg", (numChannelsTimesSamples / channels), channels, rate, false, true, OnAudioRead, OnAudioSetPosition);
+                    audioClip = AudioClip.Create("ogg", numChannelsTimesSamples, channels, rate, false, true, OnAudioRead, OnAudioSetPosition);
                 } else audioClip = download.GetAudioClip(audioClipThreeD, true, kExternalAudioTypeExtensions.GetAudioType(ex));
                 type =  FileType.Audio;
                 if (audioClip) audioClip.name = kUtils.ExtractFileName(id);
