@@ -166,6 +166,8 @@ public class DownloadTests
         Assert.Null(ogg.error);
         Assert.Equal(0.5f, ogg.audioClip.length, 3);
         Assert.True(File.Exists(Path.Combine(dm.GetDownloadDirectory(), "tone.ogg")));
+        dm.DeleteDownloadedFiles();
+        Assert.Empty(Directory.GetFiles(dm.GetDownloadDirectory()));
         var failed = Download(Base + "/sounds/missing.ogg", false, DownloadMethod.UnityWebClient);
         Assert.Contains("404", failed.error);
 
