@@ -300,6 +300,7 @@ public class CoreTests
     public void QuitRequestsAndMessagesGoToTheRenderPlayerOrTheHost()
     {
         Start(DataFolder);
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("RenderPlayer"));
         k.service.StartCoroutine(k.service.ApplicationQuitRequest(ApplicationQuitEvent.EscapeKeyCode));
         PlayerLoop.Frame();
         Assert.Contains("Message to host: OnQuitToApp EscapeKeyCode", PlayerLoop.LogLines);

@@ -189,6 +189,7 @@ namespace UnityEngine
         // ---- the frame ----
         public static void Frame()
         {
+            WWW.WaitForPending(20); // while a download runs, a frame takes its real time (the 0.02 s step)
             Time.Advance();
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Message(b, "Start"); }
             foreach (var b in Running()) Invoke(b, "FixedUpdate", null, false);
