@@ -190,12 +190,23 @@ namespace UnityEngine
             foreach (var b in Running()) Invoke(b, "Update", null, false);
             Resume(Ready);
             foreach (var b in Running()) Invoke(b, "LateUpdate", null, false);
+            Visibility();
             GUIHost.RunOnGUI(Running().Where(b => Find(b.GetType(), "OnGUI", null) != null).ToArray(), b => Invoke(b, "OnGUI", null, false));
             Resume(c => c.waitingFor is WaitForEndOfFrame);
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time + 1e-4f).ToArray()) { destroyQueue.Remove(d); Object.DestroyImmediate(d.Key); }
             Input.EndFrame();
         }
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
+        // Renderers that came into or went out of every camera's view are told (OnBecameVisible, OnBecameInvisible).
+        static void Visibility()
+        {
+            foreach (var r in SceneObjects().SelectMany(g => g.GetComponents<Renderer>()).ToArray())
+                if (r.isVisible != r.seen)
+                {
+                    r.seen = !r.seen;
+                    r.gameObject.SendMessage(r.seen ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+                }
+        }
 
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal override void ResetAfterClone() { owned = new HashSet<Material>(); }
 
         public bool enabled { get; set; } = true;
+        internal bool seen;
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";

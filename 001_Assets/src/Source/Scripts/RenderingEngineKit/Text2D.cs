@@ -279,7 +279,7 @@ public class kText2D : kAsset
         }
         else
         {
-            if (kService.windowExerciseExport.IsTextSelected((object)(this as kAsset)))
+            if (kService.windowExerciseExport.IsTextSelected((this as kAsset)))
             {
                 background = true;
             }
@@ -621,7 +621,7 @@ public class kText2D : kAsset
         if (!(((bool)(UnityEngine.Object)(this.backgroundTexture))))
         {
             Texture2D backgroundTexture_ = null;
-            if (((bool)kService.textManager.IsBackgroundColored(backgroundColor) && !kService.windowExerciseExport.IsTextSelected((object)(this as kAsset))))
+            if (((bool)kService.textManager.IsBackgroundColored(backgroundColor) && !kService.windowExerciseExport.IsTextSelected((this as kAsset))))
             {
                 backgroundTexture_ = kService.textManager.text2DResources.backgroundColored;
             }

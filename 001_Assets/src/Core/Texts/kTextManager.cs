@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The skin textures of one kind of labels (Resources/Texts/Text2D or Text3D; blank art here).
+[Serializable]
+public class kTextResources {
+	public Texture2D backgroundGrey;
+	public Texture2D backgroundColored;
+	public Texture2D backgroundSelectedNormal;
+	public Texture2D backgroundSelectedWrong;
+	public Texture2D hintTexture;
+	public Texture2D linkTexture;
+
+	public virtual Texture2D GetLinkTexture() {
+		return linkTexture;
+	}
+
+	public virtual void Load(string folder) {
+		if (!backgroundGrey) backgroundGrey = Load(folder, "Background Grey");
+		if (!backgroundColored) backgroundColored = Load(folder, "Background Colored");
+		if (!backgroundSelectedNormal) backgroundSelectedNormal = Load(folder, "Background Selected Normal");
+		if (!backgroundSelectedWrong) backgroundSelectedWrong = Load(folder, "Background Selected Wrong");
+		if (!hintTexture) hintTexture = Load(folder, "Hint");
+		if (!linkTexture) linkTexture = Load(folder, "Link");
+	}
+
+	static Texture2D Load(string folder, string name) {
+		return (Texture2D)Resources.Load(folder + name, typeof(Texture2D));
+	}
+}
+
+// The text manager (k.textManager): the scene's 2D and 3D labels and lines, their skin textures and fade speed. When the
+// scene's data is in, it sets the labels up and shows those seen by the current camera; after a camera change it shows
+// and hides them for the new camera.
+public partial class kTextManager : kAsset {
+	public kText2D[] text2Ds = new kText2D[0];
+	public kText3D[] text3Ds = new kText3D[0];
+	public kLine[] lines = new kLine[0];
+	public kTextResources text2DResources = new kTextResources();
+	public kTextResources text3DResources = new kTextResources();
+	// the show/hide fade's rate per second
+	public float fadeSpeed = 4f;
+	GUITexture[] selections = new GUITexture[0];
+	HashSet<kAsset> shown = new HashSet<kAsset>();
+
+	// The labels are collected before their Start hides them.
+	public override void Awake() {
+		text2Ds = (kText2D[])FindObjectsOfType(typeof(kText2D));
+		text3Ds = (kText3D[])FindObjectsOfType(typeof(kText3D));
+		lines = (kLine[])FindObjectsOfType(typeof(kLine));
+		text2DResources.Load(kConstants.TEXT2D_TEXTURES);
+		text3DResources.Load(kConstants.TEXT3D_TEXTURES);
+	}
+
+	public override void Initialize() {
+		foreach (kText2D text in text2Ds) if (text) SetUp(text, text.GetText());
+		foreach (kText3D text in text3Ds) if (text && text.GetTextMesh()) SetUp(text, text.GetTextMesh().text);
+		initialized = true;
+		UpdateTexts();
+	}
+
+	void SetUp(kAsset text, string content) {
+		text.SkinSizeMultiply();
+		text.UpdateFont();
+		text.UpdateTextures();
+		text.CheckLinks();
+		text.SetText(content);
+		text.SetMode(TextMode.Common);
+	}
+
+	// A background colour other than a grey takes the coloured background texture.
+	public virtual bool IsBackgroundColored(Color color) {
+		return !(Mathf.Approximately(color.r, color.g) && Mathf.Approximately(color.g, color.b));
+	}
+
+	// A free selection frame for a 2D label (given back by hiding it), or a new one.
+	public virtual GUITexture GetGUISelectionComponent() {
+		foreach (GUITexture selection in selections)
+			if (selection && !selection.gameObject.activeSelf && !selection.texture) return selection;
+		GameObject go = (GameObject)Instantiate(Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(GameObject)));
+		if (!go) return null;
+		go.name = kConstants.TEXT2D_OBJECT_SELECTION;
+		k.temporary.Attach(go, kConstants.TEXT2D_OBJECT_SELECTION);
+		selections = selections.AddItem(go.GetComponent<GUITexture>());
+		return selections[selections.Length - 1];
+	}
+
+	// Shows the labels seen by the current camera, hides the others.
+	public virtual void UpdateTexts() {
+		if (!initialized) return;
+		kCameraControl camera = k.cameraManager.GetCurrentCamera();
+		foreach (kText2D text in text2Ds) if (text) Show(text, text.IsVisibleOnCamera(camera));
+		foreach (kText3D text in text3Ds) if (text) Show(text, text.IsVisibleOnCamera(camera));
+	}
+
+	void Show(kAsset text, bool visible) {
+		if (visible == shown.Contains(text)) return;
+		if (visible) shown.Add(text);
+		else shown.Remove(text);
+		text.SetActive(visible);
+	}
+
+	public override IEnumerator OnCameraChanged(object[] _params) {
+		UpdateTexts();
+		yield break;
+	}
+}
