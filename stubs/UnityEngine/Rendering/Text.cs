@@ -73,6 +73,7 @@ namespace UnityEngine
     public class GUIText : GUIElement
     {
         Material materialValue;
+        bool ownMaterial;
         public string text { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; }
@@ -83,11 +84,16 @@ namespace UnityEngine
         public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
         public TextAlignment alignment { get; set; } = TextAlignment.Left;
         public Vector2 pixelOffset { get; set; }
-        // Never null: the font's material, or a white text material of its own.
+        // Never null: its own copy of the material given (or of the font's), made on first use as in Unity, or a white text material.
         public Material material
         {
-            get { return materialValue ?? (font != null ? font.material : null) ?? (materialValue = new Material(Shader.Find("GUI/Text Shader")) { name = "Font Material" }); }
-            set { materialValue = value; }
+            get
+            {
+                var shared = materialValue ?? (font != null ? font.material : null) ?? new Material(Shader.Find("GUI/Text Shader")) { name = "Font Material" };
+                if (!ownMaterial) { materialValue = new Material(shared) { name = shared.name }; ownMaterial = true; }
+                return materialValue;
+            }
+            set { materialValue = value; ownMaterial = false; }
         }
         public Color color { get { return material.color; } set { material.color = value; } }
 

@@ -78,6 +78,7 @@ public class ZoomTargetManager : MonoBehaviour {
 			mousePosition.z = targetDistance;
 			targetWorldPoint = cameraOrbit.camera.ScreenToWorldPoint(mousePosition);
 
+			if (!freeInput) moveTarget = false;
 			if (moveTarget) {
 				transform.position = targetWorldPoint;
 				cameraOrbit.ClampPan(transform);

@@ -275,7 +275,6 @@ public class kText2D : kAsset
         if (kUtils.StringEmpty(_text))
         {
             background = false;
-            originalBackground = false;
         }
         else
         {
@@ -744,7 +743,6 @@ public class kText2D : kAsset
         kText2D self_ = this;
         int i = default(int);
         UnityEngine.Rect screenRect_ = guiTextComponent.GetScreenRect();
-        currentCamera = kService.cameraManager.GetCurrentCamera();
         if ((((bool)(UnityEngine.Object)(this.guiTextComponent) && (bool)(UnityEngine.Object)(this.guiBackgroundComponent)) && (bool)(UnityEngine.Object)(this.currentCamera)))
         {
             bool isRightToLeft_ = kService.data.IsRightToLeft(languageMode);
@@ -787,7 +785,7 @@ public class kText2D : kAsset
                 {
                     HorizontalAlign overrideHAlign_ = (bool)!(overrideFixedPositioning) ? fixedHorzAlign : overriddenFixedHorzAlign;
                     VerticalAlign overrideVAlign_ = (bool)!(overrideFixedPositioning) ? fixedVertAlign : overriddenFixedVertAlign;
-                    if (((bool)overrideFixedPositioning || (overrideHAlign_ == HorizontalAlign.Left) || ((bool)((bool)(overrideHAlign_ == HorizontalAlign.None) && !kService.data.IsRightToLeft()))))
+                    if (((overrideHAlign_ == HorizontalAlign.Left) || ((bool)((bool)(overrideHAlign_ == HorizontalAlign.None) && !kService.data.IsRightToLeft()))))
                     {
                         newScreenPosition_.x = fixedOffset.x;
                     }
@@ -805,7 +803,7 @@ public class kText2D : kAsset
                             }
                         }
                     }
-                    if ((bool)overrideFixedPositioning)
+                    if ((bool)overrideFixedPositioning && (overrideVAlign_ == VerticalAlign.Bottom))
                     {
                         newScreenPosition_.y = (UnityEngine.Screen.height - (screenRect_.height + fixedOffset.y));
                     }
@@ -859,7 +857,7 @@ public class kText2D : kAsset
                     {
                         if ((fixedVertAlign == VerticalAlign.Center))
                         {
-                            newScreenPosition_.y = kScreen.rect.VertCenter(Mathf.FloorToInt(screenRect_.height * 0.5f));
+                            newScreenPosition_.y = kScreen.rect.VertCenter(Mathf.FloorToInt(screenRect_.height));
                         }
                         else
                         {

@@ -89,6 +89,7 @@ public class kText3D : kAsset
 	private bool 					visibleForCamera				= false;
 	private TextLayer				textLayer						= null;
 	private bool					useBackgroundAlphaModifier		= true;
+	private bool					nonTextComponentsVisible		= true;
 
 
 	public override void Awake()
@@ -125,6 +126,7 @@ public class kText3D : kAsset
 
 
 		//set textures from skin
+		originalBackgroundTextureColored = k.textManager.IsBackgroundColored(backgroundColor);
 		if(k.textManager.IsBackgroundColored(backgroundColor))
 			SetBackgroundTexture(k.textManager.text3DResources.backgroundColored);
 		else
@@ -471,7 +473,7 @@ public class kText3D : kAsset
 	private void FadeOut()
 	{
 		fadeProgress = 0;
-		fadeAlphaFrom = textMesh.color.a;
+		fadeAlphaFrom = GetComponent<Renderer>().material.color.a;
 		fadeAlphaTo = 0;
 		fadeState = Text3DFadeState.FadingOut;
 		alphaFadeFactor = 1f;
@@ -587,6 +589,7 @@ public class kText3D : kAsset
 
 	public override void SetNonTextComponentsVisible(bool _state)
 	{
+		nonTextComponentsVisible = _state;
 		if(flagObject)
 		{
 			flagObject.SetActive(_state);
@@ -1397,7 +1400,7 @@ public class kText3D : kAsset
 		//update flag collider state
 		if(flagObject && flagObject.GetComponent<Collider>())
 		{
-			flagObject.GetComponent<Collider>().enabled = visible && IsTranslatable() && gameObject.activeInHierarchy && !isFaded;
+			flagObject.GetComponent<Collider>().enabled = visible && IsTranslatable() && gameObject.activeInHierarchy && !isFaded && nonTextComponentsVisible;
 			flagObject.SetActive(flagObject.GetComponent<Collider>().enabled);
 		}
 
@@ -1405,7 +1408,7 @@ public class kText3D : kAsset
 		//update hint collider state
 		if(hintObject && hintObject.GetComponent<Collider>())
 		{
-			hintObject.GetComponent<Collider>().enabled = visible && HasHint() && gameObject.activeInHierarchy && !isFaded && IsHintShowingAtCurrentCamera();
+			hintObject.GetComponent<Collider>().enabled = visible && HasHint() && gameObject.activeInHierarchy && !isFaded && IsHintShowingAtCurrentCamera() && nonTextComponentsVisible;
 			hintObject.SetActive(hintObject.GetComponent<Collider>().enabled);
 		}
 
@@ -1413,7 +1416,7 @@ public class kText3D : kAsset
 		//update link collider state
 		if(linkObject && linkObject.GetComponent<Collider>())
 		{
-			linkObject.GetComponent<Collider>().enabled = visible && hasLink && k.links.GetVisible() && gameObject.activeInHierarchy && !isFaded;
+			linkObject.GetComponent<Collider>().enabled = visible && hasLink && k.links.GetVisible() && gameObject.activeInHierarchy && !isFaded && nonTextComponentsVisible;
 			linkObject.SetActive(linkObject.GetComponent<Collider>().enabled);
 		}
 	}
@@ -1879,12 +1882,14 @@ public class kText3D : kAsset
 			flagObject.transform.localScale = new Vector3(scale, scale, scale);
 			if(GetComponent<Collider>() != null)
 				tempPos.x = (GetComponent<Collider>() as BoxCollider).size.x*(-0.5f) - scale*0.75f; //collider size is the same as first text line size
+			flagObject.transform.localPosition = tempPos;
+			tempPos = linkObject.transform.localPosition;
 			//resize link
 			scale = textMesh.fontSize*textMesh.characterSize*0.15f;
 			linkObject.transform.localScale = new Vector3(scale, scale, scale);
 			if(GetComponent<Collider>() != null)
 				tempPos.x = (GetComponent<Collider>() as BoxCollider).size.x*(-0.5f) - scale*0.75f - (!IsTranslatable() ? 0 : flagObject.transform.localScale.x); //collider size is the same as first text line size
-			flagObject.transform.localPosition = tempPos;
+			linkObject.transform.localPosition = tempPos;
 			
 			//resize collider
 			UpdateCollider();
