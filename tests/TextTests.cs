@@ -352,6 +352,28 @@ public class TextTests
     }
 
     [Fact]
+    public void LabelsFadeWithTheCameraTheyAreSeenByDuringACameraFade()
+    {
+        Start();
+        var a = T2("A");
+        var b = Scene.Get<kText3D>("Labels/B");
+        b.facing = true;
+        a.fadeDistance.outer = 70;
+        b.fadeDistance.outer = 70;
+        Scene.Get<Camera>("Cameras/Cam2").cullingMask = ~1;
+        PlayerLoop.Frame();
+        float distanceB = Vector3.Distance(b.transform.position, Cam.transform.position);
+        k.cameraManager.SwitchCamera(Scene.Get<kCameraControl>("Cameras/Cam2"), true);
+        PlayerLoop.Frames(5);
+        Assert.Equal(20f / 28f, Alpha(a), 3);
+        Assert.Equal((70 - distanceB) / 28f, b.GetComponent<Renderer>().material.color.a, 3);
+        PlayerLoop.Frames(25);
+        Assert.True(k.cameraManager.GetCurrentTransition().fadedOut);
+        Assert.Equal(20f / 28f, Alpha(a), 3);
+        Assert.Equal(0f, b.GetComponent<Renderer>().material.color.a);
+    }
+
+    [Fact]
     public void TextLayerBindsItsLabelsToItsCamerasAndTheManagerShowsThemPerCamera()
     {
         Start();
