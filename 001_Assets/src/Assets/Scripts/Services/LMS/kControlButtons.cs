@@ -132,7 +132,7 @@ public class kControlButtons : kGUIBase
                 {
                     JsonData data = info.Value;
                     String key = info.Key;
-                    if (kUtils.StringsEqual(id, key, true))
+                    if (kUtils.StringsEqual(btn.infoId, key, true))
                     {
                         Result = kJson.JsonToString(data["text"]);
                         break;
@@ -428,6 +428,7 @@ public class kControlButtons : kGUIBase
             }
             this.controlButtonsInitInProgress = true;
         }
+        else this.EndInitialization();
     }
 
     public override void DeactivateRelatedButtons()
