@@ -81,7 +81,7 @@ public class GalvoDexAppServer : MonoBehaviour
 	{
 		yield return StartCoroutine(GetCoreServer());
 		
-		if(coreServerID != string.Empty) downloadServer = GetServerByCoreID(coreServerID); else Debug.Log ("Nem sikerült core id-t szerezni.");
+		if(!string.IsNullOrEmpty(coreServerID)) downloadServer = GetServerByCoreID(coreServerID); else Debug.Log ("Nem sikerült core id-t szerezni.");
 
 		StartCoroutine(TestServers());
 	}
@@ -288,7 +288,7 @@ public class GalvoDexAppServer : MonoBehaviour
 	}
 
 
-	public void NetCallback(ButtonValue _b)
+	public void DialogCallbackNet(ButtonValue _b)
 	{
 		if(_b == ButtonValue.positive)
 		{
@@ -343,9 +343,9 @@ public class GalvoDexAppServer : MonoBehaviour
 
 				yield return StartCoroutine(download.WaitForDownload());
 
-				if(!string.IsNullOrEmpty(download.error) || download.GetIsAborted())
+				if(string.IsNullOrEmpty(download.error) && !download.GetIsAborted())
 				{
-					server.responseTime = Time.time - timeAtStart + 100;
+					server.responseTime = Time.time - timeAtStart;
 					if(server.responseTime < downloadServer.responseTime)
 					{
 						//Itt megvolt a haszon! Bejon a gyorsabb server

@@ -268,6 +268,7 @@ public class GalvoDexAppProject : MonoBehaviour {
 					app.server.ShowNetDialog(container);
 				} else {
 					RenderSharp.Debug.Log(app.server.internet.internetType.ToString());
+					app.manager.SetLoading(false, "Play");
 				}
 			} else if(app.offline.IsOfflineModeActivated()) {
 				if(app.offline.HasAccess(container)) {
