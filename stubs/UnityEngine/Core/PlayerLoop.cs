@@ -183,6 +183,7 @@ namespace UnityEngine
         // ---- the frame ----
         public static void Frame()
         {
+            WWW.WaitForPending(20); // while a download runs, a frame takes its real time (the 0.02 s step)
             Time.Advance();
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Message(b, "Start"); }
             foreach (var b in Running()) Invoke(b, "FixedUpdate", null, false);
@@ -374,6 +375,9 @@ namespace UnityEngine
                 var items = e.Cast<object>().ToList();
                 return "[" + items.Count + "] " + string.Join(", ", items.Take(6).Select(ValueText)) + (items.Count > 6 ? ", ..." : "");
             }
+            // a serializable class of the project: its public fields, as the inspector shows them
+            if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Namespace == null)
+                return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + ValueText(f.GetValue(v)))) + "}";
             return System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
         }
     }

@@ -28,7 +28,7 @@ namespace UnityEngine
         {
             this.url = url;
             var sent = headers == null ? null : new Dictionary<string, string>(headers);
-            task = Task.Run(() => Fetch(url, postData, sent));
+            task = Task.Run(() => Fetch(Redirected(url), postData, sent));
             lock (pending) { pending.RemoveAll(t => t.IsCompleted); pending.Add(task); }
         }
 
@@ -40,6 +40,19 @@ namespace UnityEngine
         {
             Task[] all; lock (pending) all = pending.ToArray();
             return Task.WaitAll(all, milliseconds);
+        }
+
+        // Host side: "from=to" pairs, space separated; a URL starting with a from is fetched from its to instead
+        // (e.g. a host the product names, sent to the local server stand-in).
+        public static string redirect = "";
+        static string Redirected(string address)
+        {
+            foreach (var pair in (redirect ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                int eq = pair.IndexOf('=');
+                if (eq > 0 && address.StartsWith(pair.Substring(0, eq))) return pair.Substring(eq + 1) + address.Substring(eq);
+            }
+            return address;
         }
 
         public string url { get; private set; }

@@ -219,6 +219,7 @@ public partial class GalvoDexAppDialog
 	{
 		if (activateDialog != null) Close();
 		GameObject view = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/GalvoDexDialog"));
+		view.name = "Dialog";
 		view.transform.SetParent(app.manager.transform, false);
 		activateDialog = new GalvoDexAppDialog { id = id, dismissable = dismissable, entity = view.GetComponent<GalvoDexAppDialogEntity>() };
 		m3DStatic.FindObject(view, "Title").GetComponent<Text>().text = titleId;
