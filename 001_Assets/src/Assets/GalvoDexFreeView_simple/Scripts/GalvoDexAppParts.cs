@@ -256,7 +256,7 @@ public partial class GalvoDexAppDialog
 
 	static void Close()
 	{
-		UnityEngine.Object.Destroy(activateDialog.entity.gameObject);
+		if (activateDialog.entity) UnityEngine.Object.Destroy(activateDialog.entity.gameObject);
 		activateDialog = null;
 	}
 }
