@@ -252,6 +252,7 @@ public class GalvoDexAppTests
         app.manager.SetLoading("Test");
         PlayerLoop.LogLines.Clear();
         Click("GalvoDex/Catalogue/Content/Card 2/Favorite");
+        Assert.True(Find("GalvoDex/Loading").activeSelf);
         Click("GalvoDex/Catalogue/Content/Card 2/Share");
         Assert.Equal("volcano#1002", app.prefs.GetData().favorites);
         Assert.Empty(PlayerLoop.LogLines);
@@ -310,6 +311,14 @@ public class GalvoDexAppTests
         PlayerLoop.Frame();
         Assert.False(picker.activeSelf);
         Assert.Equal(0, holder.transform.childCount);
+        // the picker's panel fades the picker out with the animation named after it, then destroys it
+        new GameObject(picker.GetInstanceID().ToString()).AddComponent<GalvoDexAppAnimation>();
+        picker.AddComponent<CanvasGroup>();
+        picker.GetComponent<GalvoDexAppPickerPanel>().SetupTurnOffPanel(picker);
+        PlayerLoop.Frames(12);
+        Assert.True(picker.GetComponent<CanvasGroup>().alpha < 0.5f);
+        PlayerLoop.Frames(20);
+        Assert.True(picker == null);
 
         GalvoDexAppDialog.CreateDialog("Test", "t", "m", DialogStyle.android, new[] { new DialogBoxButton("ok", "Ok", ButtonValue.negative) }, false);
         PlayerLoop.Frame();

@@ -1,6 +1,5 @@
 // The GalvoDex app's data types and enums, as the app's files use them.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum ViewType { list, tablet, big }
