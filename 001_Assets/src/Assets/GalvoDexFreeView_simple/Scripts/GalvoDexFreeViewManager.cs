@@ -67,7 +67,7 @@ public partial class GalvoDexFreeViewManager : MonoBehaviour
 		return app.model.LoadImage(container, null, type);
 	}
 
-	// Opens the item's 3D scene in the RenderPlayer and marks it played.
+	// Opens the item's 3D scene in the RenderPlayer (its LoadBundle message: [scene folder, scene id]) and marks it played.
 	public IEnumerator Load3D(GalvoDex3DContainer container)
 	{
 		SetLoading(false, "Play");
@@ -80,6 +80,7 @@ public partial class GalvoDexFreeViewManager : MonoBehaviour
 			app.prefs.SetData(data);
 		}
 		RenderSharp.Debug.Log("Load3D: " + key);
+		RenderPlayer.renderPlayer.gameObject.SendMessage("LoadBundle", new object[] { container.sceneFolder, container.sceneId }, SendMessageOptions.DontRequireReceiver);
 		yield break;
 	}
 }
