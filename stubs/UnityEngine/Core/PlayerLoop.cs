@@ -52,7 +52,13 @@ namespace UnityEngine
             return null;
         }
 
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         public static Type FindType(string name)
+        {
+            if (types.TryGetValue(name, out var known)) return known;
+            return types[name] = SearchType(name);
+        }
+        static Type SearchType(string name)
         {
             Type found = null;
             for (int pass = 0; pass < 2 && found == null; pass++)
@@ -183,6 +189,7 @@ namespace UnityEngine
         // ---- the frame ----
         public static void Frame()
         {
+            WWW.WaitForPending(20); // while a download runs, a frame takes its real time (the 0.02 s step)
             Time.Advance();
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Message(b, "Start"); }
             foreach (var b in Running()) Invoke(b, "FixedUpdate", null, false);
@@ -190,12 +197,23 @@ namespace UnityEngine
             foreach (var b in Running()) Invoke(b, "Update", null, false);
             Resume(Ready);
             foreach (var b in Running()) Invoke(b, "LateUpdate", null, false);
+            Visibility();
             GUIHost.RunOnGUI(Running().Where(b => Find(b.GetType(), "OnGUI", null) != null).ToArray(), b => Invoke(b, "OnGUI", null, false));
             Resume(c => c.waitingFor is WaitForEndOfFrame);
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time + 1e-4f).ToArray()) { destroyQueue.Remove(d); Object.DestroyImmediate(d.Key); }
             Input.EndFrame();
         }
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
+        // Renderers that came into or went out of every camera's view are told (OnBecameVisible, OnBecameInvisible).
+        static void Visibility()
+        {
+            foreach (var r in SceneObjects().SelectMany(g => g.GetComponents<Renderer>()).ToArray())
+                if (r.isVisible != r.seen)
+                {
+                    r.seen = !r.seen;
+                    r.gameObject.SendMessage(r.seen ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+                }
+        }
 
         // ---- coroutines ----
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -318,7 +336,7 @@ namespace UnityEngine
                 foreach (var item in (IList)v) list.Add(CopyValue(item, map));
                 return list;
             }
-            if (type.IsSerializable && (type.Namespace == null || !type.Namespace.StartsWith("System")))
+            if (type.IsDefined(typeof(SerializableAttribute), false) && (type.Namespace == null || !type.Namespace.StartsWith("System")))
             {
                 var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
                 map[v] = copy;
@@ -340,6 +358,9 @@ namespace UnityEngine
                 TreeLines(go, 0, true, sb);
             }
             foreach (var line in GUIHost.Describe()) sb.Append("GUI ").Append(line).Append('\n');
+            foreach (var d in Graphics.MeshDraws.Where(d => d.frame == Time.frameCount))
+                sb.Append("DrawMesh ").Append(d.mesh ? ShownText.Q(d.mesh.name) : "null").Append(" material ").Append(d.material ? ShownText.Q(d.material.name) : "null")
+                  .Append(" at ").Append(d.matrix.MultiplyPoint3x4(Vector3.zero).ToString("0.###")).Append(" layer ").Append(d.layer).Append('\n');
             return sb.ToString();
         }
 
@@ -374,6 +395,9 @@ namespace UnityEngine
                 var items = e.Cast<object>().ToList();
                 return "[" + items.Count + "] " + string.Join(", ", items.Take(6).Select(ValueText)) + (items.Count > 6 ? ", ..." : "");
             }
+            // a serializable class of the project: its public fields, as the inspector shows them
+            if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Namespace == null)
+                return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + ValueText(f.GetValue(v)))) + "}";
             return System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
         }
     }

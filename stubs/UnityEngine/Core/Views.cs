@@ -169,7 +169,7 @@ namespace UnityEngine
                     foreach (var p in c.EnumerateObject())
                     {
                         if (p.Name == "type") continue;
-                        if (p.Name == "enabled") ((Behaviour)comp).enabled = p.Value.GetBoolean();
+                        if (p.Name == "enabled" && comp is Behaviour) ((Behaviour)comp).enabled = p.Value.GetBoolean();
                         else SetMember(comp, type, p.Name, p.Value, late, context);
                     }
                 }
@@ -189,12 +189,12 @@ namespace UnityEngine
             for (var t = target.GetType(); t != null && t != typeof(object) && t.Namespace != "UnityEngine" && t.Namespace != "UnityEngine.UI"; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(target) != null) continue;
                     var ft = f.FieldType;
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft.Namespace?.StartsWith("System") != true)
+                    else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null && ft.Namespace?.StartsWith("System") != true)
                     {
                         var v = Activator.CreateInstance(ft);
                         Defaults(v, depth + 1);
@@ -279,7 +279,9 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                var instance = Activator.CreateInstance(t, true);
+                // Unity's serializer makes a class that has no parameterless constructor without running one.
+                var instance = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                 if (!t.IsValueType) Defaults(instance, 1);
                 foreach (var p in v.EnumerateObject()) SetMember(instance, t, p.Name, p.Value, late, context);
                 return instance;

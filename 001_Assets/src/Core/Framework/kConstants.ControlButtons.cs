@@ -8,8 +8,6 @@ public static partial class kConstants {
 	public const string CB_IMAGE_PREFIX = "ControlButton";
 	public const string CB_THUMBNAIL_PREFIX = "ControlButtonThumbnail";
 	public const string CI_IMAGE_PREFIX = "ControlIcon";
-	public const string DISABLED = "Disabled";
-	public const string ENABLED = "Enabled";
 	public const string SKIN_GUI_CONTROL_ICONS = "GUI/ControlIcons";
 	public const string CI_STYLE_IMAGE = "image";
 	public const string CI_STYLE_INFO = "info";

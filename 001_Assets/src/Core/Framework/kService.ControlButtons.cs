@@ -3,5 +3,4 @@ public partial class kService {
 	public static kControlButtons controlButtons;
 	public static kControlBar controlBar;
 	public static kTestMode testMode;
-	public static kLinks links;
 }
