@@ -29,6 +29,6 @@ public partial class kGUIBase {
 	public virtual bool InitInProgress() { return false; }
 	public virtual void DeactivateRelatedButtons() {}
 	public virtual void DeactivateRelatedButtons(ControlButtonStruct exception) {}
-	public virtual IEnumerator OnLanguageChanged() { yield break; }
+	public new virtual IEnumerator OnLanguageChanged() { yield break; }
 	public virtual void OnSkinChanged() {}
 }

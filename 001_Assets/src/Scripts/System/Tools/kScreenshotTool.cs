@@ -172,6 +172,7 @@ public class kScreenshotTool : kAsset
             cam.Render();
         }
         
+        Destroy(screenshotTexture);
         screenshotTexture = new Texture2D((int)_cropRect.width, (int)_cropRect.height, TextureFormat.RGB24, true);
         screenshotTexture.ReadPixels(_cropRect, 0, 0);
         screenshotTexture.Apply();
@@ -184,7 +185,6 @@ public class kScreenshotTool : kAsset
             cam.ResetAspect ();
         }
 
-        Destroy(screenshotTexture);
         
         if (_isExercise && camCon.fogSettings.overrideRenderSettings)
         {
@@ -213,6 +213,7 @@ public class kScreenshotTool : kAsset
         if (callbackObject != null)
         {
             callbackObject.SendMessage("OnScreenshotCreated", imageData);
+            callbackObject = null;
         }
     }
 
@@ -227,6 +228,7 @@ public class kScreenshotTool : kAsset
         switchToFullScreen = false;
 
         SetOriginalColors(type);
+        type = ExerciseExportType.None;
         k.events.DoScreenshotTaken();
     }
 	
@@ -581,7 +583,11 @@ public class kScreenshotTool : kAsset
                 }
 
                 foreach (kText3D t in text3Ds)
+                {
                     t.visible = t.GetStoredVisible();
+                    foreach (kLine line in t.lines)
+                        if (line && (line.@base.@object == t.gameObject || t.GetTextMesh().color.a <= kConstants.TEXT2D_SCREENSHOT_FADE_MINIMUM_ALPHA_THRESHOLD || !t.IsVisibleForCamera())) line.visible = line.GetStoredVisible();
+                }
 
                 break;
 
@@ -594,7 +600,7 @@ public class kScreenshotTool : kAsset
                 {
                     if (t == rightText as kText2D)
                     {
-                        t.SetFontSize((int)(t.fontSize * (1 / screenshotFontMultiplier)));
+                        t.SetFontSize(Mathf.RoundToInt(t.fontSize * (1 / screenshotFontMultiplier)));
                         t.SetBackgroundTexture(k.textManager.text2DResources.backgroundGrey);
                         t.SetBackgroundAlphaModifier(true);
                         t.textColor = Color.white;
@@ -649,7 +655,7 @@ public class kScreenshotTool : kAsset
                 {
                     if (t == rightText as kText3D)
                     {
-                        t.SetOriginalFontSize((int)(t.GetOriginalFontSize() *(1 / screenshotFontMultiplier)));
+                        t.SetOriginalFontSize(Mathf.RoundToInt(t.GetOriginalFontSize() *(1 / screenshotFontMultiplier)));
                         t.SetBackgroundTexture(k.textManager.text3DResources.backgroundGrey);
                         t.SetBackgroundAlphaModifier(true);
                         t.textColor = Color.white;
