@@ -301,9 +301,9 @@ public class CoreTests
     {
         Start(DataFolder);
         UnityEngine.Object.DestroyImmediate(GameObject.Find("RenderPlayer"));
-        k.service.StartCoroutine(k.service.ApplicationQuitRequest(ApplicationQuitEvent.EscapeKeyCode));
+        k.service.StartCoroutine(k.service.ApplicationQuitRequest(ApplicationQuitEvent.QuitDialogWindowYes));
         PlayerLoop.Frame();
-        Assert.Contains("Message to host: OnQuitToApp EscapeKeyCode", PlayerLoop.LogLines);
+        Assert.Contains("Message to host: OnQuitToApp QuitDialogWindowYes", PlayerLoop.LogLines);
         k.service.SendMsgToTelriLia();
         k.service.SendMsgToValdatroBook();
         Assert.Contains("Message to TelriLia", PlayerLoop.LogLines);

@@ -45,7 +45,8 @@ public partial class kService : MonoBehaviour {
 
 	public virtual IEnumerator ApplicationQuitRequest(ApplicationQuitEvent quitEvent) {
 		yield return new WaitForEndOfFrame();
-		if (quitAction == ServiceQuitAction.QuitImmediatelly) Application.Quit();
+		if (quitEvent == ApplicationQuitEvent.EscapeKeyCode && windowDialogManager) windowDialogManager.ShowQuitWindowDialog();
+		else if (quitAction == ServiceQuitAction.QuitImmediatelly) Application.Quit();
 		else SendMessageToRenderPlayer("OnQuitToApp", new object[] { quitEvent, null, new KeyValuePair<string, string>(), string.Empty });
 	}
 

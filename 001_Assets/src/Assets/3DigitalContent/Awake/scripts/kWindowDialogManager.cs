@@ -98,6 +98,7 @@ public class kWindowDialogManager : kAsset
             galvodexApiRemainingResetDate = _limitResetDate;
             self_.SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
         }
+        galvodexFreeLimitReachedDialog.SetLexikonId(lexikonId);
         if (!galvodexFreeLimitReachedDialog.enabled)
             galvodexFreeLimitReachedDialog.ShowDialog();
     }
@@ -136,6 +137,7 @@ public class kWindowDialogManager : kAsset
             galvodexApiRemainingSceneNumber = _remaining;
             self_.SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
         }
+        galvodexOpenPremiumContentDialog.SetLexikonId(lexikonId);
         premiumOpenMode = _openMode;
         premiumOpenParams = _params;
         if (!RuntimeServices.EqualityOperator(_params[0] as RelatedStruct, null))
@@ -179,6 +181,7 @@ public class kWindowDialogManager : kAsset
                     }
                 });
         }
+        galvodexRegisterNewAccountDialog.SetLexikonId(lexikonId);
         premiumOpenMode = _openMode;
         premiumOpenParams = _params;
         if (!galvodexRegisterNewAccountDialog.enabled)
@@ -691,7 +694,9 @@ public class kWindowDialogManager : kAsset
             }
             else
             {
-                self_.AppCallback("PURCHASE", galvodexFreeLimitReachedDialog.GetLexikonId());
+                if (button == kConstants.WDIALOG_YESBUTTON)
+                    self_.AppCallback("PURCHASE", galvodexFreeLimitReachedDialog.GetLexikonId());
+                else galvodexFreeLimitReachedDialog.Hide();
             }
         }
         else if (dialog == galvodexOpenPremiumContentDialog)
@@ -712,7 +717,7 @@ public class kWindowDialogManager : kAsset
                         k.service.SendMessageToRenderPlayer("LoadBundle", premiumOpenParams);
                         break;
                     case SceneOpenMode.Related:
-                        k.events.DoExecuteRelated(((RelatedStruct) premiumOpenParams[0]));
+                        k.events.DoExecuteRelated(((RelatedStruct) premiumOpenParams[0]), premiumOpenParams.Length > 1 ? premiumOpenParams[1] as string : string.Empty);
                         break;
                     case SceneOpenMode.Menu3D:
                         k.windowDialogManager.ShowNavigateToMenu3DDialog();
@@ -885,6 +890,9 @@ public class kWindowDialogManager : kAsset
             {
                 self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, bigScreenFreeUserDialog);
             }
+            if (criticalUpdateDialog != null) self_.SetupMessages(kConstants.WDIALOG_CRITICAL_UPDATE, criticalUpdateDialog);
+            if (commonUpdateDialog != null) self_.SetupMessages(kConstants.WDIALOG_COMMON_UPDATE, commonUpdateDialog);
+            if (updateFailedDialog != null) self_.SetupMessages(kConstants.WDIALOG_UPDATE_FAILED, updateFailedDialog);
         }
     }
 

@@ -202,7 +202,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 		this.sceneId = (string) RuntimeServices.Coerce( _params.GetValue(2) , typeof(string));
 		yield return StartCoroutine(GetSceneAccess());
 		if(HasSceneAccess(_params, SceneOpenMode.FromMenu3D)){
-			k.events.DoCustomEvent("OnHasAccessToScene", new object[1]);
+			k.events.DoCustomEvent("OnHasAccessToScene", _params);
 		}
 	}
 	public virtual  bool  HasSceneAccess ( object[] _params , SceneOpenMode _sceneOpenMode  ){
@@ -238,7 +238,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 	public virtual  IEnumerator  GetSceneAccess (){
 		JsonData _json = null;
 		galvoDexSceneAccessData = new GalvoDexSceneAccessDataStruct();
-		this.sceneId = this.sceneId.Split(new char[]{"#"[0]})[0];
+		if (this.sceneId != null) this.sceneId = this.sceneId.Split(new char[]{"#"[0]})[0];
 		if((this.sceneId != null) && !kUtils.StringEmpty(this.sceneId)){
 			loginToken = RenderPlayer.renderPlayer.GetLoginToken();
 			var _lexikonWWW = k.downloadManager.CreateDownload(k.dataSource.GetAuthBaseUrl() +
