@@ -116,6 +116,8 @@ namespace UnityEngine
             if (value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (type.IsInstanceOfType(value)) return value;
             if (type.IsEnum) return Enum.Parse(type, value.ToString());
+            var fromText = value is string ? type.GetConstructor(new[] { typeof(string) }) : null;
+            if (fromText != null) return fromText.Invoke(new[] { value }); // a type made from a text, e.g. an id
             try { return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture); }
             catch (Exception) { return value; }
         }
