@@ -220,6 +220,11 @@ public class DialogTests
             "mailto:info@example.com?subject=3D%3A%20Politikai%20%C3%A9s%20gazdas%C3%A1gi%20t%C3%B6m%C3%B6r%C3%BCl%C3%A9sek%20-%20Error%20code%3A%20%23001130" },
             PlayerLoop.LogLines.Where(l => l.StartsWith("Application.OpenURL: ")).Select(l => l.Substring(21)));
 
+        // the narration dialog goes when a control button is clicked
+        Dm.ShowNarrationLoadingDialog(new GameObject("Narration").AddComponent<kAnimationPlayer>());
+        k.controlBar.ClickOnButton("europe");
+        Assert.False(Shown(kConstants.WDIALOG_NARRATION_LOADING_WINDOW));
+
         Dm.ShowLoadFailedDialog();
         Press(kConstants.WDIALOG_LOAD_FAILED_WINDOW, kConstants.WDIALOG_YESBUTTON);
         Assert.True(RenderPlayer.renderPlayer.bundleLoadFailedDisplay.showDetails);
