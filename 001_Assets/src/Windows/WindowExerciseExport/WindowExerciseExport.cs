@@ -410,7 +410,7 @@ public class WindowExerciseExport : kWindow
 			if((_texts[i] as kText2D) != null && !string.IsNullOrEmpty((_texts[i] as kText2D).hint.Trim()) 
 			|| (_texts[i] as kText3D) != null && !string.IsNullOrEmpty((_texts[i] as kText3D).hint.Trim())) _ids = (int[])RuntimeServices.AddArrays(typeof(int), _ids, new int[] {i});
 		
-		kAsset _randomText = _texts[_ids[Random.Range(0, _ids.Length)]];
+		kAsset _randomText = _ids.Length > 0 ? _texts[_ids[Random.Range(0, _ids.Length)]] : null;
 		
 		if(_randomText == null) 
 		{
@@ -1005,7 +1005,7 @@ public class WindowExerciseExport : kWindow
 			}
 			
 			if(!string.IsNullOrEmpty(quizButtonId)) SetItemState(ExerciseExportType.Quiz, true);
-			if(k.infoPage.HasInfo() && k.infos.GetInfo(k.controlButtons.GetCurrentButton().infoId) != null) SetItemState(ExerciseExportType.Complete, true);
+			if(k.infoPage.HasInfo() && k.controlButtons.GetCurrentButton() != null && k.infos.GetInfo(k.controlButtons.GetCurrentButton().infoId) != null) SetItemState(ExerciseExportType.Complete, true);
 			
 			if(selectedType == ExerciseExportType.None) SelectFirstAvailableItem();
 		}
@@ -1020,7 +1020,7 @@ public class WindowExerciseExport : kWindow
 			for(i = 0; i < exerciseExportItems.Length; i++)
 			{
 				if( (exerciseExportItems[i].state && exerciseExportItems[i].type != ExerciseExportType.Quiz) 
-					|| (exerciseExportItems[i].type == ExerciseExportType.Quiz && k.controlButtons.GetCurrentButton().id == quizButtonId) )
+					|| (exerciseExportItems[i].type == ExerciseExportType.Quiz && k.controlButtons.GetCurrentButton() != null && k.controlButtons.GetCurrentButton().id == quizButtonId) )
 				{
 					StartCoroutine(ProcessItemButtonPress(exerciseExportItems[i].type));
 					break;
@@ -1181,10 +1181,10 @@ public class WindowExerciseExport : kWindow
 	private IEnumerator SendExercise(ExerciseExportType _type)
 	{
 		string _exerciseText = CreateExerciseData(_type);
+		imageEncodedText = string.Empty;
 		
 		if(_type == ExerciseExportType.Choice || _type == ExerciseExportType.Place || _type == ExerciseExportType.Quiz || _type == ExerciseExportType.Complete)
 		{
-			imageEncodedText = string.Empty;
 			GetImage();
 			
 			float waitTime = 5.0f;
@@ -1266,7 +1266,7 @@ public class WindowExerciseExport : kWindow
 		{
 			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
 			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().text) + "\",");
+			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
 			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
 			
 			// Question
@@ -1278,7 +1278,7 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Text"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kJson.JsonToString(_data[i]["question"]) + "\",");
+						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
 						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
@@ -1305,7 +1305,7 @@ public class WindowExerciseExport : kWindow
 						{
 							if(_line && _line.@base.@object == _text.gameObject && _line.gameObject.activeInHierarchy)
 							{
-								lineOrigin.x = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToViewportPoint(_line.transform.position).x;
+								lineOrigin.x = 0.5f + (k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToViewportPoint(_line.transform.position).x - 0.5f) * ((Screen.width * 1.0f / (Screen.height * 1.0f)) / (kConstants.DEFAULT_WINDOW_WIDTH / kConstants.DEFAULT_WINDOW_HEIGHT));
 								lineOrigin.y = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToViewportPoint(_line.transform.position).y;
 							}
 						}
@@ -1353,7 +1353,7 @@ public class WindowExerciseExport : kWindow
 				}
 			}
 			
-			if(_answerIndex > 0) _answerDivider = _answerDivider.Remove(_answerDivider.Length - 1);
+			_answerDivider = _answerDivider.Remove(_answerDivider.Length - 1);
 			_answerDivider = _answerDivider + ("}");
 			
 			resultStr = _startBrace + _answerIndex + _answerDivider;
@@ -1374,7 +1374,7 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Hint"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kJson.JsonToString(_data[i]["question"]) + "\",");
+						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
 						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
@@ -1431,7 +1431,7 @@ public class WindowExerciseExport : kWindow
 				}
 			}
 			
-			for(i = _telriLiaWrongAnswers.Length - 1; i > 0; i--)
+			for(i = _telriLiaWrongAnswers.Length - 1; i >= 0; i--)
 			{
 				for(j = _t2DTexts.Length - 1; j >= 0; j--)
 				{
@@ -1544,7 +1544,7 @@ public class WindowExerciseExport : kWindow
 			_startBrace = _startBrace + ("\"question_text\":\"");
 			
 			if(kJson.JsonContainsKey(kData.language.service,"windows/exerciseExportItems/items/Choice/question")) 
-				_startBrace = _startBrace + (kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"]));
+				_startBrace = _startBrace + (kConverter.ReplaceQuoteMarks(kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"])));
 			
 			_startBrace = _startBrace + ("\",");
 			_startBrace = _startBrace + ("\"question_text_trans_id\":\"windows.exerciseExportItems.items.Choice.question\",");
@@ -1601,7 +1601,7 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Info"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kJson.JsonToString(_data[i]["question"]) + "\",");
+						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
 						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
@@ -1629,7 +1629,7 @@ public class WindowExerciseExport : kWindow
 						string _afterText = string.Empty;
 						
 						// Remove special characters
-						while(i > 0 && kUtils.IsStringInArray(_selectedTextArrayElement[j][2] + "", _separators, false))
+						while(i > 0 && _selectedTextArrayElement[j].Length > 2 && kUtils.IsStringInArray(_selectedTextArrayElement[j][2] + "", _separators, false))
 						{
 							_completionText = _completionText + (_selectedTextArrayElement[j][2] + "");
 							_selectedTextArrayElement[j] = _selectedTextArrayElement[j].Substring(0, 2) + _selectedTextArrayElement[j].Substring(3, _selectedTextArrayElement[j].Length - 3);
@@ -1637,7 +1637,7 @@ public class WindowExerciseExport : kWindow
 						
 						while(i < _selectedTextArray.Length - 1 && kUtils.IsStringInArray(_selectedTextArrayElement[j][_selectedTextArrayElement[j].Length - 1] + "", _separators, false))
 						{
-							_afterText = _afterText + (_selectedTextArrayElement[j][_selectedTextArrayElement[j].Length - 1] + "");
+							_afterText = (_selectedTextArrayElement[j][_selectedTextArrayElement[j].Length - 1] + "") + _afterText;
 							_selectedTextArrayElement[j] = _selectedTextArrayElement[j].Substring(0, _selectedTextArrayElement[j].Length - 1); 
 						}
 						
@@ -1760,7 +1760,7 @@ public class WindowExerciseExport : kWindow
 				_startBrace = _startBrace + ("],");
 			}
 			
-			_startBrace = _startBrace + ("\"num_of_answers\":" + _answers.Length + ",");
+			_startBrace = _startBrace + ("\"num_of_answers\":" + _answers.Length + (_answers.Length > 0 ? "," : ""));
 			
 			for(i = 0; i < _answers.Length; i++)
 			{

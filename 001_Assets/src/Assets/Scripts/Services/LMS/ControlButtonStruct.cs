@@ -58,7 +58,7 @@ public partial class ControlButtonStruct
 
     public virtual void SetText(string _text)
     {
-        text = _text;
+        rawText = text = _text;
         ResetRect();
     }
 

@@ -1,0 +1,3 @@
+public static partial class kLogMessages {
+	public const string ERR_DATA_MISSINGKEY_SERVICE_LANG = "kData: a key is missing from the language's service data";
+}
