@@ -22,13 +22,13 @@ public partial class kWindow {
 	public GUIStyle contentStyle = GUIStyle.none;
 	Vector2 size;
 
-	// The window keeps the enabled state it woke with until the scene is ready.
+	// A window whose original state is hidden (origEnabled false) is hidden when the scene is ready.
 	public override void Awake() {
 		origEnabled = enabled;
 	}
 
 	public override void Initialize() {
-		enabled = origEnabled;
+		if (!origEnabled) enabled = false;
 		initialized = true;
 	}
 
