@@ -80,6 +80,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		related_container_prefab_path_tablet = "Prefabs/Containers/projectContainer_list_tablet_basic";
 		keyword_prefab_path = "Prefabs/KeywordHolder";
 		loading = new DetailsLoadingStruct();
+		screenshotHolders = new ScreenshotHolder[0];
 		lastDetailsLanguage = string.Empty;
 	}
 
@@ -194,6 +195,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			}
 			RTLize(app.language.isRTL);
 			yield return StartCoroutine(GetAndSetRelateds(container, loading));
+			loading.relateds = loading.screenshots = true;
 		}
 		else
 		{
@@ -225,7 +227,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		{
 			GameObject holder = app.om.GetObject("ExtrasNewContent");
 			bool isTablet = app.utilities.IsDeviceTablet();
-			float holderSizePerChild = holder.GetComponent<RectTransform>().rect.x / (float)holder.transform.childCount;
+			float holderSizePerChild = holder.transform.GetChild(0).GetComponent<RectTransform>().rect.width;
 			SetObjectActiveState("Details Extras Free", container.isFree);
 			SetObjectActiveState("Details Extras VR", !isTablet);
 			SetObjectIconColor("Details Extras Animation", container.animAndNar);
@@ -312,7 +314,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		ScreenshotDownloadStruct[] downloads = new ScreenshotDownloadStruct[0];
 		container.coruselImages = new Sprite[0];
 		screenshotHolders = ((Component)this).gameObject.GetComponentsInChildren<ScreenshotHolder>(true);
-		yield return StartCoroutine(ClearScreenshots(container.screenshotTitleArray.Length, downloads));
+		yield return StartCoroutine(ClearScreenshots(Mathf.Min(maxScreenshotCount, container.screenshotTitleArray.Length), downloads));
 		for (int i = 0; i < Mathf.Min(maxScreenshotCount, container.screenshotTitleArray.Length); i++) downloads = (ScreenshotDownloadStruct[])RuntimeServices.AddArrays(typeof(ScreenshotDownloadStruct), downloads, new ScreenshotDownloadStruct[1] { new ScreenshotDownloadStruct(container.screenshotTitleArray[i], screenshotHolders[i]) });
 		yield return StartCoroutine(LoadAndSetScreenshotImages(container, downloads, loading));
 		StartCoroutine(SetHolderSize(app.om.GetObject("CoruselHolder"), downloads));
@@ -457,7 +459,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	{
 		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
 		{
-			if (app.controller.played.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", container.sceneId), "#"), container.lexikonID)))
+			if (RuntimeServices.op_Addition(" ", app.controller.played).Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", container.sceneId), "#"), container.lexikonID)))
 			{
 				play.SetActive(false);
 				played.SetActive(true);

@@ -3,12 +3,4 @@
 using System.Collections;
 using UnityEngine;
 
-public class GalvoDexAppDetails : MonoBehaviour
-{
-	public void CallDetailsLoading(GalvoDex3DContainer container) { RenderSharp.Debug.Log("Details: " + container.title); }
-	public IEnumerator StartDetailsLoading(GalvoDex3DContainer container) { CallDetailsLoading(container); yield break; }
-}
-
-public class GalvoDexAppWebView : MonoBehaviour { }
-public class GalvoDexAppWebViewController : MonoBehaviour { }
 public class GalvoDexAppRegistration : MonoBehaviour { }

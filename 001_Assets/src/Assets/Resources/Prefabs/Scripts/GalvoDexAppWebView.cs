@@ -161,6 +161,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     {
         GalvoDexAppWebViewController self_ = this;
         this.waitingContainer = param.container;
+        string requestedUrl = param.url;
         if (param.url != string.Empty)
         {
             param.url = self_.PrepareURL(param.url, param.isLoginTokenRequired);
@@ -203,7 +204,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
                 {
                     app.panels.PanelTransitionByName("Login", "general_login_required");
                     this.webviewAfterLogin = true;
-                    this.savedRequest = new WebViewRequest(param.url, type, param.isLoginTokenRequired, param.container);
+                    this.savedRequest = new WebViewRequest(requestedUrl, type, param.isLoginTokenRequired, param.container);
                 }
             }
         }
@@ -382,7 +383,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     public virtual void ShowSpecialMainPageAfterWebView(UniWebView webview, string name)
     {
         this.showSpecialMainPageOnClose = false;
-        this.OnClose(webView);
+        this.OnClose(webview);
         StartCoroutine_Auto(app.panels.PanelTransitionAllOut());
         StartCoroutine_Auto(app.model.SpecialMainPage(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(app.qr.promoPath2019, "elnono3D/service_ng/online/data/data_"), name), ".json"), true, ViewType.big, AdvertisementType.none));
     }
@@ -470,7 +471,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
         string resultString = string.Empty;
         bool startRecord = false;
         int i = 0;
-        for (;i < lines.Length; i++)
+        for (;i < lines.Length && resultString == string.Empty; i++)
         {
             if (lines[i].Contains("main-content"))
             {
