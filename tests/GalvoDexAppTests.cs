@@ -245,7 +245,7 @@ public class GalvoDexAppTests
         Click("GalvoDex/Catalogue/Content/Card 2/Share");
         Assert.Contains("Share (valdatroShare): http://127.0.0.1:8080/galvodex.eu/en/volcano-1002", PlayerLoop.LogLines);
         Click("GalvoDex/Catalogue/Content/Card 2/Details");
-        Assert.Contains("Details: Volcano", PlayerLoop.LogLines);
+        Assert.True(app.panels.IsPanelActive("DetailsSheet"));
 
         app.manager.SetLoading("Test");
         PlayerLoop.LogLines.Clear();
