@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace WebServerStandIn
 {
-    public static class WebServer
+    public static partial class WebServer
     {
         const string Refused = "{\"valid\":false,\"ret\":false,\"access\":{\"show_dialog\":true,\"reason\":\"no_access\",\"premium_type\":\"\"}}";
         static readonly string session = Guid.NewGuid().ToString("N");
@@ -69,7 +69,7 @@ namespace WebServerStandIn
             var response = context.Response;
             try
             {
-                string path = context.Request.Url.AbsolutePath, api = Api(path);
+                string path = context.Request.Url.AbsolutePath, api = Api(path) ?? Account(path, context.Request.QueryString);
                 byte[] body;
                 if (api != null)
                 {

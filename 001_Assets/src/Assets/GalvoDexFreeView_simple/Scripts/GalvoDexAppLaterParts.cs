@@ -9,6 +9,9 @@ public class GalvoDexAppDetails : MonoBehaviour
 	public IEnumerator StartDetailsLoading(GalvoDex3DContainer container) { CallDetailsLoading(container); yield break; }
 }
 
-public class GalvoDexAppWebView : MonoBehaviour { }
-public class GalvoDexAppWebViewController : MonoBehaviour { }
-public class GalvoDexAppRegistration : MonoBehaviour { }
+public class GalvoDexAppWebView : MonoBehaviour
+{
+	public void OpenURLWithPost(string post) { Application.OpenURL(app.server.CreateUrl() + "/" + app.manager.languageId + "/" + post); }
+	public void WebViewAfterLogin() { RenderSharp.Debug.Log("Web view after login"); }
+}
+public class GalvoDexAppWebViewController : MonoBehaviour { public bool webviewAfterLogin; }

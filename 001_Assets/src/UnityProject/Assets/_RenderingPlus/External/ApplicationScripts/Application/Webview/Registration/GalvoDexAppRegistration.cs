@@ -179,6 +179,7 @@ public class GalvoDexAppRegistration : MonoBehaviour
     {
 
         string errorMessage = null;
+        try {
 
         
         errorOnlineText.GetComponent<Button>().enabled = false;
@@ -267,21 +268,21 @@ public class GalvoDexAppRegistration : MonoBehaviour
 
                     if (!isRegisterSuccess)
                     {
-                        bool validEmail = bool.Parse(kJson.JsonGetData(responseJSON, "email.valid").ToString());
-                        bool validName = bool.Parse(kJson.JsonGetData(responseJSON, "name.valid").ToString());
-                        bool validCountry = bool.Parse(kJson.JsonGetData(responseJSON, "country.valid").ToString());
-                        bool validPassword = bool.Parse(kJson.JsonGetData(responseJSON, "password.valid").ToString());
+                        bool validEmail = bool.Parse(kJson.JsonGetData(responseJSON, "email/valid").ToString());
+                        bool validName = bool.Parse(kJson.JsonGetData(responseJSON, "name/valid").ToString());
+                        bool validCountry = bool.Parse(kJson.JsonGetData(responseJSON, "country/valid").ToString());
+                        bool validPassword = bool.Parse(kJson.JsonGetData(responseJSON, "password/valid").ToString());
 
 
                         errorMessage = null;
 
-                        if (!validEmail) errorMessage = kJson.JsonGetData(responseJSON, "email.error").ToString();
+                        if (!validEmail) errorMessage = kJson.JsonGetData(responseJSON, "email/error").ToString();
 
-                        if (!validName) errorMessage = kJson.JsonGetData(responseJSON, "name.error").ToString();
+                        if (!validName) errorMessage = kJson.JsonGetData(responseJSON, "name/error").ToString();
 
-                        if (!validCountry) errorMessage = kJson.JsonGetData(responseJSON, "country.error").ToString();
+                        if (!validCountry) errorMessage = kJson.JsonGetData(responseJSON, "country/error").ToString();
 
-                        if (!validPassword) errorMessage = kJson.JsonGetData(responseJSON, "password.error").ToString();
+                        if (!validPassword) errorMessage = kJson.JsonGetData(responseJSON, "password/error").ToString();
 
                         // Hibaüzenet fut hiba után.
                         Debug.Log(errorMessage);
@@ -386,7 +387,9 @@ public class GalvoDexAppRegistration : MonoBehaviour
 
 		}
 
+		} finally {
 		registrationInProgress = false;
+		}
 
 	}
 
@@ -471,7 +474,7 @@ public class GalvoDexAppRegistration : MonoBehaviour
         foreach (string e in result)
         {
             for (int i = 0; i < word.Length; i++)
-                if(name.StartsWith(word[i]) && name.Contains(word[i])) validationResult = validationResult.Concat(new string[] { "InvalidName" }).ToArray();
+                if(e.StartsWith(word[i]) && e.Contains(word[i])) validationResult = validationResult.Concat(new string[] { "InvalidName" }).ToArray();
 
         }
         
