@@ -33,7 +33,7 @@ public class RegistrationTests
     static void Click(string path) { Find(path).GetComponent<Button>().onClick.Invoke(); PlayerLoop.Frames(1); }
     static InputField Field(string name) { return Find(F + name).GetComponent<InputField>(); }
     static string Shown(string name) { return Find(F + "Notification/" + name).GetComponent<Text>().text; }
-    static void OpenForm() { Click("GalvoDex/Login/Register"); Click(R + "AgePanel/Over16"); }
+    static void OpenForm() { Click("GalvoDex/Login/Sign Up"); Click(R + "AgePanel/Over16"); }
 
     static void Submit(string email, string password, string confirm, string name)
     {
@@ -46,7 +46,7 @@ public class RegistrationTests
     public void TheAgeGateOpensTheFormTheParentPanelOrTheWebRegistrationAndBackGoesBack()
     {
         Start();
-        Click("GalvoDex/Login/Register");
+        Click("GalvoDex/Login/Sign Up");
         Assert.True(Find(R + "AgePanel").activeInHierarchy);
         Assert.False(Find(Form).activeSelf);
         Assert.Equal(10000, Find(Form).transform.localPosition.x);
@@ -64,7 +64,7 @@ public class RegistrationTests
         Assert.True(Find("GalvoDex/Login").activeSelf);
 
         // under 16: the web registration on Android, a dialog on iOS
-        Click("GalvoDex/Login/Register");
+        Click("GalvoDex/Login/Sign Up");
         Click(R + "AgePanel/Under16");
         Assert.Contains("Application.OpenURL: http://127.0.0.1:8080/galvodex.eu/en/user.php?cmd=register_main", PlayerLoop.LogLines);
         RenderPlayer.renderPlayer.playerMode = RenderPlayerMode.GalvoDex_Ios;
@@ -125,14 +125,14 @@ public class RegistrationTests
         Assert.NotEmpty(app.manager.galvodexLoginInfo.loginToken);
         Assert.Equal(app.manager.galvodexLoginInfo.loginToken, RenderPlayer.renderPlayer.GetLoginToken());
         Assert.False(app.manager.galvodexLoginInfo.IsPremiumUser());
-        Assert.False(Find("GalvoDex/Register").activeSelf || Find("GalvoDex/Login").activeSelf);
+        Assert.False(Find("GalvoDex/Register").activeSelf);
+        Assert.Empty(app.panels.history);
         Assert.True(Find(R + "AgePanel").activeSelf);
         Assert.Equal("", Field("REmail").text);
         Assert.False(Find(F + "Newsletter").GetComponent<Toggle>().isOn);
 
         // the same e-mail again: the server's field error, no login
         app.manager.galvodexLoginInfo.loginToken = "";
-        Find("GalvoDex/Login").SetActive(true);
         OpenForm();
         Submit(email, "secret123", "secret123", "Anna Smith");
         Assert.Equal("Registration failed.", Shown("register_error"));

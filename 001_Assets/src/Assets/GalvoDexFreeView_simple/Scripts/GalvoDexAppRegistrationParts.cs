@@ -71,33 +71,22 @@ public partial class GalvoDexAppPicker
 	}
 }
 
-// The app's panels by name (entries set in the view). The panels open over each other in their order: going back closes
-// the last open one. Transitions are not animated here.
-[Serializable]
+// A panel of the app: its object, found by its name (as GalvoDexAppPanels finds its panels).
 public class GalvoDexAppPanel
 {
-	public string name = string.Empty;
+	public string name;
 	public GameObject @object;
 }
 
 public partial class GalvoDexAppPanels
 {
-	public GalvoDexAppPanel[] panels = new GalvoDexAppPanel[0];
+	public GalvoDexAppPanel GetPanelByName(string name) { return new GalvoDexAppPanel { name = name, @object = app.om.GetObject(name) }; }
 
-	public GalvoDexAppPanel GetPanelByName(string name) { return panels.FirstOrDefault(p => p.name == name); }
+	// Back to the panel before (nothing is animated here).
+	public void PanelHistory(bool animated) { PanelHistory(); }
 
-	public void PanelHistory(bool animated)
-	{
-		GalvoDexAppPanel last = panels.LastOrDefault(p => p.@object.activeSelf);
-		if (last != null) last.@object.SetActive(false);
-	}
-
-	// All panels closed: back to the main page.
-	public IEnumerator PanelTransitionAllOut()
-	{
-		foreach (GalvoDexAppPanel p in panels) p.@object.SetActive(false);
-		yield break;
-	}
+	// A button's way to open a panel over the current one.
+	public void PanelTransition(string name) { PanelTransitionByName(name, true); }
 }
 
 // The texts of the app's language: Resources "GalvoDexTexts/<language id>" (a JSON object, text id -> text).
