@@ -178,7 +178,7 @@ public class GalvoDexDetailsTests
         app.login.OnApplicationFocus(true);
         app.login.OnApplicationFocus(true);
         PlayerLoop.Frames(50);
-        Assert.Single(PlayerLoop.LogLines.Where(l => l == "Login refreshed: no premium"));
+        Assert.Single(PlayerLoop.LogLines, l => l == "Login refreshed: no premium");
         // iOS: the page built from the template into the app's folder (first heading, text without links) and opened there
         RenderPlayer.renderPlayer.playerMode = RenderPlayerMode.GalvoDex_Ios;
         app.webview.ShowWebViewPrivacy();

@@ -105,6 +105,7 @@ public class ScreenshotToolTests
         PlayerLoop.Frames(60);
         Assert.Equal(new Vector2(kConstants.DEFAULT_WINDOW_WIDTH, kConstants.DEFAULT_WINDOW_HEIGHT), PngSize(callback.shots.Single()));
         Assert.False(kGlobals.fullScreen);
+        Assert.Equal("Budapest", budapest.GetText());
         Assert.Equal(15, budapest.fontSize);
         Assert.Equal(1f, line.@base.lineWidth, 4);
         Assert.Equal(new Color(0, 1, 0, 0.5f), budapest.backgroundColor);

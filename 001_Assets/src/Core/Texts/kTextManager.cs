@@ -44,6 +44,7 @@ public partial class kTextManager : kAsset {
 	public float fadeSpeed = 4f;
 	GUITexture[] selections = new GUITexture[0];
 	HashSet<kAsset> shown = new HashSet<kAsset>();
+	Dictionary<kAsset, string> contents = new Dictionary<kAsset, string>();
 
 	// The labels are collected before their Start hides them.
 	public override void Awake() {
@@ -66,6 +67,7 @@ public partial class kTextManager : kAsset {
 		text.UpdateFont();
 		text.UpdateTextures();
 		text.CheckLinks();
+		contents[text] = content;
 		text.SetText(content);
 		text.SetMode(TextMode.Common);
 	}
@@ -88,6 +90,7 @@ public partial class kTextManager : kAsset {
 	}
 
 	// Shows the labels seen by the current camera, hides the others.
+	// Each label gets its own text back (a screenshot's question mark goes) and shows as the current camera sees it.
 	public virtual void UpdateTexts() {
 		if (!initialized) return;
 		kCameraControl camera = k.cameraManager.GetCurrentCamera();
@@ -96,6 +99,8 @@ public partial class kTextManager : kAsset {
 	}
 
 	void Show(kAsset text, bool visible) {
+		string content;
+		if (contents.TryGetValue(text, out content)) text.SetText(content);
 		if (visible == shown.Contains(text)) return;
 		if (visible) shown.Add(text);
 		else shown.Remove(text);
