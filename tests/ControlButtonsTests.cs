@@ -7,7 +7,7 @@ using Xunit;
 public class ControlButtonsTests
 {
     // The player view started on its data folder, until its data is in.
-    public static void LoadPlayer()
+    internal static void LoadPlayer()
     {
         Scene.Load("player", "kService.dataFolder=" + Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../data/scene")));
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
