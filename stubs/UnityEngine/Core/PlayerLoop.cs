@@ -398,7 +398,7 @@ namespace UnityEngine
                 return "[" + items.Count + "] " + string.Join(", ", items.Take(6).Select(ValueText)) + (items.Count > 6 ? ", ..." : "");
             }
             // a serializable class of the project: its public fields, as the inspector shows them
-            if (v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Namespace == null)
+            if (v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && v.GetType().Namespace == null)
                 return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + ValueText(f.GetValue(v)))) + "}";
             return System.Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
         }
