@@ -60,17 +60,33 @@ static class Program
                 PlayerLoop.Frame();
                 break;
             case "type":
-                var field = Find(w[1]).GetComponent<InputField>();
-                field.text = w.Length > 2 ? w[2] : "";
+                string text;
+                var field = Find(w, out text).GetComponent<InputField>();
+                field.text = text ?? "";
                 field.onEndEdit.Invoke(field.text);
                 PlayerLoop.Frame();
                 break;
             case "send":
-                var parts = w[2].Split(new[] { ' ' }, 2);
-                Find(w[1]).SendMessage(parts[0], parts.Length > 1 ? parts[1] : null, SendMessageOptions.RequireReceiver);
+                string message;
+                var receiver = Find(w, out message);
+                var parts = message.Split(new[] { ' ' }, 2);
+                receiver.SendMessage(parts[0], parts.Length > 1 ? parts[1] : null, SendMessageOptions.RequireReceiver);
                 break;
             default: Console.WriteLine("unknown command " + w[0]); break;
         }
+    }
+
+    // The longest run of words that names an object (names may hold spaces); the rest of the line after it.
+    static GameObject Find(string[] w, out string rest)
+    {
+        var words = string.Join(" ", w.Skip(1)).Split(' ');
+        for (int n = words.Length; n > 0; n--)
+        {
+            var go = PlayerLoop.FindPath(string.Join(" ", words.Take(n)), true);
+            rest = n < words.Length ? string.Join(" ", words.Skip(n)) : null;
+            if (go != null) return go;
+        }
+        throw new ArgumentException("no object " + words[0]);
     }
 
     static GameObject Find(string path)
