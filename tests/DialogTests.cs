@@ -75,6 +75,7 @@ public class DialogTests
     {
         for (var end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(2)) { WWW.WaitForPending(50); PlayerLoop.Frame(); }
         Assert.True(done());
+        PlayerLoop.Frame(); // a window made this frame draws from the next
     }
 
     // Runs the coroutine (on the access manager) to its end.

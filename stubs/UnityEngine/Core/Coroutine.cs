@@ -11,6 +11,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object waitingFor;
         internal float resumeAt;
+        internal int steppedFrame;
         internal bool done;
         internal string methodName, invokeName;
         internal Coroutine() { }

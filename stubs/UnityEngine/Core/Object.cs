@@ -44,13 +44,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var copy = Instantiate(original);
-            var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return PlayerLoop.Clone(original, null, position, rotation); }
         public static Object Instantiate(Object original, Transform parent)
         {
             var copy = PlayerLoop.Clone(original, parent);

@@ -187,6 +187,8 @@ namespace UnityEngine
         internal static void QueueDestroy(Object obj, float at) { destroyQueue.Add(new KeyValuePair<Object, float>(obj, at)); }
 
         static IEnumerable<MonoBehaviour> Running() { return behaviours.Where(b => !b.destroyed && b.awoken && b.enabled && b.owner.activeInHierarchy).ToArray(); }
+        // A behaviour added during a frame gets its Start, and only then its updates, the next frame.
+        static IEnumerable<MonoBehaviour> Started() { return Running().Where(b => b.started).ToArray(); }
 
         // ---- the frame ----
         public static void Frame()
@@ -194,13 +196,13 @@ namespace UnityEngine
             WWW.WaitForPending(20); // while a download runs, a frame takes its real time (the 0.02 s step)
             Time.Advance();
             foreach (var b in Running().Where(b => !b.started)) { b.started = true; Message(b, "Start"); }
-            foreach (var b in Running()) Invoke(b, "FixedUpdate", null, false);
-            Resume(c => c.waitingFor is WaitForFixedUpdate);
-            foreach (var b in Running()) Invoke(b, "Update", null, false);
-            Resume(Ready);
-            foreach (var b in Running()) Invoke(b, "LateUpdate", null, false);
+            foreach (var b in Started()) Invoke(b, "FixedUpdate", null, false);
+            Resume(c => c.waitingFor is WaitForFixedUpdate && c.steppedFrame != Time.frameCount);
+            foreach (var b in Started()) Invoke(b, "Update", null, false);
+            Resume(c => Ready(c) && c.steppedFrame != Time.frameCount);
+            foreach (var b in Started()) Invoke(b, "LateUpdate", null, false);
             Visibility();
-            GUIHost.RunOnGUI(Running().Where(b => Find(b.GetType(), "OnGUI", null) != null).ToArray(), b => Invoke(b, "OnGUI", null, false));
+            GUIHost.RunOnGUI(Started().Where(b => Find(b.GetType(), "OnGUI", null) != null).ToArray(), b => Invoke(b, "OnGUI", null, false));
             Resume(c => c.waitingFor is WaitForEndOfFrame);
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time + 1e-4f).ToArray()) { destroyQueue.Remove(d); Object.DestroyImmediate(d.Key); }
             Input.EndFrame();
@@ -258,6 +260,7 @@ namespace UnityEngine
             try { more = c.routine.MoveNext(); }
             catch (Exception e) { Debug.LogException(e); more = false; }
             if (!more || c.done) { if (!c.done) c.Stop(); return; }
+            c.steppedFrame = Time.frameCount;
             var y = c.routine.Current;
             if (y is IEnumerator nested && !(y is CustomYieldInstruction)) y = StartCoroutine(c.owner, nested);
             c.waitingFor = y;
@@ -265,11 +268,11 @@ namespace UnityEngine
         }
 
         // ---- cloning (Instantiate) ----
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
         {
             if (original is Component comp)
             {
-                var go = (GameObject)Clone(comp.gameObject, parent);
+                var go = (GameObject)Clone(comp.gameObject, parent, position, rotation);
                 return go.components[comp.gameObject.components.IndexOf(comp)];
             }
             if (!(original is GameObject source))
@@ -286,6 +289,7 @@ namespace UnityEngine
             clone.name = source.name + "(Clone)";
             foreach (var c in map.Values.OfType<Component>().ToArray()) DeepCopyFields(c, map);
             if (parent != null) clone.transform.SetParent(parent, false);
+            if (position.HasValue) { clone.transform.position = position.Value; clone.transform.rotation = rotation.Value; }
             buildingAsset = asset;
             ResumeMessages();
             return clone;
