@@ -41,10 +41,6 @@ namespace LitJson
 
         public bool IsObject { get { return type == JsonType.Object; } }
         public bool IsArray { get { return type == JsonType.Array; } }
-        public bool IsString { get { return type == JsonType.String; } }
-        public bool IsInt { get { return type == JsonType.Int; } }
-        public bool IsLong { get { return type == JsonType.Long; } }
-        public bool IsDouble { get { return type == JsonType.Double; } }
         public bool IsBoolean { get { return type == JsonType.Boolean; } }
 
         public JsonType GetJsonType() { return type; }

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
         protected Color colorValue = Color.white;
         public virtual Color color { get { return colorValue; } set { colorValue = value; } }
         public virtual Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform
         {
             get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); }
@@ -39,9 +38,7 @@ namespace UnityEngine.UI
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
         public float lineSpacing { get; set; } = 1f;
-        public bool resizeTextForBestFit { get; set; }
 
         // Plausible metrics without a font: 8 px per character at size 12, lines 1.3 × the size high.
         public float preferredWidth
@@ -58,20 +55,16 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
-        float fill = 1f;
-        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 
         internal override string Shown()
         {
-            return "sprite " + NameOf(sprite) + (type == Type.Filled ? " fill " + F(fill) : "") + ColorText(Color.white);
+            return "sprite " + NameOf(sprite) + ColorText(Color.white);
         }
     }
 
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         internal override string Shown() { return "texture " + NameOf(texture) + ColorText(Color.white); }
     }
 }

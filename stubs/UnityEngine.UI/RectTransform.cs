@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
 
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -52,14 +51,6 @@ namespace UnityEngine
         {
             get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
             set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var p = ParentRect.size; var s = sizeDelta;
-            if (axis == Axis.Horizontal) s.x = size - p.x * (anchorMax.x - anchorMin.x);
-            else s.y = size - p.y * (anchorMax.y - anchorMin.y);
-            sizeDelta = s;
         }
 
         public void GetLocalCorners(Vector3[] corners)

@@ -16,7 +16,6 @@ namespace UnityEngine.UI
             get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
             set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
         }
-        public void StopMovement() { velocity = Vector2.zero; }
 
         internal override string Shown() { return "position " + normalizedPosition.ToString("0.##") + " velocity " + velocity.ToString("0.##"); }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
         internal override string Shown() { return "cell " + cellSize.ToString("0.##"); }
     }
 }

@@ -1,8 +1,6 @@
-// Stand-in for Unity's uGUI controls (Selectable, Button, Toggle, ToggleGroup, InputField; Unity's engine is not available here):
+// Stand-in for Unity's uGUI controls (Selectable, Button, Toggle, InputField; Unity's engine is not available here):
 // values kept, events really raised; a host click reaches Button and Toggle through IPointerClickHandler.
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -38,7 +36,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             if (!IsActive() || !IsInteractable()) return;
             onClick.Invoke();
         }
@@ -48,26 +45,11 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged { get; set; } = new UnityEvent<bool>();
 
         bool on;
-        ToggleGroup groupValue;
 
-        public ToggleGroup group
-        {
-            get { return groupValue; }
-            set
-            {
-                if (groupValue != null) groupValue.toggles.Remove(this);
-                groupValue = value;
-                if (value == null) return;
-                if (!value.toggles.Contains(this)) value.toggles.Add(this);
-                if (on && IsActive()) value.NotifyToggleOn(this);
-            }
-        }
-
-        // As Unity's: a change raises onValueChanged; in a group that allows no switch-off the last toggle on stays on.
+        // As Unity's: a change raises onValueChanged.
         public bool isOn
         {
             get { return on; }
@@ -75,18 +57,12 @@ namespace UnityEngine.UI
             {
                 if (on == value) return;
                 on = value;
-                if (groupValue != null && IsActive() && (on || (!groupValue.AnyTogglesOn() && !groupValue.allowSwitchOff)))
-                {
-                    on = true;
-                    groupValue.NotifyToggleOn(this);
-                }
                 onValueChanged.Invoke(on);
             }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             if (!IsActive() || !IsInteractable()) return;
             isOn = !isOn;
         }
@@ -94,32 +70,10 @@ namespace UnityEngine.UI
         internal override string Shown() { return (on ? "on" : "off") + (IsInteractable() ? "" : ", not interactable"); }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        internal List<Toggle> toggles = new List<Toggle>();
-        public bool allowSwitchOff { get; set; }
-
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (var t in toggles.ToArray()) if (t != toggle) t.isOn = false;
-        }
-        public bool AnyTogglesOn() { return toggles.Any(t => t && t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t && t.isOn); }
-        public void SetAllTogglesOff()
-        {
-            bool was = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in toggles.ToArray()) t.isOn = false;
-            allowSwitchOff = was;
-        }
-    }
-
     public class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         string textValue = "";
         ContentType content;
@@ -127,8 +81,7 @@ namespace UnityEngine.UI
         Text label;
         Graphic placeholderValue;
 
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public UnityEvent<string> onEndEdit { get; set; } = new UnityEvent<string>();
         public int characterLimit { get; set; }
         public Text textComponent { get { return label; } set { label = value; UpdateLabel(); } }
         public Graphic placeholder { get { return placeholderValue; } set { placeholderValue = value; UpdateLabel(); } }
@@ -146,7 +99,7 @@ namespace UnityEngine.UI
         }
         public InputType inputType { get { return input; } set { input = value; content = ContentType.Custom; UpdateLabel(); } }
 
-        // As Unity's: a new text (cut to the character limit) shows in the text component, masked for passwords, and raises onValueChanged.
+        // As Unity's: a new text (cut to the character limit) shows in the text component, masked for passwords.
         public string text
         {
             get { return textValue; }
@@ -157,7 +110,6 @@ namespace UnityEngine.UI
                 if (v == textValue) return;
                 textValue = v;
                 UpdateLabel();
-                onValueChanged.Invoke(v);
             }
         }
 

@@ -7,7 +7,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -21,9 +20,6 @@ namespace UnityEngine.Events
         {
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
-        public int GetPersistentEventCount() { return persistentCalls.Count; }
-        public Object GetPersistentTarget(int index) { return persistentCalls[index].target; }
-        public string GetPersistentMethodName(int index) { return persistentCalls[index].methodName; }
 
         protected void InvokePersistent(object[] eventArgs)
         {
@@ -49,8 +45,6 @@ namespace UnityEngine.Events
     {
         UnityAction calls;
         public void AddListener(UnityAction call) { calls += call; }
-        public void RemoveListener(UnityAction call) { calls -= call; }
-        public void RemoveAllListeners() { calls = null; }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -61,14 +55,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        UnityAction<T0> calls;
-        public void AddListener(UnityAction<T0> call) { calls += call; }
-        public void RemoveListener(UnityAction<T0> call) { calls -= call; }
-        public void RemoveAllListeners() { calls = null; }
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            calls?.Invoke(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); }
     }
 }

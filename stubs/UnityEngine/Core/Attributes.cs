@@ -8,13 +8,9 @@ namespace UnityEngine
     public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     public class HideInInspector : Attribute { }
     public class SerializeField : Attribute { }
     public class ExecuteInEditMode : Attribute { }
-    public class DisallowMultipleComponent : Attribute { }
-    public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute { internal readonly Type type; public RequireComponent(Type type) { this.type = type; } }

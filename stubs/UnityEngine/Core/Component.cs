@@ -12,8 +12,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.CompareTag(t); }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
@@ -31,9 +29,6 @@ namespace UnityEngine
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
 
         // What `tree` shows of this component (texts, points, values); null shows only the type name.
         internal virtual string Shown() { return null; }
@@ -68,7 +63,6 @@ namespace UnityEngine
         internal List<Coroutine> coroutines = new List<Coroutine>();
         internal bool awoken, started;
         internal override void ResetAfterClone() { coroutines = new List<Coroutine>(); awoken = started = false; }
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
@@ -78,17 +72,8 @@ namespace UnityEngine
             var routine = PlayerLoop.Call(this, methodName, value) as IEnumerator;
             return routine == null ? null : StartCoroutine(routine);
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine).ToArray()) c.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(string methodName) { foreach (var c in coroutines.Where(c => c.methodName == methodName).ToArray()) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
-        public void Invoke(string methodName, float time) { StartCoroutine(PlayerLoop.Later(this, methodName, time, -1f)); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(PlayerLoop.Later(this, methodName, time, repeatRate)); }
-        public void CancelInvoke() { foreach (var c in coroutines.Where(c => c.invokeName != null).ToArray()) c.Stop(); }
-        public void CancelInvoke(string methodName) { foreach (var c in coroutines.Where(c => c.invokeName == methodName).ToArray()) c.Stop(); }
-        public bool IsInvoking(string methodName) { return coroutines.Any(c => c.invokeName == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { StartCoroutine(PlayerLoop.Later(this, methodName, time)); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal float resumeAt;
         internal int steppedFrame;
         internal bool done;
-        internal string methodName, invokeName;
         internal Coroutine() { }
         internal void Stop() { done = true; owner.coroutines.Remove(this); }
     }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { PlayerLoop.Write(Text(message)); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { PlayerLoop.Write("Warning: " + Text(message)); }
@@ -11,13 +10,9 @@ namespace UnityEngine
         public static void LogError(object message) { PlayerLoop.Write("Error: " + Text(message)); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(System.Exception exception) { PlayerLoop.Write("Exception: " + exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
     }
 }

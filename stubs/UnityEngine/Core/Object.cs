@@ -15,7 +15,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
@@ -73,6 +72,5 @@ namespace UnityEngine
         internal virtual void ResetAfterClone() { }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

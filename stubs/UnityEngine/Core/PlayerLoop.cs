@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static bool buildingAsset;
 
         public static readonly List<string> LogLines = new List<string>();
-        public static event Action<MonoBehaviour> Awakened;
 
         public static void Write(string line)
         {
@@ -146,7 +145,6 @@ namespace UnityEngine
         {
             b.awoken = true;
             Message(b, "Awake");
-            Awakened?.Invoke(b);
             if (b.enabled && !b.destroyed && b.owner.activeInHierarchy) Message(b, "OnEnable");
         }
 
@@ -228,10 +226,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static IEnumerator Later(MonoBehaviour b, string name, float time, float repeat)
+        internal static IEnumerator Later(MonoBehaviour b, string name, float time)
         {
             yield return new WaitForSeconds(time);
-            do { Invoke(b, name, null, false); if (repeat >= 0f) yield return new WaitForSeconds(repeat); } while (repeat >= 0f);
+            Invoke(b, name, null, false);
         }
 
         static bool Ready(Coroutine c)

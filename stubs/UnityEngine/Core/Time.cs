@@ -9,11 +9,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get; set; } = step;
-        public static float fixedTime { get { return time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; internal set; }
 
         internal static void Advance()

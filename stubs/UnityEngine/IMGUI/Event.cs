@@ -6,7 +6,6 @@ namespace UnityEngine
         MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8,
         Ignore = 11, Used = 12, ContextClick = 16
     }
-    public enum FocusType { Passive = 2, Keyboard = 1 }
 
     public class Event
     {
@@ -27,9 +26,6 @@ namespace UnityEngine
         public char character { get; set; }
         public bool shift { get; set; }
         public bool control { get; set; }
-        public bool alt { get; set; }
-        public bool isMouse { get { return rawType == EventType.MouseDown || rawType == EventType.MouseUp || rawType == EventType.MouseDrag || rawType == EventType.MouseMove; } }
-        public bool isKey { get { return rawType == EventType.KeyDown || rawType == EventType.KeyUp; } }
         public void Use() { if (type != EventType.Repaint && type != EventType.Layout) type = EventType.Used; }
         public override string ToString() { return "Event:" + type + " " + mousePosition; }
     }
@@ -37,10 +33,5 @@ namespace UnityEngine
     public static class GUIUtility
     {
         public static int hotControl { get; set; }
-        public static int keyboardControl { get; set; }
-        public static int GetControlID(FocusType focus) { return GUIHost.NextId(); }
-        public static int GetControlID(int hint, FocusType focus) { return GUIHost.NextId(); }
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return guiPoint + GUIHost.Offset; }
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return screenPoint - GUIHost.Offset; }
     }
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
         public static void Reset()
         {
             controls.Clear(); click = null; key = null; Event.current = null;
-            GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
+            GUIUtility.hotControl = 0;
         }
 
         public static void RunOnGUI(MonoBehaviour[] receivers, Action<MonoBehaviour> callOnGUI)
@@ -89,7 +89,7 @@ namespace UnityEngine
                 Event.current = e;
                 ownerIndex = i; counter = 0; owner = receivers[i].GetType().Name;
                 groups.Clear(); offset = Vector2.zero; clip = unclipped;
-                GUI.ResetState(); GUILayout.ResetState();
+                GUI.ResetState();
                 callOnGUI(receivers[i]);
                 if (e.type == EventType.Used) break;
             }

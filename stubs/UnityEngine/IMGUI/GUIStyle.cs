@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum ImagePosition { ImageLeft, ImageAbove, ImageOnly, TextOnly }
-    public enum TextClipping { Overflow, Clip }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     public class Font : Object
@@ -69,8 +67,6 @@ namespace UnityEngine
         public TextAnchor alignment { get; set; }
         public bool wordWrap { get; set; }
         public bool richText { get; set; }
-        public TextClipping clipping { get; set; }
-        public ImagePosition imagePosition { get; set; }
         public Vector2 contentOffset { get; set; }
         public float fixedWidth { get; set; }
         public float fixedHeight { get; set; }
@@ -82,7 +78,7 @@ namespace UnityEngine
         {
             if (other == null) return;
             name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-            wordWrap = other.wordWrap; richText = other.richText; clipping = other.clipping; imagePosition = other.imagePosition;
+            wordWrap = other.wordWrap; richText = other.richText;
             contentOffset = other.contentOffset; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
             stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
             normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
@@ -104,11 +100,7 @@ namespace UnityEngine
             string[] lines = (content?.text ?? "").Split('\n');
             float w = lines.Max(l => TextWidth(l)), h = content?.text?.Length > 0 ? lines.Length * lineHeight : 0f;
             var img = content?.image;
-            if (img != null && imagePosition != ImagePosition.TextOnly)
-            {
-                if (imagePosition == ImagePosition.ImageAbove) { w = Mathf.Max(w, img.width); h += img.height; }
-                else { w += img.width; h = Mathf.Max(h, img.height); }
-            }
+            if (img != null) { w += img.width; h = Mathf.Max(h, img.height); }
             else if (h == 0f) h = lineHeight;
             return new Vector2(fixedWidth > 0f ? fixedWidth : w + padding.horizontal, fixedHeight > 0f ? fixedHeight : h + padding.vertical);
         }
@@ -147,8 +139,6 @@ namespace UnityEngine
         {
             name = "GUISkin";
             box = Named("box", 4); label = Named("label", 3); button = Named("button", 4); toggle = Named("toggle", 3);
-            textField = Named("textfield", 3); window = Named("window", 8);
-            horizontalSlider = Named("horizontalslider", 0); horizontalSliderThumb = Named("horizontalsliderthumb", 0);
             label.wordWrap = true; label.stretchWidth = true;
             button.alignment = box.alignment = TextAnchor.MiddleCenter;
         }
@@ -159,17 +149,13 @@ namespace UnityEngine
         public GUIStyle label { get; set; }
         public GUIStyle button { get; set; }
         public GUIStyle toggle { get; set; }
-        public GUIStyle textField { get; set; }
-        public GUIStyle window { get; set; }
-        public GUIStyle horizontalSlider { get; set; }
-        public GUIStyle horizontalSliderThumb { get; set; }
         public GUIStyle[] customStyles { get { return custom; } set { custom = value ?? new GUIStyle[0]; byName.Clear(); } }
 
         public GUIStyle FindStyle(string styleName)
         {
             if (string.IsNullOrEmpty(styleName)) return null;
             if (byName.TryGetValue(styleName, out var s)) return s;
-            s = custom.Concat(new[] { box, label, button, toggle, textField, window, horizontalSlider, horizontalSliderThumb })
+            s = custom.Concat(new[] { box, label, button, toggle })
                 .FirstOrDefault(c => c != null && string.Equals(c.name, styleName, StringComparison.OrdinalIgnoreCase));
             if (s != null) byName[styleName] = s;
             return s;

@@ -21,15 +21,5 @@ namespace UnityEngine
         }
         // min and max both included.
         public static float Range(float min, float max) { return min + (max - min) * value; }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 p;
-                do p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (p.sqrMagnitude > 1f);
-                return p;
-            }
-        }
     }
 }

@@ -16,12 +16,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string root, data, persistent, cache, streaming;
+        static string root, data, persistent;
 
         public static bool isPlaying { get; set; } = true;
-        public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         // Host side: the folder the data folders are made in (default: a folder in the system temp dir for this run).
         public static string rootPath
@@ -31,15 +29,11 @@ namespace UnityEngine
         }
         public static string dataPath { get { return Folder(data, "Data"); } set { data = value; } }
         public static string persistentDataPath { get { return Folder(persistent, "PersistentData"); } set { persistent = value; } }
-        public static string temporaryCachePath { get { return Folder(cache, "TemporaryCache"); } set { cache = value; } }
-        public static string streamingAssetsPath { get { return Folder(streaming, Path.Combine("Data", "StreamingAssets")); } set { streaming = value; } }
 
         public static void OpenURL(string url) { PlayerLoop.Write("Application.OpenURL: " + url); }
         public static void Quit() { PlayerPrefs.SaveIfLoaded(); PlayerLoop.Write("Application.Quit"); }
         public static void LoadLevel(string name) { PlayerLoop.Write("Application.LoadLevel: " + name); }
         public static void LoadLevel(int index) { PlayerLoop.Write("Application.LoadLevel: " + index); }
-        public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(); }
-        public static AsyncOperation LoadLevelAsync(int index) { LoadLevel(index); return new AsyncOperation(); }
 
         static string Folder(string set, string sub)
         {

@@ -36,7 +36,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { return Prefs.floats.TryGetValue(key, out var v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Prefs.strings.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return Prefs.ints.ContainsKey(key) || Prefs.floats.ContainsKey(key) || Prefs.strings.ContainsKey(key); }
         public static void DeleteKey(string key) { Prefs.ints.Remove(key); Prefs.floats.Remove(key); Prefs.strings.Remove(key); }
         public static void DeleteAll() { store = new Store(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }

@@ -4,15 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
-using System.Security.Cryptography;
-using System.Text;
 
 namespace UnityEngine
 {
     public static class SystemInfo
     {
-        static string model, id;
+        static string model;
 
         public static string deviceModel
         {
@@ -24,17 +21,6 @@ namespace UnityEngine
             }
             set { model = value; }
         }
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                if (id != null) return id;
-                string seed = Read("/etc/machine-id") ?? Environment.MachineName;
-                return id = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(seed))).ToLowerInvariant();
-            }
-            set { id = value; }
-        }
-        public static string operatingSystem { get; set; } = RuntimeInformation.OSDescription;
 
         static string Read(string path)
         {

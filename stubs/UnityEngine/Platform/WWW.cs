@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWW and WWWForm (Unity's engine is not available here): real HTTP through HttpClient in the background, and file://.
+// Stand-in for UnityEngine.WWW (Unity's engine is not available here): real HTTP through HttpClient in the background, and file://.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +22,6 @@ namespace UnityEngine
         long received, total = -1;
 
         public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -59,7 +58,6 @@ namespace UnityEngine
         public bool isDone { get { return task.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
         public float progress { get { return isDone ? 1f : total > 0 ? (float)Interlocked.Read(ref received) / total : 0f; } }
-        public int bytesDownloaded { get { return (int)Interlocked.Read(ref received); } }
         public string error { get { return isDone ? failure : null; } }
         public byte[] bytes { get { return isDone ? data : new byte[0]; } }
         public Dictionary<string, string> responseHeaders { get { return isDone ? headers : new Dictionary<string, string>(); } }
@@ -184,54 +182,5 @@ namespace UnityEngine
             total = received = data.Length;
         }
         static string UnEscapePath(string s) { return Uri.UnescapeDataString(s); }
-    }
-
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, byte[]>> fields = new List<KeyValuePair<string, byte[]>>();
-        readonly List<Tuple<string, string, byte[], string>> files = new List<Tuple<string, string, byte[], string>>();
-        readonly string boundary = "----UnityStandIn" + Guid.NewGuid().ToString("N").Substring(0, 20);
-
-        public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
-        public void AddField(string fieldName, string value, Encoding e) { fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? ""))); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            files.Add(Tuple.Create(fieldName, fileName ?? fieldName + ".dat", contents ?? new byte[0], mimeType ?? "application/octet-stream"));
-        }
-
-        public Dictionary<string, string> headers
-        {
-            get
-            {
-                return new Dictionary<string, string>
-                { ["Content-Type"] = files.Count > 0 ? "multipart/form-data; boundary=\"" + boundary + "\"" : "application/x-www-form-urlencoded" };
-            }
-        }
-
-        public byte[] data
-        {
-            get
-            {
-                if (files.Count == 0)
-                    return Encoding.ASCII.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.Value)))));
-                var body = new MemoryStream();
-                void Put(string s) { var b = Encoding.UTF8.GetBytes(s); body.Write(b, 0, b.Length); }
-                foreach (var f in fields)
-                {
-                    Put("--" + boundary + "\r\nContent-Type: text/plain; charset=\"utf-8\"\r\nContent-disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n");
-                    body.Write(f.Value, 0, f.Value.Length); Put("\r\n");
-                }
-                foreach (var f in files)
-                {
-                    Put("--" + boundary + "\r\nContent-Type: " + f.Item4 + "\r\nContent-disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item2 + "\"\r\n\r\n");
-                    body.Write(f.Item3, 0, f.Item3.Length); Put("\r\n");
-                }
-                Put("--" + boundary + "--\r\n");
-                return body.ToArray();
-            }
-        }
     }
 }

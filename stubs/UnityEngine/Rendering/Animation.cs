@@ -7,17 +7,13 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum AnimationCullingType { AlwaysAnimate, BasedOnRenderers, BasedOnClipBounds, BasedOnUserBounds }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum AnimationBlendMode { Blend, Additive }
 
     public class AnimationClip : Object
     {
         public AnimationClip() { name = ""; }
         // Settable here so that a view can give a clip its length (Unity reads it from the curves).
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public sealed class AnimationState
@@ -41,9 +37,6 @@ namespace UnityEngine
         public AnimationClip clip { get; private set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public WrapMode wrapMode { get; set; }
-        public float weight { get; set; }
-        public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
 
         WrapMode Effective { get { return wrapMode != WrapMode.Default ? wrapMode : owner != null && owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once; } }
         // Time runs at `speed` while the state is enabled; a Once state that reaches its end stops and rewinds, as in Unity.
@@ -58,11 +51,10 @@ namespace UnityEngine
         }
         public bool enabled { get { Advance(); return playing; } set { Advance(); playing = value; } }
         public float time { get { Advance(); return stored; } set { Advance(); stored = value; } }
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
         public float speed { get { return speedValue; } set { Advance(); speedValue = value; } }
 
-        internal void Start() { Advance(); playing = true; weight = 1f; }
-        internal void Stop() { playing = false; stored = 0f; weight = 0f; }
+        internal void Start() { Advance(); playing = true; }
+        internal void Stop() { playing = false; stored = 0f; }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -71,10 +63,8 @@ namespace UnityEngine
         AnimationClip clipValue;
         internal override void ResetAfterClone() { states = states.Select(s => s.CopyFor(this)).ToList(); }
 
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationCullingType cullingType { get; set; }
-        public bool animatePhysics { get; set; }
         // The default clip; setting it also adds its state.
         public AnimationClip clip
         {
@@ -89,32 +79,18 @@ namespace UnityEngine
             states.RemoveAll(s => s.name == newName);
             states.Add(new AnimationState(this, clip, newName));
         }
-        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
-        public void RemoveClip(AnimationClip clip) { states.RemoveAll(s => s.clip == clip); }
-        public int GetClipCount() { return states.Count; }
 
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
-        public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 
-        public bool Play() { return Play(PlayMode.StopSameLayer); }
-        public bool Play(PlayMode mode) { return clipValue != null && Play(clipValue.name, mode); }
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(string animation, PlayMode mode)
+        public bool Play() { return clipValue != null && Play(clipValue.name); }
+        bool Play(string animation)
         {
             var state = this[animation];
             if (state == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
-            foreach (var s in states) if (s != state && (mode == PlayMode.StopAll || s.layer == state.layer)) s.Stop();
+            foreach (var s in states) if (s != state) s.Stop();
             state.Start();
             return true;
         }
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public void Stop() { foreach (var s in states) s.Stop(); }
-        public void Stop(string name) { var s = this[name]; if (s != null) s.Stop(); }
-        public void Rewind() { foreach (var s in states) s.time = 0f; }
-        public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0f; }
-        public void Sample() { }
 
         internal override string Shown()
         {

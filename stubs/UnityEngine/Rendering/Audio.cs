@@ -5,7 +5,6 @@ using System;
 namespace UnityEngine
 {
     public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
-    public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
 
     public sealed class AudioClip : Object
     {
@@ -21,10 +20,6 @@ namespace UnityEngine
         public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? samples / (float)frequency : 0f; } }
-        public bool isReadyToPlay { get { return true; } }
-        public AudioDataLoadState loadState { get { return AudioDataLoadState.Loaded; } }
-        public bool LoadAudioData() { return true; }
-        public bool UnloadAudioData() { return true; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return Create(name, lengthSamples, channels, frequency, false, stream, null, null); }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream, PCMReaderCallback pcmreadercallback) { return Create(name, lengthSamples, channels, frequency, false, stream, pcmreadercallback, null); }
@@ -64,14 +59,6 @@ namespace UnityEngine
             Array.Copy(d, start, buffer, 0, n);
             return true;
         }
-        public bool SetData(float[] buffer, int offsetSamples)
-        {
-            var d = Samples();
-            int start = offsetSamples * channels, n = Math.Max(0, Math.Min(buffer.Length, d.Length - start));
-            if (start < 0 || start > d.Length) return false;
-            Array.Copy(buffer, 0, d, start, n);
-            return true;
-        }
     }
 
     public class AudioSource : Behaviour
@@ -83,11 +70,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
-        public int priority { get; set; } = 128;
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
 
@@ -113,11 +95,6 @@ namespace UnityEngine
             get { Advance(); return position; }
             set { Advance(); position = Mathf.Clamp(value, 0f, clipValue != null ? clipValue.length : 0f); }
         }
-        public int timeSamples
-        {
-            get { return clipValue == null ? 0 : (int)(time * clipValue.frequency); }
-            set { if (clipValue != null) time = value / (float)clipValue.frequency; }
-        }
         public bool isPlaying { get { Advance(); return playing && !paused; } }
 
         public void Play()
@@ -129,7 +106,6 @@ namespace UnityEngine
         }
         public void Stop() { playing = paused = false; position = 0f; }
         public void Pause() { Advance(); paused = true; }
-        public void UnPause() { Advance(); paused = false; }
 
         internal override string Shown()
         {

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Color = 2, Depth = 3, Nothing = 4 }
     [System.Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
     public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
 
@@ -20,26 +19,14 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public TransparencySortMode transparencySortMode { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool hdr { get; set; }
 
         public static Camera current { get; private set; }
-        public static Camera main
-        {
-            get
-            {
-                var all = Enabled().ToList();
-                return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault();
-            }
-        }
         public static Camera[] allCameras { get { return Enabled().ToArray(); } }
-        public static int allCamerasCount { get { return Enabled().Count(); } }
         static IEnumerable<Camera> Enabled()
         {
             return PlayerLoop.SceneObjects().Where(g => g.activeInHierarchy)
@@ -59,7 +46,6 @@ namespace UnityEngine
             }
             set { float w = TargetWidth, h = TargetHeight; rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h); }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect
         {
@@ -79,7 +65,6 @@ namespace UnityEngine
             }
             set { projectionValue = value; }
         }
-        public void ResetProjectionMatrix() { projectionValue = null; }
         // Camera space is right-handed and looks down -Z (OpenGL), as in Unity; scale of the transform is ignored.
         public Matrix4x4 worldToCameraMatrix
         {
@@ -90,7 +75,6 @@ namespace UnityEngine
             }
             set { worldToCameraValue = value; }
         }
-        public void ResetWorldToCameraMatrix() { worldToCameraValue = null; }
         public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
 
         public Vector3 WorldToViewportPoint(Vector3 position)

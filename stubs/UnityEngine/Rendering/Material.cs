@@ -7,7 +7,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
         Shader(string shaderName) { name = shaderName; }
         public static Shader Find(string name)
@@ -17,15 +16,8 @@ namespace UnityEngine
             if (!found.TryGetValue(name, out s) || !s) found[name] = s = new Shader(name);
             return s;
         }
-        public bool isSupported { get { return true; } }
         // The queue the shader's tags would give: Transparent shaders draw at 3000, others at 2000 (Geometry).
         public int renderQueue { get { return name.StartsWith("Transparent/") || name.StartsWith("Particles/") ? 3000 : 2000; } }
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
-            return id;
-        }
     }
 
     public class Material : Object
@@ -35,7 +27,6 @@ namespace UnityEngine
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-        HashSet<string> keywords = new HashSet<string>();
         int queue = -1;
         Shader shaderValue;
 
@@ -54,15 +45,8 @@ namespace UnityEngine
             textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets);
             scales = new Dictionary<string, Vector2>(source.scales);
-            keywords = new HashSet<string>(source.keywords);
         }
         internal override void ResetAfterClone() { CopyFrom(this); }
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            var s = shaderValue; int q = queue;
-            CopyFrom(mat);
-            shaderValue = s; queue = q;
-        }
 
         public Shader shader { get { return shaderValue; } set { shaderValue = value; } }
         public int renderQueue
@@ -84,7 +68,6 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color value) { vectors[propertyName] = value; }
         public Color GetColor(string propertyName) { Vector4 v; return vectors.TryGetValue(propertyName, out v) ? (Color)v : new Color(0f, 0f, 0f, 0f); }
         public void SetVector(string propertyName, Vector4 value) { vectors[propertyName] = value; }
-        public Vector4 GetVector(string propertyName) { Vector4 v; return vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
         public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
         public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
         public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
@@ -95,10 +78,6 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
         public void SetTextureScale(string propertyName, Vector2 value) { scales[propertyName] = value; }
         public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
-
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
         // What `tree` shows of the properties set beyond the colour: textures, other colours, floats, texture offsets and scales.
         internal string Shown()

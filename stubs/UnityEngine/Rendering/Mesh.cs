@@ -65,7 +65,6 @@ namespace UnityEngine
             RecalculateBounds();
         }
         public void SetTriangles(List<int> triangles, int submesh) { SetTriangles(triangles.ToArray(), submesh); }
-        public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
         int[] CheckedTriangles(int[] t)
         {
             t = Copy(t);
@@ -100,8 +99,6 @@ namespace UnityEngine
                 + (cols.Length > 0 ? " colors " + string.Join(" ", cols.Distinct().Select(ShownText.C)) : "");
         }
         public void Optimize() { }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
         {

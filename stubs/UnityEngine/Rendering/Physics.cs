@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics, colliders and rigidbodies (Unity's engine is not available here):
+// Stand-in for UnityEngine.Physics, colliders and Rigidbody2D (Unity's engine is not available here):
 // ray-casts against the colliders' boxes in world space; nothing is simulated.
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum ForceMode2D { Force, Impulse }
 
     public struct RaycastHit
     {
@@ -16,7 +14,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public static class Physics
@@ -25,7 +22,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = -1;
         public static bool queriesHitTriggers { get; set; } = true;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -78,7 +74,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { for (var t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         // A ray that starts inside the collider does not hit it, as in Unity.
         public virtual bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default(RaycastHit); return false; }
@@ -146,52 +141,5 @@ namespace UnityEngine
         internal override string Shown() { return "center " + center + " size " + size + (enabled ? "" : " (disabled)") + (isTrigger ? " trigger" : ""); }
     }
 
-    public class Rigidbody : Component
-    {
-        bool sleeping;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            sleeping = false;
-            if (mode == ForceMode.Impulse) velocity += force / mass;
-            else if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-            else velocity += force * Time.fixedDeltaTime / mass;
-        }
-        public void MovePosition(Vector3 p) { position = p; }
-        public void MoveRotation(Quaternion r) { rotation = r; }
-        internal override string Shown() { return "velocity " + velocity + (isKinematic ? " kinematic" : "") + (sleeping ? " sleeping" : ""); }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        bool sleeping;
-        public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
-        public float gravityScale { get; set; } = 1f;
-        public bool isKinematic { get; set; }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
-        public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
-        public bool IsAwake() { return !sleeping; }
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            sleeping = false;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * Time.fixedDeltaTime / mass;
-        }
-        internal override string Shown() { return "velocity " + velocity + (isKinematic ? " kinematic" : "") + (sleeping ? " sleeping" : ""); }
-    }
+    public class Rigidbody2D : Component { }
 }

@@ -14,10 +14,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         internal bool seen;
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool castShadows { get; set; } = true;
-        public bool receiveShadows { get; set; } = true;
 
         // The first use of `material`/`materials` replaces each shared material by this renderer's own copy, once, as in Unity.
         Material Own(int i)
@@ -97,8 +93,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
         internal override bool LocalBounds(out Bounds b)
         {
             b = sharedMesh != null ? sharedMesh.bounds : default(Bounds);
@@ -128,7 +122,6 @@ namespace UnityEngine
                 while (points.Count < n) points.Add(Vector3.zero);
             }
         }
-        public int numPositions { get { return positionCount; } set { positionCount = value; } }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position)
         {
@@ -140,14 +133,6 @@ namespace UnityEngine
             if (index < 0 || index >= points.Count) { Debug.LogError("LineRenderer.GetPosition index out of bounds!"); return Vector3.zero; }
             return points[index];
         }
-        public void SetPositions(Vector3[] positions) { for (int i = 0; i < Mathf.Min(positions.Length, points.Count); i++) points[i] = positions[i]; }
-        public int GetPositions(Vector3[] positions)
-        {
-            int n = Mathf.Min(positions.Length, points.Count);
-            for (int i = 0; i < n; i++) positions[i] = points[i];
-            return n;
-        }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
         public override Bounds bounds

@@ -12,7 +12,6 @@ namespace UnityEngine
         ETC2_RGB = 45, ETC2_RGBA8 = 47, RG16 = 62, R8 = 63
     }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
 
     public class Texture : Object
@@ -20,9 +19,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     public class Texture2D : Texture
@@ -49,7 +45,6 @@ namespace UnityEngine
         public override int width { get { return w; } set { Allocate(value, h, fmt, mips); } }
         public override int height { get { return h; } set { Allocate(w, value, fmt, mips); } }
         public TextureFormat format { get { return fmt; } }
-        public int mipmapCount { get { return mips ? (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(w, h)), 2)) + 1 : 1; } }
 
         bool HasAlpha
         {
@@ -79,22 +74,12 @@ namespace UnityEngine
             return c;
         }
 
-        int Wrap(int v, int size)
-        {
-            if (size == 0) return 0;
-            if (wrapMode == TextureWrapMode.Clamp) return Mathf.Clamp(v, 0, size - 1);
-            int m = ((v % size) + size) % size;
-            if (wrapMode == TextureWrapMode.Mirror && ((v < 0 ? -v - 1 : v) / size) % 2 == 1) m = size - 1 - m;
-            return m;
-        }
         void CheckRect(int x, int y, int bw, int bh)
         {
             if (x < 0 || y < 0 || bw < 0 || bh < 0 || x + bw > w || y + bh > h)
                 throw new ArgumentException("Texture rectangle is out of bounds (" + x + " + " + bw + " > " + w + " or " + y + " + " + bh + " > " + h + ")");
         }
 
-        public Color GetPixel(int x, int y) { return w == 0 || h == 0 ? new Color() : px[Wrap(y, h) * w + Wrap(x, w)]; }
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) px[y * w + x] = Store(color); }
         public Color[] GetPixels() { return (Color[])px.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -111,8 +96,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) px[(y + j) * w + x + i] = Store(colors[j * blockWidth + i]);
         }
-        public Color32[] GetPixels32() { return px.Select(c => (Color32)c).ToArray(); }
-        public void SetPixels32(Color32[] colors) { SetPixels(colors.Select(c => (Color)c).ToArray()); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -163,7 +146,6 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        bool created;
 
         internal RenderTexture() : this(256, 256, 24) { }
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
@@ -174,14 +156,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public int antiAliasing { get; set; } = 1;
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; }
-        public bool IsCreated() { return created; }
-        public void DiscardContents() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            return new RenderTexture(width, height, depthBuffer, format);
-        }
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
+        public void Release() { }
     }
 }
