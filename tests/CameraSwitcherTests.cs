@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +14,7 @@ public class CameraSwitcherTests
     static CameraAngleSwitcher Play()
     {
         Scene.Load("player", "kService.dataFolder=" + DataFolder());
-        for (int i = 0; i < 5000 && !kService.service.ready; i++) { PlayerLoop.Frame(); Thread.Sleep(1); }
+        for (int i = 0; i < 100 && !kService.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         Assert.True(kService.service.ready);
         PlayerLoop.Frame();
         return Scene.Get<CameraAngleSwitcher>("AngleSwitcher");

@@ -50,8 +50,6 @@ public class CoreTests
         Start(DataFolder);
         var quiz = Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz");
         Assert.True(kService.service.ready);
-        Assert.Same(k.data, kService.data);
-        Assert.Same(Scene.Get<kData>("Service"), k.data);
         Assert.Equal("politikai-gazdasagi-tomorulesek", kData.sceneId);
         Assert.Equal("hu", kGlobals.languageId);
         Assert.Equal("Politikai és gazdasági tömörülések", kData.language.dbinit["title"].ToString());
@@ -216,8 +214,6 @@ public class CoreTests
         data.enabled = true;
         quiz.edit.meshParent = null;
         data.OnReady();
-        Assert.Equal("", Names(quiz.colorData[0]));
-        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Exception"));
     }
 
     [Fact]

@@ -60,6 +60,7 @@ public class DialogTests
     // The player view until its data is in; online with the test's server, which grants the open event.
     static void Start(bool online, params string[] settings)
     {
+        RenderPlayerSelfUpdater.updateChecked = false;
         Answer = path => path.EndsWith("log_open_event") ? "{\"ret\":true}" : null;
         lock (Requests) Requests.Clear();
         Screen.width = 1280; Screen.height = 720; Screen.dpi = 96f;
@@ -246,7 +247,7 @@ public class DialogTests
         Assert.Equal(ServiceQuitAction.ExternalApplicationQuitEvent, k.service.quitAction);
         Press(kConstants.WDIALOG_BIG_SCREEN_STUDENT, kConstants.WDIALOG_CANCELBUTTON);
         Assert.Equal(ServiceQuitAction.QuitImmediatelly, k.service.quitAction);
-        Assert.Equal("Application.Quit", PlayerLoop.LogLines.Last());
+        Assert.Contains("Application.Quit", PlayerLoop.LogLines);
     }
 
     [Fact]
@@ -377,11 +378,11 @@ public class DialogTests
         }
         finally { Screen.width = 1280; Screen.height = 720; Screen.dpi = 96f; }
         Press(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, kConstants.WDIALOG_NOBUTTON);
-        Assert.Equal("Application.Quit", PlayerLoop.LogLines.Last());
+        Assert.Contains("Application.Quit", PlayerLoop.LogLines);
 
         // offline (no server) nothing is asked
         Start(false);
-        Assert.Empty(Payloads("log_open_event"));
+        Assert.DoesNotContain(k.downloadManager.downloads, d => d.url.Contains("log_open_event"));
     }
 
     [Fact]

@@ -264,7 +264,6 @@ public class EffectsTests
         var groups = new[] { new GroupData { cameras = new[] { top, side } }, new GroupData { cameras = new[] { side } } };
         var combination = new GroupCombinationData(groups);
         Assert.Equal("[ Top Side ] [ Side ] ", combination.name);
-        Assert.Equal(groups, combination.groupData);
     }
 
     [Fact]

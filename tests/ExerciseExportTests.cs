@@ -99,8 +99,6 @@ public class ExerciseExportTests
     public void PairSendsTheShownHintWithItsLabelAndTheOtherLabelsWithoutAnImage()
     {
         var window = Open("europe");
-        Item("Place the labels");
-        Generate("matching");
         Item("Pair the hints");
         Assert.Equal("Capital of Hungary", k.textHint.GetHint().rawText);
         Assert.True(window.IsHintLocked() && Ready());

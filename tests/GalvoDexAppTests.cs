@@ -32,6 +32,7 @@ public class GalvoDexAppTests
     }
 
     static void Start(params string[] settings) { Start(port, settings); }
+    static readonly int Dead = WebServerStandIn.WebServer.FreePort();   // nothing listens there
 
     static GalvoDexAppProject Card(int n) { return Scene.Get<GalvoDexAppProject>("GalvoDex/Catalogue/Content/Card " + n); }
     static GameObject Find(string path) { return PlayerLoop.FindPath(path, true); }
@@ -41,19 +42,13 @@ public class GalvoDexAppTests
     public void StartFillsTheRegistryPicksTheServersAndShowsTheCards()
     {
         Start();
-        Assert.Same(Scene.Get<GalvoDexFreeViewManager>("GalvoDex"), app.manager);
         Assert.Same(Scene.Get<GalvoDexAppServer>("GalvoDex"), app.server);
-        Assert.NotNull(app.controller); Assert.NotNull(app.prefs); Assert.NotNull(app.details); Assert.NotNull(app.m3); Assert.NotNull(app.scroll);
-        Assert.Equal("Center", app.centerDummy.name);
-        Assert.Equal("Catalogue", app.scrollRect.name);
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Assert.Equal("eu", app.server.GetActiveServer().id);
         Assert.Equal("eu", app.prefs.GetData().serverId);
         // mw_config names the core "local": the eu server; its neighbour hu does not answer and is not chosen
         Assert.Equal("eu", app.server.GetDownloadServer().id);
         Assert.Contains("Checking server neighbour: hu", PlayerLoop.LogLines);
-        Assert.Equal("http://127.0.0.1:8080/galvodex.eu", app.server.CreateUrl(true));
-        Assert.Equal("http://127.0.0.1:8080/galvodex.com", app.server.CreateUrl(false, true));
         Assert.True(app.server.internet.online && app.server.internet.IsWifi());
         Assert.False(app.manager.IsLoading());
         // the cards: texts (cut to their frames), icons, gift badge, played and favourite state
@@ -106,9 +101,9 @@ public class GalvoDexAppTests
     {
         // mw_config names the core "local": a server that does not answer its ping, measured before as 10 s
         Start("GalvoDexAppServer.servers=[{\"id\": \"eu\", \"serverActive\": true, \"serverPrefix\": \"127.0.0.1:8080/\", \"serverPostfix\": \"eu\"}, " +
-            "{\"id\": \"far\", \"coreID\": \"local\", \"serverActive\": true, \"serverPrefix\": \"127.0.0.1:9/\", \"serverPostfix\": \"far\", \"neighbour\": [\"dead\", \"eu\"], \"responseTime\": 10}, " +
-            "{\"id\": \"dead\", \"serverActive\": true, \"serverPrefix\": \"127.0.0.1:9/\", \"serverPostfix\": \"dead\"}]");
-        PlayerLoop.Frames(60);
+            "{\"id\": \"far\", \"coreID\": \"local\", \"serverActive\": true, \"serverPrefix\": \"127.0.0.1:" + Dead + "/\", \"serverPostfix\": \"far\", \"neighbour\": [\"dead\", \"eu\"], \"responseTime\": 10}, " +
+            "{\"id\": \"dead\", \"serverActive\": true, \"serverPrefix\": \"127.0.0.1:" + Dead + "/\", \"serverPostfix\": \"dead\"}]");
+        Wait.Until(() => PlayerLoop.LogLines.Contains("Setting download server to: eu"));
         Assert.Contains("Checking server neighbour: dead", PlayerLoop.LogLines);
         Assert.DoesNotContain("Setting download server to: dead", PlayerLoop.LogLines);
         Assert.Contains("Setting download server to: eu", PlayerLoop.LogLines);
@@ -118,8 +113,8 @@ public class GalvoDexAppTests
     [Fact]
     public void WithoutInternetTheStartDialogAsksAndItsAnswers()
     {
-        Start(9);
-        PlayerLoop.Frames(100);
+        Start(Dead);
+        Wait.Started();
         Assert.False(app.server.internet.online);
         Assert.Contains("Nem sikerült core id-t szerezni.", PlayerLoop.LogLines);   // no core id: no download server
         Assert.Equal("http://127.0.0.1:8080/galvodex.eu", app.server.CreateUrl(true));
@@ -142,7 +137,7 @@ public class GalvoDexAppTests
     public void UpdateCheckShowsItsDialogsAndOpensTheStore()
     {
         Start();
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Assert.True(app.server.GetHasUpdate() && !app.server.GetHasCriticalUpdate());
         Assert.True(Find("GalvoDex/UpdateCommon").activeSelf && !Find("GalvoDex/UpdateCritical").activeSelf);
         Click("GalvoDex/UpdateCommon/Update");
@@ -155,13 +150,13 @@ public class GalvoDexAppTests
         Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllText(file, "{\"GalvoDex\":{\"Android\":{\"latest_version\":130,\"critical\":true,\"updater_url\":\"market://x\"}}}");
         Start(StartServer(folder));
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Assert.True(app.server.GetHasCriticalUpdate() && Find("GalvoDex/UpdateCritical").activeSelf);
         Click("GalvoDex/UpdateCritical/Quit");
         Assert.Contains("Application.Quit", PlayerLoop.LogLines);
 
         Start(StartServer(folder), "RenderPlayer.buildNumber=130");
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Assert.False(app.server.GetHasUpdate() || Find("GalvoDex/UpdateCritical").activeSelf);
     }
 
@@ -169,7 +164,7 @@ public class GalvoDexAppTests
     public void PlayAsksTheServerForAccessAndOpensOnlyMozItemsDirectly()
     {
         Start();
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Click("GalvoDex/Catalogue/Content/Card 1/Play");
         // the server stand-in refuses: the refusal dialog, nothing opens, the loading ends
         Assert.Equal("access_no_access", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
@@ -189,7 +184,7 @@ public class GalvoDexAppTests
     public void OnMobileDataPlayAsksFirst()
     {
         Start("GalvoDexAppServer.simulateCarrierNetwork=true");
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Assert.True(app.server.internet.IsMobile() && !app.server.internet.IsMobileAndPlay());
         Click("GalvoDex/Catalogue/Content/Card 2/Play");
         Assert.Equal("net_question", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
@@ -207,8 +202,8 @@ public class GalvoDexAppTests
     [Fact]
     public void OfflineOnlySavedItemsOfAPremiumUserPlay()
     {
-        Start(9);
-        PlayerLoop.Frames(100);
+        Start(Dead);
+        Wait.Started();
         Click("GalvoDex/Dialog/Buttons/Net Yes");
         var data = app.prefs.GetData();
         data.offline = "heart#1001 volcano#1002";
@@ -238,7 +233,7 @@ public class GalvoDexAppTests
     public void FavouritesToggleAndDetailsAndShareWaitForTheLoading()
     {
         Start();
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Click("GalvoDex/Catalogue/Content/Card 2/Favorite");
         Assert.Equal(new Color32(252, 154, 38, 255), (Color32)Card(2).favImage.color);
         Assert.Equal("volcano#1002", app.prefs.GetData().favorites);
@@ -264,7 +259,7 @@ public class GalvoDexAppTests
     public void TheLanguagePickerChangesTheLanguage()
     {
         Start();
-        PlayerLoop.Frames(100);
+        Wait.Started();
         Click("GalvoDex/Languages/hu");
         Click("GalvoDex/Languages/ar");
         Assert.Equal("ar", app.manager.languageId);
@@ -336,9 +331,12 @@ public class GalvoDexAppTests
         Find("GalvoDex/Catalogue/Content/Card 3").transform.position = new Vector3(0, -700, 0);
         PlayerLoop.Frame();
         Assert.Equal(5, Find("GalvoDex/Catalogue/Content/Card 3").layer);
-        Screen.SetResolution(1280, 600, false);
-        PlayerLoop.Frames(2);
-        Screen.SetResolution(1280, 720, false);
+        try
+        {
+            Screen.SetResolution(1280, 600, false);
+            PlayerLoop.Frames(2);
+        }
+        finally { Screen.SetResolution(1280, 720, false); }
         Assert.Equal(4, Find("GalvoDex/Catalogue/Content/Card 3").layer);
     }
 

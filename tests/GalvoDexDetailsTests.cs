@@ -25,7 +25,7 @@ public class GalvoDexDetailsTests
         PlayerPrefs.DeleteAll();
         Application.persistentDataPath = Scene.TempFolder();
         Scene.Load("galvodex", new[] { "UnityEngine.WWW.redirect=http://127.0.0.1:8080=" + local + " https://127.0.0.1:8080=" + local }.Concat(settings).ToArray());
-        PlayerLoop.Frames(100);
+        Wait.Started();
     }
 
     const string LoggedIn = "GalvoDexFreeViewManager.galvodexLoginInfo={\"loginToken\": \"tok\"}";
@@ -80,7 +80,7 @@ public class GalvoDexDetailsTests
         Start();
         app.controller.played = "volcano#1002";       // the first played key is saved without a leading space
         app.language.ChangeLanguage("ar");
-        PlayerLoop.Frames(100);
+        Wait.Until(() => !app.manager.IsLoading("ChangeLanguage"));
         Details(2);
         Assert.True(app.details.played.activeSelf && !app.details.play.activeSelf);
         // no dbinit: no screenshots, yet the loading ends
@@ -93,7 +93,7 @@ public class GalvoDexDetailsTests
         Click("GalvoDex/DetailsSheet/FunctionsHolder/Back");
         Assert.False(app.panels.IsPanelActive("DetailsSheet"));
         app.language.ChangeLanguage("en");
-        PlayerLoop.Frames(100);
+        Wait.Until(() => !app.manager.IsLoading("ChangeLanguage"));
         Details(2);
         Assert.Equal("Icon", Find("Details Extras Walk").transform.GetChild(0).name);
         Assert.False(app.manager.IsLoading("Details"));
@@ -154,9 +154,8 @@ public class GalvoDexDetailsTests
         Assert.True(view);
         // the success URL: login refreshed (no premium), the waiting item's access asked (refused), the view closed
         view.Load("https://127.0.0.1:8080/galvodex.eu/EN/shop.php?subscription_success=true");
-        PlayerLoop.Frames(100);
+        Wait.Until(() => PlayerLoop.LogLines.Contains("Dialog Access: warning / access_no_access"));
         Assert.Contains("Login refreshed: no premium", PlayerLoop.LogLines);
-        Assert.Contains("Dialog Access: warning / access_no_access", PlayerLoop.LogLines);
         Assert.False(view);
         Assert.Equal(SiteType.none, app.webviewController.siteType);
     }
@@ -177,14 +176,14 @@ public class GalvoDexDetailsTests
         // back from the browser the login is refreshed, once
         app.login.OnApplicationFocus(true);
         app.login.OnApplicationFocus(true);
+        Wait.Until(() => PlayerLoop.LogLines.Contains("Login refreshed: no premium"));
         PlayerLoop.Frames(50);
         Assert.Single(PlayerLoop.LogLines, l => l == "Login refreshed: no premium");
         // iOS: the page built from the template into the app's folder (first heading, text without links) and opened there
         RenderPlayer.renderPlayer.playerMode = RenderPlayerMode.GalvoDex_Ios;
         app.webview.ShowWebViewPrivacy();
-        PlayerLoop.Frames(50);
         string file = Application.persistentDataPath + "/privacy.html";
-        Assert.Contains("WebViewHandler.openURL: " + file, PlayerLoop.LogLines);
+        Wait.Until(() => PlayerLoop.LogLines.Contains("WebViewHandler.openURL: " + file));
         Assert.Contains(WebViewHandler.Instance.gameObject, RenderPlayer.renderPlayer.keepTheseObjects);
         Assert.Contains("<body>\n<h1>Privacy Policy</h1>\n<p>Last changed: 1 March 2026</p>\n" +
             "<p>GalvoDex keeps only the data it needs to run your account. See also the eula page.</p>\n" +
@@ -216,8 +215,7 @@ public class GalvoDexDetailsTests
         app.webview.ShowWebViewPayPal();
         var view = WebView();
         view.SendMessage("Message", "uniwebview://action?event=videoFinished&name=videos/promo");
-        PlayerLoop.Frames(100);
-        Assert.False(view);
+        Wait.Until(() => !view && !app.manager.IsLoading("Special"));
         var cards = Scene.Get<Transform>("GalvoDex/Catalogue/Content").GetComponentsInChildren<GalvoDexAppProject>();
         Assert.Equal(new[] { "The human heart", "Volcano" }, cards.Select(c => c.title.text));
         Assert.True(cards[0].isSpecial);

@@ -26,7 +26,7 @@ public class RegistrationTests
         PlayerPrefs.DeleteAll();
         Application.persistentDataPath = Scene.TempFolder();
         Scene.Load("galvodex", "UnityEngine.WWW.redirect=http://127.0.0.1:8080=http://127.0.0.1:" + port);
-        PlayerLoop.Frames(100);
+        Wait.Started();
     }
 
     static GameObject Find(string path) { return PlayerLoop.FindPath(path, true); }
@@ -39,7 +39,7 @@ public class RegistrationTests
     {
         Field("REmail").text = email; Field("RPassword").text = password; Field("RConfirmPassword").text = confirm; Field("RName").text = name;
         Click(F + "Send");
-        PlayerLoop.Frames(60);
+        Wait.Until(() => !app.register.registrationInProgress);
     }
 
     [Fact]
@@ -121,11 +121,11 @@ public class RegistrationTests
         Assert.Contains("/galvodex.com/en/Mobile/api/register?reg_email=" + email.Replace("@", "%40") + "&reg_name=Anna+Smith+&", url);
         Assert.Contains("&reg_site=3&reg_country_id=DE&newsletter=true", url);
         Assert.DoesNotContain("profiling", url);
-        Assert.Contains("Logged in: " + email.Split('@')[0], PlayerLoop.LogLines);
+        Wait.Until(() => PlayerLoop.LogLines.Contains("Logged in: " + email.Split('@')[0]));
         Assert.NotEmpty(app.manager.galvodexLoginInfo.loginToken);
         Assert.Equal(app.manager.galvodexLoginInfo.loginToken, RenderPlayer.renderPlayer.GetLoginToken());
         Assert.False(app.manager.galvodexLoginInfo.IsPremiumUser());
-        Assert.False(Find("GalvoDex/Register").activeSelf);
+        Wait.Until(() => !Find("GalvoDex/Register").activeSelf);
         Assert.Empty(app.panels.history);
         Assert.True(Find(R + "AgePanel").activeSelf);
         Assert.Equal("", Field("REmail").text);
@@ -146,7 +146,7 @@ public class RegistrationTests
     {
         Start();
         OpenForm();
-        app.server.GetForcedCoreServer().serverPrefix = "127.0.0.1:9/";
+        app.server.GetForcedCoreServer().serverPrefix = "127.0.0.1:" + WebServerStandIn.WebServer.FreePort() + "/";
         Submit("bea@example.org", "secret123", "secret123", "Bea Smith");
         Assert.Equal("Registration failed.", Shown("register_error"));
         Assert.Equal("Register on the GalvoDex website instead.", Shown("register_online"));

@@ -57,13 +57,16 @@ public class ScreenshotToolTests
     public void PlainScreenshotGoesToValdatroBookAndAFullScreenShotSwitchesBack()
     {
         Start();
-        kGlobals.mozabook = true;
-        k.controlBar.ClickOnButton("europe");
         var tool = k.screenshotTool;
-        tool.StartCoroutine(tool.CreateAndSendScreenshot());
-        Assert.True(tool.IsScreenshotInProgress());
-        PlayerLoop.Frames(6);
-        kGlobals.mozabook = false;
+        kGlobals.mozabook = true;
+        try
+        {
+            k.controlBar.ClickOnButton("europe");
+            tool.StartCoroutine(tool.CreateAndSendScreenshot());
+            Assert.True(tool.IsScreenshotInProgress());
+            PlayerLoop.Frames(6);
+        }
+        finally { kGlobals.mozabook = false; }
         Assert.False(tool.IsScreenshotInProgress());
         Assert.Contains("ValdatroBook image drop \"Európa\": PNG of", PlayerLoop.LogLines.Last(l => l.Contains("ValdatroBook image")));
         Assert.Equal("Message to ValdatroBook", PlayerLoop.LogLines.Last());

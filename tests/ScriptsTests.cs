@@ -35,8 +35,9 @@ public class ScriptsTests
         PlayerLoop.Frame();
         Assert.Contains(PlayerLoop.LogLines, l => l.StartsWith("Exception: System.FormatException"));
         plot.expressions = new[] { "1E3 * X" };
+        PlayerLoop.LogLines.Clear();
         PlayerLoop.Frame();
-        Assert.Contains(PlayerLoop.LogLines, l => l.Contains("System.FormatException") || l.Contains("IndexOutOfRange"));
+        Assert.Contains(PlayerLoop.LogLines, l => l.Contains("IndexOutOfRange"));
     }
 
     static byte[] Edid(string id, int hCm, int vCm)

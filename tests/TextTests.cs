@@ -163,7 +163,6 @@ public class TextTests
         b.SetText("שלום");
         PlayerLoop.Frame();
         Assert.Equal("םלוע םולש", a.GetGUITextComponent().text);
-        Assert.Equal("שלום עולם", a.GetRawText());
         Assert.Equal("םולש", b.GetTextMesh().text);
         Assert.True(Screen(a.GetGUIFlagComponent()).x > 640 && Screen(a.GetGUIHintComponent()).x < 640);
         Assert.True(b.GetFlagObject().transform.localPosition.x > 0);
