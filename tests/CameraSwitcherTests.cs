@@ -13,7 +13,7 @@ public class CameraSwitcherTests
     // The player view in play mode, run until the scene's data is in (the skin, and so the icons, come with it).
     static CameraAngleSwitcher Play()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder());
+        Scene.Load("player", "kService.dataFolder=" + DataFolder(), Scene.Offline);
         for (int i = 0; i < 100 && !kService.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         Assert.True(kService.service.ready);
         PlayerLoop.Frame();
@@ -37,7 +37,7 @@ public class CameraSwitcherTests
     {
         try
         {
-            Scene.Load("player", "UnityEngine.Application.isPlaying=false", "CameraAngleSwitcher.groupData=[]");
+            Scene.Load("player", "UnityEngine.Application.isPlaying=false", "CameraAngleSwitcher.groupData=[]", Scene.Offline);
             // a second group of three at known angles, listed out of order: south (0°), north (180°), east (90°)
             var manager = Scene.Get<kCameraManager>("Service");
             manager.cameras = manager.cameras.Concat(new[] { AddCamera("North Top", new Vector3(0, 80, 1), 1), AddCamera("East Top", new Vector3(1, 80, 0), 1) }).ToArray();

@@ -31,7 +31,7 @@ public class CoreTests
     // Starts the player view and runs frames until the scene's data is in (or has failed).
     static void Start(string folder, params string[] settings)
     {
-        Scene.Load("player", new[] { "kService.dataFolder=" + folder }.Concat(settings).ToArray());
+        Scene.Load("player", new[] { "kService.dataFolder=" + folder, Scene.Offline }.Concat(settings).ToArray());
         for (int i = 0; i < 300 && !kService.service.ready && k.data.error == null; i++)
         {
             WWW.WaitForPending(2000);
@@ -44,7 +44,7 @@ public class CoreTests
     [Fact]
     public void ServiceStartLoadsTheSceneDataThenOnReadyFillsTheQuizCategories()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         PlayerLoop.Frame();
         Assert.Equal("", Names(Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz").colorData[0]));
         Start(DataFolder);
@@ -126,7 +126,7 @@ public class CoreTests
     [Fact]
     public void SmallComponentsDrawTheirIconReturnZeroAndCopyTheScreenSize()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         Gizmos.Icons.Clear();
         Scene.Get<kComment>("Misc").OnDrawGizmos();
         Assert.Equal(new KeyValuePair<Vector3, string>(Vector3.zero, "Gizmo Comment"), Gizmos.Icons.Single());
@@ -144,7 +144,7 @@ public class CoreTests
     [Fact]
     public void PathTilingFollowsTheCurrentCamerasDistanceToItsTarget()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         var material = Scene.Get<Renderer>("Paths/Lines").material;
         PlayerLoop.Frame();
         float lerp = (new Vector3(0, 20, -60).magnitude - 10f) / 180f;
@@ -162,7 +162,7 @@ public class CoreTests
     [Fact]
     public void FacingTurnsTheObjectToTheCurrentCameraWithItsAxisLocked()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         var sign = Scene.Get<Transform>("Sign");
         PlayerLoop.Frame();
         var toCamera = new Vector3(0, 20, -60) - sign.position;
@@ -181,7 +181,7 @@ public class CoreTests
     [Fact]
     public void MoleculeTextsFaceTheScreenUnlessOnLayer8OrFacingIsOff()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         var camera = Scene.Get<Transform>("Cameras/Main Camera");
         camera.rotation = Quaternion.Euler(20, 30, 0);
         PlayerLoop.Frame();
@@ -219,7 +219,7 @@ public class CoreTests
     [Fact]
     public void CamerasFlyAndFadeWithTheirEventsAndTheDepthTextureFollows()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         var probe = PlayerLoop.FindPath("Misc", true).AddComponent<CameraEventProbe>();
         var main = Scene.Get<kCameraControl>("Cameras/Main Camera");
         var top = Scene.Get<kCameraControl>("Cameras/Top Camera");
@@ -280,12 +280,12 @@ public class CoreTests
     [Fact]
     public void PathManagerRemovesThePreviewCameraOnlyInPlayMode()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
         Assert.Null(PlayerLoop.FindPath("Camera Path/Preview Camera", true));
         try
         {
             Application.isPlaying = false;
-            Scene.Load("player", "kService.dataFolder=" + DataFolder);
+            Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
             var preview = Scene.Get<Camera>("Camera Path/Preview Camera");
             Assert.True(preview.enabled && preview.targetTexture);
         }

@@ -65,7 +65,7 @@ public class DialogTests
         lock (Requests) Requests.Clear();
         Screen.width = 1280; Screen.height = 720; Screen.dpi = 96f;
         var all = new List<string> { "kService.dataFolder=" + DataFolder, "RenderPlayer.mwid=m1" };
-        if (online) all.Add("RenderPlayer.baseUrl=" + Base);
+        all.Add(online ? "RenderPlayer.baseUrl=" + Base : Scene.Offline);
         Scene.Load("player", all.Concat(settings).ToArray());
         PlayerLoop.FindPath("RenderPlayer", true).AddComponent<DialogEventProbe>();
         Until(() => k.service.ready);
@@ -380,9 +380,18 @@ public class DialogTests
         Press(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, kConstants.WDIALOG_NOBUTTON);
         Assert.Contains("Application.Quit", PlayerLoop.LogLines);
 
-        // offline (no server) nothing is asked
+        // in the scene's own offline mode nothing is asked
         Start(false);
         Assert.DoesNotContain(k.downloadManager.downloads, d => d.url.Contains("log_open_event"));
+    }
+
+    [Fact]
+    public void APlainStartWithNoServerEndsInTheForbiddenDialogWithTheSceneHeld()
+    {
+        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Until(() => Shown(kConstants.WDIALOG_ACCESS_FORBIDDEN));
+        Until(() => Time.timeScale == 0f);
+        Assert.Equal(kConstants.GALVODEX_LOG_OPEN_EVENT_RETRY_COUNT, k.downloadManager.downloads.Count(d => d.url.Contains("log_open_event")));
     }
 
     [Fact]

@@ -11,7 +11,7 @@ public class ExerciseExportTests
     // The player view in English, the exercise window opened by the add-task icon, on the given control button.
     static WindowExerciseExport Open(string button)
     {
-        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), "kData.languageId=en");
+        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), "kData.languageId=en", Scene.Offline);
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         PlayerLoop.Frames(10);
         Press(Control("kControlIcons", "\"[ ] addTask\""));

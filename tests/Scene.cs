@@ -9,9 +9,13 @@ using Xunit;
 // Starts a view as the Player does, on a fresh engine.
 static class Scene
 {
+    // The setting that starts a scene without the server in its own offline mode.
+    public const string Offline = "kGlobals.offlineModeActive=true";
+
     public static void Load(string view, params string[] settings)
     {
         PlayerLoop.Reset();
+        kGlobals.offlineModeActive = false;
         Views.LoadScene(view, settings);
     }
 

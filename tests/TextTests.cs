@@ -20,7 +20,7 @@ public class TextTests
     static void Start()
     {
         kGlobals.skinSize = 1f;
-        Scene.Load(Path.Combine(Project, "tests", "data", "texts", "labels.json"), "kService.dataFolder=" + Path.Combine(Project, "001_Assets", "data", "scene"));
+        Scene.Load(Path.Combine(Project, "tests", "data", "texts", "labels.json"), "kService.dataFolder=" + Path.Combine(Project, "001_Assets", "data", "scene"), Scene.Offline);
         for (int i = 0; i < 300 && !kService.service.ready && k.data.error == null; i++)
         {
             WWW.WaitForPending(2000);

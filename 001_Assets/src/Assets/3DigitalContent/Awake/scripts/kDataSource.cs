@@ -1,12 +1,8 @@
 using UnityEngine;
 
 // Where the scene's web data comes from (k.dataSource): the player's web server, also the server of the logins and
-// access questions. Without a server address the scene runs offline.
+// access questions.
 public partial class kDataSource : MonoBehaviour {
-	public virtual void Awake() {
-		kGlobals.offlineModeActive = kUtils.StringEmpty(GetBaseUrl());
-	}
-
 	public virtual string GetBaseUrl() {
 		return RenderPlayer.renderPlayer ? RenderPlayer.renderPlayer.GetBaseUrl() : string.Empty;
 	}
