@@ -118,7 +118,7 @@ public class GalvoDexAppTests
         Assert.False(app.server.internet.online);
         Assert.Contains("Nem sikerült core id-t szerezni.", PlayerLoop.LogLines);   // no core id: no download server
         Assert.Equal("http://127.0.0.1:8080/galvodex.eu", app.server.CreateUrl(true));
-        Assert.Equal("message_no_internet_start", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal("There is no internet connection. Go on without it? Only the items saved for offline use can be opened.", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
         Find("GalvoDex/Dialog").GetComponent<GalvoDexAppDialogEntity>().MessageReceiver("Dismiss");   // the back key
         Assert.True(app.server.internet.unlimitedDataUsage);
         app.server.internet.unlimitedDataUsage = false;
@@ -167,7 +167,7 @@ public class GalvoDexAppTests
         Wait.Started();
         Click("GalvoDex/Catalogue/Content/Card 1/Play");
         // the server stand-in refuses: the refusal dialog, nothing opens, the loading ends
-        Assert.Equal("access_no_access", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal("You have no access to this scene. Sign in with a premium account to open it.", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
         Assert.DoesNotContain(PlayerLoop.LogLines, l => l.StartsWith("Load3D"));
         Assert.False(app.manager.IsLoading());
         Click("GalvoDex/Dialog/Buttons/Access Ok");
@@ -187,7 +187,8 @@ public class GalvoDexAppTests
         Wait.Started();
         Assert.True(app.server.internet.IsMobile() && !app.server.internet.IsMobileAndPlay());
         Click("GalvoDex/Catalogue/Content/Card 2/Play");
-        Assert.Equal("net_question", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal("You are on mobile data. Downloading the scene may cost you. Do you want to go on?", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal(new[] { "Warning", "Yes", "No" }, new[] { "Title", "Buttons/Net Yes", "Buttons/Net No" }.Select(p => Find("GalvoDex/Dialog/" + p).GetComponentInChildren<Text>().text));
         Assert.False(app.manager.IsLoading("Play"));
         Click("GalvoDex/Dialog/Buttons/Net No");
         Assert.Null(Find("GalvoDex/Dialog"));
@@ -196,7 +197,7 @@ public class GalvoDexAppTests
         Click("GalvoDex/Catalogue/Content/Card 2/Play");
         Click("GalvoDex/Dialog/Buttons/Net Yes");
         Assert.True(app.server.internet.IsMobileAndPlay());
-        Assert.Equal("access_no_access", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal("You have no access to this scene. Sign in with a premium account to open it.", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
     }
 
     [Fact]
@@ -212,14 +213,14 @@ public class GalvoDexAppTests
         Click("GalvoDex/Catalogue/Content/Card 1/Play");
         Assert.Contains("Load3D: heart#1001", PlayerLoop.LogLines);
         Click("GalvoDex/Catalogue/Content/Card 3/Play");
-        Assert.Contains("Toast (3 s): offline_expired", PlayerLoop.LogLines);
+        Assert.Contains("Toast (3 s): This item can't be opened offline: it is not saved for offline use, or your premium has expired.", PlayerLoop.LogLines);
         app.manager.galvodexLoginInfo.premiumUntil = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
         PlayerLoop.LogLines.Clear();
         Click("GalvoDex/Catalogue/Content/Card 2/Play");
-        Assert.Contains("Toast (3 s): offline_expired", PlayerLoop.LogLines);
+        Assert.Contains("Toast (3 s): This item can't be opened offline: it is not saved for offline use, or your premium has expired.", PlayerLoop.LogLines);
         Assert.False(app.manager.IsLoading());
         Click("GalvoDex/Catalogue/Content/Card 2/Details");
-        Assert.Equal("offline_mode_active", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
+        Assert.Equal("Offline mode is on: only the items saved for offline use can be opened.", Scene.Get<Text>("GalvoDex/Dialog/Message").text);
 
         // offline mode off: the play ends without a network
         Click("GalvoDex/Dialog/Buttons/Offline Ok");

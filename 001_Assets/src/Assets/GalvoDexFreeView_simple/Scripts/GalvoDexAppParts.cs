@@ -176,7 +176,7 @@ public partial class GalvoDexAppLang : MonoBehaviour
 // The device's services (Android's toast and quit, tablet size).
 public partial class GalvoDexAndroidUtilities : MonoBehaviour
 {
-	public void PopToast(string textId, int seconds) { RenderSharp.Debug.Log("Toast (" + seconds + " s): " + textId); }
+	public void PopToast(string textId, int seconds) { RenderSharp.Debug.Log("Toast (" + seconds + " s): " + app.language.GetLanguageItem(textId, null)); }
 
 	public void QuitApplication() { Application.Quit(); }
 
@@ -222,8 +222,10 @@ public partial class GalvoDexAppDialog
 		view.name = "Dialog";
 		view.transform.SetParent(app.manager.transform, false);
 		activateDialog = new GalvoDexAppDialog { id = id, dismissable = dismissable, entity = view.GetComponent<GalvoDexAppDialogEntity>() };
-		m3DStatic.FindObject(view, "Title").GetComponent<Text>().text = titleId;
-		m3DStatic.FindObject(view, "Message").GetComponent<Text>().text = messageId;
+		Text title = m3DStatic.FindObject(view, "Title").GetComponent<Text>();
+		title.text = app.language.GetLanguageItem(titleId, title);
+		Text message = m3DStatic.FindObject(view, "Message").GetComponent<Text>();
+		message.text = app.language.GetLanguageItem(messageId, message);
 		GameObject template = m3DStatic.FindObject(view, "Button");
 		foreach (DialogBoxButton b in buttons)
 		{
@@ -231,7 +233,8 @@ public partial class GalvoDexAppDialog
 			button.transform.SetParent(template.transform.parent, false);
 			button.name = b.name;
 			button.SetActive(true);
-			button.GetComponentInChildren<Text>().text = b.textId;
+			Text label = button.GetComponentInChildren<Text>();
+			label.text = app.language.GetLanguageItem(b.textId, label);
 			GalvoDexAppDialogEntityButton entityButton = button.GetComponent<GalvoDexAppDialogEntityButton>();
 			entityButton.button = b;
 			button.GetComponent<Button>().onClick.AddListener(entityButton.OnButtonClicked);
