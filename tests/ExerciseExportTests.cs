@@ -208,6 +208,17 @@ public class ExerciseExportTests
     }
 
     [Fact]
+    public void TheBarsKeyMovesTheCameraToItsButtonsViewAndTheOfferFollowsIt()
+    {
+        var window = Open("intro");
+        Scene.Get<Camera>("Cameras/Top Camera").cullingMask = 1 << 8;
+        Input.Press(KeyCode.Alpha3);
+        PlayerLoop.Frames(60);
+        Assert.Equal("Top Camera", k.cameraManager.GetCurrentCamera().name);
+        Assert.Equal(new[] { false, false, false, true, false }, States(window));
+    }
+
+    [Fact]
     public void TheSubmenuListsTheButtonsOfTheTypeAndSwitchesToThem()
     {
         var window = Open("intro");
