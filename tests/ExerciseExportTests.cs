@@ -8,10 +8,10 @@ using Xunit;
 
 public class ExerciseExportTests
 {
-    // The player view in English, the exercise window opened by the add-task icon, on the given control button.
-    static WindowExerciseExport Open(string button)
+    // The player view in English (or the given language), the exercise window opened by the add-task icon, on the given control button.
+    static WindowExerciseExport Open(string button, string language = "en")
     {
-        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), "kData.languageId=en", Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), "kData.languageId=" + language, Scene.Offline);
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         PlayerLoop.Frames(10);
         Press(Control("kControlIcons", "\"[ ] addTask\""));
@@ -93,6 +93,22 @@ public class ExerciseExportTests
         Assert.Equal(lineX, vienna.GetProperty("pinx1").GetSingle(), 4);
         Assert.Equal(labelX - lineX, vienna.GetProperty("pinx2").GetSingle(), 4);
         Assert.Equal(0, json.GetProperty("answer_2").GetProperty("pinx2").GetSingle());
+    }
+
+    [Fact]
+    public void LabelsTakeTheirTextsFromTheLanguagesDataAndPlaceSendsTheirTranslationIds()
+    {
+        Func<string[]> texts = () => new[] { "Budapest", "Vienna" }.Select(n => Scene.Get<kText2D>("Labels/" + n).GetRawText()).ToArray();
+        Open("europe", "he");
+        Assert.Equal(new[] { "בודפשט", "וינה" }, texts());
+        Open("europe", "hu");
+        Assert.Equal(new[] { "Budapest", "Bécs" }, texts());
+        Assert.Equal("Magyarország fővárosa", Scene.Get<kText2D>("Labels/Budapest").hint);
+        Open("europe");
+        Item("Place the labels");
+        var json = Generate("matching");
+        Assert.Equal("labels.budapest.text", json.GetProperty("answer_0").GetProperty("text_trans_id").GetString());
+        Assert.Equal("labels.eu.text", json.GetProperty("answer_2").GetProperty("text_trans_id").GetString());
     }
 
     [Fact]

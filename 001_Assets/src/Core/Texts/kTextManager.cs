@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 // The skin textures of one kind of labels (Resources/Texts/Text2D or Text3D; blank art here).
@@ -32,8 +33,8 @@ public class kTextResources {
 }
 
 // The text manager (k.textManager): the scene's 2D and 3D labels and lines, their skin textures and fade speed. When the
-// scene's data is in, it sets the labels up and shows those seen by the current camera; after a camera change it shows
-// and hides them for the new camera.
+// scene's data is in, it gives the labels their texts from the language's data, sets them up and shows those seen by the
+// current camera; after a camera change it shows and hides them for the new camera.
 public partial class kTextManager : kAsset {
 	public kText2D[] text2Ds = new kText2D[0];
 	public kText3D[] text3Ds = new kText3D[0];
@@ -56,10 +57,29 @@ public partial class kTextManager : kAsset {
 	}
 
 	public override void Initialize() {
-		foreach (kText2D text in text2Ds) if (text) SetUp(text, text.GetText());
-		foreach (kText3D text in text3Ds) if (text && text.GetTextMesh()) SetUp(text, text.GetTextMesh().text);
+		foreach (kText2D text in text2Ds)
+			if (text) SetUp(text, text.loadFromDataFile ? Load(text, text.GetText(), text.dataType, text.xmlParentIndex, text.xmlChildIndex, text.jsonDataGroupId, text.jsonDataId, text.jsonDataIndex) : text.GetText());
+		foreach (kText3D text in text3Ds)
+			if (text && text.GetTextMesh()) SetUp(text, text.loadFromDataFile ? Load(text, text.GetTextMesh().text, text.dataType, text.xmlParentIndex, text.xmlChildIndex, text.jsonDataGroupId, text.jsonDataId, text.jsonDataIndex) : text.GetTextMesh().text);
 		initialized = true;
 		UpdateTexts();
+	}
+
+	// A label's text and hint from the current language's data: the "text" and "hint" of its dbinit's entry at
+	// "<group id>/<id>" (a list's item at the index), with the translation id "<group id>.<id>"; or the attributes of
+	// the element of its data XML at the parent and child indexes. What the data does not hold stays the view's.
+	string Load(kAsset text, string content, DataType type, int parent, int child, string group, string id, int index) {
+		Dictionary<string, string> entry = new Dictionary<string, string>();
+		if (type == DataType.XML) entry = kData.language.dataXML.children[parent].children[child].attributes;
+		else {
+			JsonData data = kJson.JsonGetData(kData.language.dbinit, group + "/" + id);
+			if (data != null && data.IsArray) data = data[index];
+			foreach (string key in new[] { "text", "hint" }) if (kJson.JsonContainsKey(data, key)) entry[key] = kJson.JsonToString(data[key]);
+			text.SetTranslationId(group + "." + id);
+		}
+		string hint;
+		if (entry.TryGetValue("hint", out hint)) text.SetHint(hint);
+		return entry.TryGetValue("text", out hint) ? hint : content;
 	}
 
 	void SetUp(kAsset text, string content) {
