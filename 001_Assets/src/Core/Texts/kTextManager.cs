@@ -77,9 +77,9 @@ public partial class kTextManager : kAsset {
 			foreach (string key in new[] { "text", "hint" }) if (kJson.JsonContainsKey(data, key)) entry[key] = kJson.JsonToString(data[key]);
 			text.SetTranslationId(group + "." + id);
 		}
-		string hint;
-		if (entry.TryGetValue("hint", out hint)) text.SetHint(hint);
-		return entry.TryGetValue("text", out hint) ? hint : content;
+		string value;
+		if (entry.TryGetValue("hint", out value)) text.SetHint(value);
+		return entry.TryGetValue("text", out value) ? value : content;
 	}
 
 	void SetUp(kAsset text, string content) {
