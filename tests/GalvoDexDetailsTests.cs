@@ -130,6 +130,31 @@ public class GalvoDexDetailsTests
     }
 
     [Fact]
+    public void PlayOpensTheScenesBundleASavedOneOpensOfflineAndAMissingOneFails()
+    {
+        Start("GalvoDexFreeViewManager.galvodexLoginInfo={\"loginToken\": \"tok\", \"premiumUntil\": \"2999-01-01\"}");
+        Click("GalvoDex/Catalogue/Content/Card 3/Play");
+        Assert.Contains("Application.LoadLevel: giza", PlayerLoop.LogLines);
+        Assert.True(RenderPlayer.renderPlayer.GetWwwLoadTime() > 0 && RenderPlayer.renderPlayer.GetBundleLoadTime() > 0);
+        // saved for offline use with its bundle, then opened from that copy without the internet
+        Details(1);
+        Click("GalvoDex/DetailsSheet/FunctionsHolder/OfflineSaveButtonDownload");
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "scenes/heart/heart.a3d")));
+        app.server.internet.online = false;
+        Click("GalvoDex/Catalogue/Content/Card 1/Play");
+        Assert.Contains("Application.LoadLevel: heart", PlayerLoop.LogLines);
+        Assert.StartsWith("file://", k.downloadManager.downloads.Last().url);
+
+        // a scene whose bundle the server lacks: the failure's details and the load-failed dialog
+        Scene.Load("player", "kService.dataFolder=" + Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../data/scene")), Scene.Offline, "RenderPlayer.baseUrl=" + local + "/galvodex.eu");
+        Wait.Until(() => k.service.ready);
+        k.service.SendMessageToRenderPlayer("LoadBundle", new object[] { "scenes/volcano", "volcano" });
+        Wait.Until(() => k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_LOAD_FAILED_WINDOW) != null);
+        Assert.Contains("scenes/volcano/volcano.a3d", RenderPlayer.renderPlayer.bundleLoadFailedDisplay.details);
+        Assert.DoesNotContain(PlayerLoop.LogLines, l => l.Contains("LoadLevel: volcano"));
+    }
+
+    [Fact]
     public void ThePayPalShopNeedsALoginAndOnlyTheSuccessUrlCounts()
     {
         Start();

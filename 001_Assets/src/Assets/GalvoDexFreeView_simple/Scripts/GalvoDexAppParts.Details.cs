@@ -2,6 +2,7 @@
 // special main page, offline saving and URL parameters.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -126,7 +127,7 @@ public partial class GalvoDexAppModel : MonoBehaviour
 	}
 }
 
-// Saved items are kept as their keys "sceneId#lexikonID" in UserData.offline.
+// Saved items are kept as their keys "sceneId#lexikonID" in UserData.offline, their bundles in the persistent data folder.
 public partial class AppOffline : MonoBehaviour
 {
 	public bool GetHasSavedContainer(GalvoDex3DContainer container) { return Saved().Contains(Key(container)); }
@@ -134,14 +135,23 @@ public partial class AppOffline : MonoBehaviour
 	public IEnumerator SaveContainer(GalvoDex3DContainer container)
 	{
 		SetSaved(Saved().Union(new[] { Key(container) }));
-		yield break;
+		string file = RenderPlayer.renderPlayer.GetBundlePath(container.sceneFolder, container.sceneId);
+		DownloadStruct download = RenderPlayer.downloadManager.CreateDownload(app.server.CreateUrl(true) + "/" + file, false);
+		yield return StartCoroutine(download.WaitForDownload());
+		if (!download.assetBundle) yield break;
+		string copy = BundleCopy(container);
+		Directory.CreateDirectory(Path.GetDirectoryName(copy));
+		File.WriteAllBytes(copy, download.GetWWW().bytes);
 	}
 
 	public IEnumerator DeleteContainer(GalvoDex3DContainer container)
 	{
 		SetSaved(Saved().Where(k => k != Key(container)));
+		if (File.Exists(BundleCopy(container))) File.Delete(BundleCopy(container));
 		yield break;
 	}
+
+	static string BundleCopy(GalvoDex3DContainer container) { return Path.Combine(Application.persistentDataPath, RenderPlayer.renderPlayer.GetBundlePath(container.sceneFolder, container.sceneId)); }
 
 	static string Key(GalvoDex3DContainer container) { return container.sceneId + "#" + container.lexikonID; }
 	static string[] Saved() { return app.prefs.GetData().offline.Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries); }

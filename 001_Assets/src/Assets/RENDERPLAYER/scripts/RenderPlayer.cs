@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 
 // The player that opens the learning scenes: its start object. It holds the player's identity (mode, version, base URL,
@@ -47,6 +48,34 @@ public partial class RenderPlayer : MonoBehaviour {
 		yield return null;
 		RenderSharp.Debug.Log("RenderPlayer: quit to app (" + (_params != null && _params.Length > 0 ? _params[0] : null) + ")");
 		Application.Quit();
+	}
+
+	// Opens a learning scene ([scene folder, scene id]): its bundle for the player mode, downloaded from the scene's folder
+	// on the server its other files come from (the app's download server, else the base URL), or the copy saved in the
+	// persistent data folder when the app is offline; then the scene the bundle holds. A failed load shows the
+	// load-failed dialog where the scene services are.
+	public virtual IEnumerator LoadBundle(object[] _params) {
+		string file = GetBundlePath((string)_params[0], (string)_params[1]);
+		string url = app.offline && app.offline.IsOfflineModeActivated() ? kConstants.PROTOCOL_FILE + "/" + Path.Combine(Application.persistentDataPath, file)
+			: (app.server ? app.server.CreateUrl(true) : baseUrl) + "/" + file;
+		float start = Time.time;
+		DownloadStruct download = downloadManager.CreateDownload(url, false);
+		yield return StartCoroutine(download.WaitForDownload());
+		wwwLoadTime = Time.time - start;
+		if (!download.assetBundle) {
+			bundleLoadFailedDisplay.details = download.url + "\n" + download.error;
+			if (k.windowDialogManager) k.windowDialogManager.ShowLoadFailedDialog();
+			yield break;
+		}
+		start = Time.time;
+		Application.LoadLevel((string)_params[1]);
+		yield return null;
+		bundleLoadTime = Time.time - start;
+	}
+
+	// A scene's bundle for the player mode: "<scene folder>/<scene id>.<d3d, a3d or i3d>".
+	public virtual string GetBundlePath(string _folder, string _sceneId) {
+		return _folder + "/" + _sceneId + (playerMode == RenderPlayerMode.Unset ? ".d3d" : playerMode == RenderPlayerMode.GalvoDex_Ios ? ".i3d" : ".a3d");
 	}
 
 	public virtual string GetBaseUrl() { return baseUrl; }
