@@ -22,7 +22,7 @@ public class ExerciseExportTests
     static void Button(string id)
     {
         k.controlBar.ClickOnButton(id);
-        PlayerLoop.Frames(30);
+        PlayerLoop.Frames(60);
     }
 
     static GUIHost.Control Control(string owner, string text)
@@ -224,14 +224,18 @@ public class ExerciseExportTests
     }
 
     [Fact]
-    public void TheBarsKeyMovesTheCameraToItsButtonsViewAndTheOfferFollowsIt()
+    public void AClickOnTheBarAndPreviousMoveTheCameraToTheButtonsViewAndTheOfferFollowsIt()
     {
         var window = Open("intro");
         Scene.Get<Camera>("Cameras/Top Camera").cullingMask = 1 << 8;
-        Input.Press(KeyCode.Alpha3);
+        Press(Control("kControlBar", "\"[ ] Asia\""));
         PlayerLoop.Frames(60);
         Assert.Equal("Top Camera", k.cameraManager.GetCurrentCamera().name);
         Assert.Equal(new[] { false, false, false, true, false }, States(window));
+        k.controlButtons.SwitchToPreviousButton();
+        PlayerLoop.Frames(60);
+        Assert.Equal("europe", k.controlButtons.GetCurrentButton().id);
+        Assert.Equal("Main Camera", k.cameraManager.GetCurrentCamera().name);
     }
 
     [Fact]

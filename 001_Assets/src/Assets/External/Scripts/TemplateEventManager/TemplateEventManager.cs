@@ -1,13 +1,17 @@
 using UnityEngine;
 
-// The scene's template events (on the object named "templateManager"): a button click by id goes to that control button
-// and runs its template event.
+// The scene's template events (on the object named "templateManager"): a button click by id goes to that control button;
+// a control button's click, however it comes, runs its template event.
 public partial class TemplateEventManager : MonoBehaviour
 {
     public virtual void ButtonClick(string id)
     {
         k.controlBar.ClickOnButton(id);
-        RunEvent(GetButtonByName(id));
+    }
+
+    public virtual void OnControlButtonClick(object[] _params)
+    {
+        RunEvent(GetButtonByName(((ControlButtonStruct)_params[0]).id));
     }
 
     // The event's camera move, through the camera manager, and its linked events with it.
