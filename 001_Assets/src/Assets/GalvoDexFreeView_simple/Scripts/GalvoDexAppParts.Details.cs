@@ -147,7 +147,8 @@ public partial class AppOffline : MonoBehaviour
 	public IEnumerator DeleteContainer(GalvoDex3DContainer container)
 	{
 		SetSaved(Saved().Where(k => k != Key(container)));
-		if (File.Exists(BundleCopy(container))) File.Delete(BundleCopy(container));
+		string copy = BundleCopy(container);
+		if (File.Exists(copy)) File.Delete(copy);
 		yield break;
 	}
 
