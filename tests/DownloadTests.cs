@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using UnityEngine;
 using WebServerStandIn;
@@ -173,6 +176,17 @@ public class DownloadTests
         Assert.True(refused.isDone);
         Assert.Contains("404", refused.error);
         Assert.StartsWith("not found: /text/missing.txt", refused.text);
+        // a type the request does not read ends as failed instead of being waited for
+        var sound = dm.CreateDownload(Base + "/sounds/tone.ogg", false, DownloadMethod.WebRequest);
+        Assert.True(sound.isDone);
+        Assert.NotNull(sound.error);
+        // a certificate of another host is refused, a valid one taken
+        using (var key = RSA.Create(2048))
+        {
+            var certificate = new CertificateRequest("CN=other.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.Now.AddDays(1));
+            Assert.False(request.MyRemoteCertificateValidationCallback(null, certificate, new X509Chain(), SslPolicyErrors.RemoteCertificateNameMismatch));
+            Assert.True(request.MyRemoteCertificateValidationCallback(null, certificate, new X509Chain(), SslPolicyErrors.None));
+        }
 
         // the inspector's proxy is used: every URL plain http, local ones direct
         StartPlayer();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
@@ -79,7 +80,12 @@ public class ExerciseExportTests
         var window = Open("europe");
         Item("Place the labels");
         Assert.Equal(ExerciseExportType.Place, window.GetSelectedType());
-        var json = Generate("matching");
+        // the numbers are written the same way in a language with a decimal comma
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("hu-HU");
+        JsonElement json;
+        try { json = Generate("matching"); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal("Put the labels in their places.", json.GetProperty("question_text").GetString());
         Assert.Equal(3, json.GetProperty("num_of_answers").GetInt32());
         Assert.Equal(new[] { "Budapest", "Vienna", "EU" }, new[] { 0, 1, 2 }.Select(i => Text(json, "answer_" + i)));

@@ -140,6 +140,11 @@ public class GalvoDexDetailsTests
         Details(1);
         Click("GalvoDex/DetailsSheet/FunctionsHolder/OfflineSaveButtonDownload");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "scenes/heart/heart.a3d")));
+        // one whose bundle the server lacks is not recorded as saved
+        Details(2);
+        Click("GalvoDex/DetailsSheet/FunctionsHolder/OfflineSaveButtonDownload");
+        Assert.Equal("heart#1001", app.prefs.GetData().offline);
+        Assert.True(Find("OfflineSaveButtonDownload").activeSelf);
         app.server.internet.online = false;
         Click("GalvoDex/Catalogue/Content/Card 1/Play");
         Assert.Contains("Application.LoadLevel: heart", PlayerLoop.LogLines);

@@ -459,7 +459,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	{
 		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
 		{
-			if (RuntimeServices.op_Addition(" ", app.controller.played).Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", container.sceneId), "#"), container.lexikonID)))
+			if (RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", app.controller.played), " ").Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", container.sceneId), "#"), container.lexikonID), " ")))
 			{
 				play.SetActive(false);
 				played.SetActive(true);
@@ -474,7 +474,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private void DetailsAddToPlayed()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && !app.controller.played.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(detailsContainer.sceneId, "#"), detailsContainer.lexikonID)))
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && !RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", app.controller.played), " ").Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", detailsContainer.sceneId), "#"), detailsContainer.lexikonID), " ")))
 		{
 			play.SetActive(false);
 			played.SetActive(true);
@@ -715,7 +715,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private IEnumerator SaveForOfflineUse()
 	{
 		yield return StartCoroutine(app.offline.SaveContainer(detailsContainer));
-		SetSavedIcon(true);
+		SetSavedIcon(app.offline.GetHasSavedContainer(detailsContainer));
 	}
 
 	private IEnumerator DeleteOfflineContainer()

@@ -13,6 +13,7 @@ public class MegaLerp : MonoBehaviour {
     }
     
     public virtual void  Update (){
+        if (diffuseMaps.Length == 0) return;
         lerpPhase = Mathf.Clamp(lerpPhase, 1, diffuseMaps.Length);
         var basePhase = (int)Mathf.Floor(lerpPhase-1);
         var nextPhase = (int)Mathf.Ceil(lerpPhase-1);

@@ -231,11 +231,11 @@ public class DownloadStruct {
                 HttpWebRequest webRequest = (HttpWebRequest) WebRequest.Create(url);
                 webRequest.UserAgent = downloadManager.AssembleUserAgent(mwid, "UnityPlayer");
                 webRequest.Accept = "*/*";
-                HttpWebResponse webResponse = (HttpWebResponse) webRequest.GetResponse();
+                using (HttpWebResponse webResponse = (HttpWebResponse) webRequest.GetResponse())
                 if (downloadType == DownloadType.Text)
                 {
-                    StreamReader myReader = new StreamReader(webResponse.GetResponseStream());
-                    text = myReader.ReadToEnd();
+                    using (StreamReader myReader = new StreamReader(webResponse.GetResponseStream()))
+                        text = myReader.ReadToEnd();
                     isDone = true;
                     SetTime();
                     progress = 1f;
@@ -243,6 +243,10 @@ public class DownloadStruct {
                 else
                 {
                     RenderSharp.Debug.LogWarning("A donwloadType nincs implementálva a WebRequest download methodhoz!");
+                    error = "Not implemented for the WebRequest method: " + downloadType;
+                    isDone = true;
+                    SetTime();
+                    progress = 1f;
                 }
             } 
 			catch ( WebException ex ) 
@@ -264,6 +268,7 @@ public class DownloadStruct {
     {
 		int n;
         bool isOk = true;
+        if ((sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNameMismatch | SslPolicyErrors.RemoteCertificateNotAvailable)) != SslPolicyErrors.None) return false;
         if (sslPolicyErrors != SslPolicyErrors.None)
         {
             for (n = 0; n < chain.ChainStatus.Length; n++) {
@@ -427,6 +432,8 @@ public class DownloadStruct {
 					} else if ( !isFallback ) {                        
                         isFallback = true;
                         url = fallbackUrl;
+                        www.Dispose();
+                        www = null;
                         Initialize(url, cacheVersion, cacheCrc, useCache, downloadsToWait, downloadMethod);
                         return;
                     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using Boo.Lang;
 using Boo.Lang.Runtime;
 
@@ -1315,10 +1316,10 @@ public class WindowExerciseExport : kWindow
 							_answerDivider 	= _answerDivider + ("\"answer_" + _answerIndex + "\":{");
 							_answerDivider 	= _answerDivider + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
 							_answerDivider 	= _answerDivider + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
-							_answerDivider 	= _answerDivider + ("\"pinx1\":" + lineOrigin.x + ",");
-							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - lineOrigin.y) + ",");
-							_answerDivider 	= _answerDivider + ("\"pinx2\":" + (viewPoint.x - lineOrigin.x) + ",");
-							_answerDivider 	= _answerDivider + ("\"piny2\":" + (1.0f - viewPoint.y - (1.0f - lineOrigin.y)));
+							_answerDivider 	= _answerDivider + ("\"pinx1\":" + lineOrigin.x.ToString(CultureInfo.InvariantCulture) + ",");
+							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - lineOrigin.y).ToString(CultureInfo.InvariantCulture) + ",");
+							_answerDivider 	= _answerDivider + ("\"pinx2\":" + (viewPoint.x - lineOrigin.x).ToString(CultureInfo.InvariantCulture) + ",");
+							_answerDivider 	= _answerDivider + ("\"piny2\":" + (1.0f - viewPoint.y - (1.0f - lineOrigin.y)).ToString(CultureInfo.InvariantCulture));
 							_answerDivider 	= _answerDivider + ("},");
 							_answerIndex++;
 						}
@@ -1342,8 +1343,8 @@ public class WindowExerciseExport : kWindow
 							_answerDivider 	= _answerDivider + ("\"answer_" + _answerIndex + "\":{");
 							_answerDivider 	= _answerDivider + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
 							_answerDivider 	= _answerDivider + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
-							_answerDivider 	= _answerDivider + ("\"pinx1\":" + viewPoint.x + ",");
-							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - viewPoint.y) + ",");
+							_answerDivider 	= _answerDivider + ("\"pinx1\":" + viewPoint.x.ToString(CultureInfo.InvariantCulture) + ",");
+							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - viewPoint.y).ToString(CultureInfo.InvariantCulture) + ",");
 							_answerDivider 	= _answerDivider + ("\"pinx2\":0,");
 							_answerDivider 	= _answerDivider + ("\"piny2\":0");
 							_answerDivider 	= _answerDivider + ("},");

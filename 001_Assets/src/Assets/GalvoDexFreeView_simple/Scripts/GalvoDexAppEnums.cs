@@ -324,7 +324,7 @@ public class GalvoDexAppProject : MonoBehaviour {
 	}
 
 	public void SetPlayed () {
-		if(container != null && container.title != string.Empty && app.controller && app.controller.played.Contains(container.sceneId + "#" + container.lexikonID) && container.sceneId != string.Empty && container.lexikonID != string.Empty) {
+		if(container != null && container.title != string.Empty && app.controller && (" " + app.controller.played + " ").Contains(" " + container.sceneId + "#" + container.lexikonID + " ") && container.sceneId != string.Empty && container.lexikonID != string.Empty) {
 			play.SetActive(false);
 			played.SetActive(true);
 		} else {

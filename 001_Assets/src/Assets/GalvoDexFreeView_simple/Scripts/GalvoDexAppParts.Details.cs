@@ -134,7 +134,6 @@ public partial class AppOffline : MonoBehaviour
 
 	public IEnumerator SaveContainer(GalvoDex3DContainer container)
 	{
-		SetSaved(Saved().Union(new[] { Key(container) }));
 		string file = RenderPlayer.renderPlayer.GetBundlePath(container.sceneFolder, container.sceneId);
 		DownloadStruct download = RenderPlayer.downloadManager.CreateDownload(app.server.CreateUrl(true) + "/" + file, false);
 		yield return StartCoroutine(download.WaitForDownload());
@@ -142,6 +141,7 @@ public partial class AppOffline : MonoBehaviour
 		string copy = BundleCopy(container);
 		Directory.CreateDirectory(Path.GetDirectoryName(copy));
 		File.WriteAllBytes(copy, download.GetWWW().bytes);
+		SetSaved(Saved().Union(new[] { Key(container) }));
 	}
 
 	public IEnumerator DeleteContainer(GalvoDex3DContainer container)

@@ -205,6 +205,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 				}
 			}
 		}
+		updateChecked = true;
 	}
 	
 	public virtual IEnumerator DownloadUpdate()
@@ -275,6 +276,8 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 			}
 		}
 		
+		foreach (System.Diagnostics.Process process in processes) process.Dispose();
+		currentProcess.Dispose();
 		if (sameProcessCnt > 0)
 		{
 			RenderSharp.Debug.Log("Updater: Multiple Player instances detected, update skipped. ");

@@ -180,6 +180,7 @@ public class kScreenshotTool : kAsset
         if (_isExercise)
         {
             cam.enabled = true;
+            Destroy(cam.targetTexture);
             cam.targetTexture = null;
             RenderTexture.active = null;
             cam.ResetAspect ();

@@ -1560,7 +1560,8 @@ public class kText2D : kAsset
         textLayer = _textLayer;
         for (int i2 = 0; (i2 < ((System.Array)(lines)).Length); i2++)
         {
-            lines[i2].SetTextLayer(_textLayer);
+            if (((bool)(UnityEngine.Object)(this.lines[i2])))
+                lines[i2].SetTextLayer(_textLayer);
         }
     }
     public override bool IsVisibleOnCamera(kCameraControl _cameraControl)

@@ -400,7 +400,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
         Screen.autorotateToLandscapeRight = false;
         Screen.orientation = ScreenOrientation.Portrait;
         siteType = SiteType.none;
-        GameObject.Destroy(webView);
+        GameObject.Destroy(webView.gameObject);
     }
     
     public virtual bool IsPayPalSubscriptionSuccess(string url)

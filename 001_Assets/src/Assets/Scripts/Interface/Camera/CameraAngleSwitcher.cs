@@ -233,7 +233,7 @@ public class CameraAngleSwitcher : MonoBehaviour {
 						else if (Event.current.type == EventType.MouseDrag) {
 							sliderCursorPositionX = Event.current.mousePosition.x;
 							sliderCursorPositionX = Mathf.Clamp(sliderCursorPositionX, buttonCenterLeft, buttonCenterRight);
-							sliderCursorValue = (sliderCursorPositionX - buttonCenterLeft) / (buttonCenterRight - buttonCenterLeft);
+							sliderCursorValue = buttonCenterRight > buttonCenterLeft ? (sliderCursorPositionX - buttonCenterLeft) / (buttonCenterRight - buttonCenterLeft) : 0f;
 							if (useDragToSelectCamera) {
 								groupData[groupIndex].SetSlider(sliderCursorValue);
 							}

@@ -194,7 +194,7 @@ public class kText3D : kAsset
 			DoDrawBackground();
 
 		//update background alpha controlled by text alpha
-		if(useBackgroundAlphaModifier)
+		if(useBackgroundAlphaModifier && originalTextColor.a > 0)
 			backgroundColor.a = textColor.a*(originalBackgroundColor.a*1f/(originalTextColor.a*1f));
 
 		//update collider enabled state
@@ -1902,7 +1902,8 @@ public class kText3D : kAsset
 		textLayer = _textLayer;
 
 		for(int i=0; i<lines.Length; i++)
-			lines[i].SetTextLayer(_textLayer);
+			if(lines[i])
+				lines[i].SetTextLayer(_textLayer);
 	}
 
 
