@@ -32,8 +32,9 @@ public class ScriptsTests
         Scene.Load("scripts");
         var plot = Scene.Get<MathFLineRenderer>("Plot");
         plot.expressions = new[] { "X - -1" };
+        plot.Y = "E0";
         PlayerLoop.Frame();
-        Assert.Contains(PlayerLoop.LogLines, l => l.StartsWith("Exception: System.FormatException"));
+        Assert.Equal(2f, plot.results[0]);
         plot.expressions = new[] { "1E3 * X" };
         PlayerLoop.LogLines.Clear();
         PlayerLoop.Frame();

@@ -83,7 +83,7 @@ public class MathFLineRenderer : MonoBehaviour
 				
 				if(expressions[i].Contains(" - "))
 				{
-					theExpression = TrimStringArrayElements(expressions[i].Split(new char[] {'-'}));
+					theExpression = TrimStringArrayElements(expressions[i].Split(new string[] {" - "}, System.StringSplitOptions.None));
 					results[i] = GetNumberFromExpressionPart(theExpression[0]) - GetNumberFromExpressionPart(theExpression[1]);
 				} else
 				
