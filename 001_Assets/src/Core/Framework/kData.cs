@@ -93,6 +93,7 @@ public partial class kData : MonoBehaviour {
 		yield return www;
 		if (!kUtils.StringEmpty(www.error)) {
 			Fail(kLogMessages.ERR_DATA_LOAD_FAILED + file + " (" + www.error + ")");
+			www.Dispose();
 			yield break;
 		}
 		try {
@@ -102,6 +103,7 @@ public partial class kData : MonoBehaviour {
 		catch (Exception e) {
 			Fail(kLogMessages.ERR_DATA_PARSE_FAILED + file + " (" + e.Message + ")");
 		}
+		www.Dispose();
 	}
 
 	void Fail(string message) {

@@ -253,8 +253,9 @@ public class DownloadStruct {
 			{
                 if (ex.Response != null)
                 {
-                    StreamReader myReader = new StreamReader(ex.Response.GetResponseStream());
-                    text = myReader.ReadToEnd();
+                    using (WebResponse errorResponse = ex.Response)
+                    using (StreamReader myReader = new StreamReader(errorResponse.GetResponseStream()))
+                        text = myReader.ReadToEnd();
                 }
                 error = ex.ToString();
                 isDone = true;
@@ -304,10 +305,11 @@ public class DownloadStruct {
 		float.TryParse( e.BytesReceived.ToString(), out bytesReceived );
 		float totalBytesToReceive;
 		float.TryParse( e.TotalBytesToReceive.ToString(), out totalBytesToReceive );
-		progress = bytesReceived / totalBytesToReceive;
+		if ( totalBytesToReceive > 0 ) progress = bytesReceived / totalBytesToReceive;
 	}
 
 	public virtual void DownloadFileCallback( System.Object sender, AsyncCompletedEventArgs e ) {
+		if ( e.Cancelled ) return;
 		if ( e.Error != null ) { error = e.Error.ToString(); isDone = true; progress = 1f; return; }
 		downloadMethod = DownloadMethod.UnityWWW;
 		fileDownloaded = true;
@@ -331,6 +333,7 @@ public class DownloadStruct {
 		if ( !isDone ) Abort();
 		downloadManager.RemoveDownload(this);
 		if ( null != www ) www.Dispose();
+		if ( null != client ) client.Dispose();
 	}
 
 	public virtual AudioClip GetAudioClip ( bool _threeD )
@@ -386,6 +389,7 @@ public class DownloadStruct {
 	
 	public virtual void Abort() {
 		SetIsAborted(true);
+		if ( null != client ) client.CancelAsync();
 		error = "Aborted";
 		isDone = true;
 		SetTime();

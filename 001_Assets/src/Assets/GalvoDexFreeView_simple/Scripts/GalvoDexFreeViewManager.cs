@@ -72,7 +72,7 @@ public partial class GalvoDexFreeViewManager : MonoBehaviour
 	{
 		SetLoading(false, "Play");
 		string key = container.sceneId + "#" + container.lexikonID;
-		if (!app.controller.played.Contains(key))
+		if (!(" " + app.controller.played + " ").Contains(" " + key + " "))
 		{
 			app.controller.played = (app.controller.played + " " + key).Trim();
 			UserData data = app.prefs.GetData();
