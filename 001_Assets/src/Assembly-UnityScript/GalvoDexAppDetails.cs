@@ -86,7 +86,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	public virtual void Start()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			coruselScroll = app.om.GetObject("Corusel").GetComponent<ScrollRect>();
 			extrasScroll = app.om.GetObject("ExtrasScroll").GetComponent<ScrollRect>();
@@ -190,7 +190,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			{
 				yield return StartCoroutine(GetAndSetDetailsExtrasInfoFromDbInit(dbInit, container));
 				yield return StartCoroutine(GetDetailsScreenshotTitlesFromDbInit(JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(dbInit)), container));
-				if (((System.Array)container.screenshotTitleArray).Length > 0) yield return StartCoroutine(LoadAndSetupScreenshotImages(container, loading));
+				if (container.screenshotTitleArray.Length > 0) yield return StartCoroutine(LoadAndSetupScreenshotImages(container, loading));
 				else Debug.Log("Hiba: üres a screenshot titles");
 			}
 			RTLize(app.language.isRTL);
@@ -223,7 +223,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private IEnumerator SetDetailsExtrasInfo(GalvoDex3DContainer container)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			GameObject holder = app.om.GetObject("ExtrasNewContent");
 			bool isTablet = app.utilities.IsDeviceTablet();
@@ -238,7 +238,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			int active = 0;
 			for (int i = 0; i < holder.transform.childCount; i++) if (holder.transform.GetChild(i).gameObject.activeInHierarchy) active++;
 			tempPos = holder.GetComponent<RectTransform>().sizeDelta;
-			tempPos.x = (float)active * holderSizePerChild;
+			tempPos.x = active * holderSizePerChild;
 			holder.GetComponent<RectTransform>().sizeDelta = tempPos;
 		}
 		else
@@ -250,24 +250,24 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private void SetObjectActiveState(string name, bool isActive)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			GameObject item = app.om.GetObject(name);
-			if ((UnityEngine.Object)item != (UnityEngine.Object)null) item.SetActive(isActive);
+			if (item != null) item.SetActive(isActive);
 		}
 	}
 
 	private void SetObjectIconColor(string name, bool isActive)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			GameObject item = app.om.GetObject(name);
-			if ((UnityEngine.Object)item != (UnityEngine.Object)null)
+			if (item != null)
 			{
 				for (int i = 0; i < item.transform.childCount; i++)
 				{
-					if ((bool)(UnityEngine.Object)item.transform.GetChild(i).gameObject.GetComponent<Image>()) item.transform.GetChild(i).gameObject.GetComponent<Image>().color = GetColorByBool(isActive);
-					if ((bool)(UnityEngine.Object)item.transform.GetChild(i).gameObject.GetComponent<Text>()) item.transform.GetChild(i).gameObject.GetComponent<Text>().color = GetColorByBool(isActive);
+					if ((bool)item.transform.GetChild(i).gameObject.GetComponent<Image>()) item.transform.GetChild(i).gameObject.GetComponent<Image>().color = GetColorByBool(isActive);
+					if ((bool)item.transform.GetChild(i).gameObject.GetComponent<Text>()) item.transform.GetChild(i).gameObject.GetComponent<Text>().color = GetColorByBool(isActive);
 				}
 			}
 		}
@@ -275,7 +275,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private Color32 GetColorByBool(bool b)
 	{
-		return (!b) ? new Color32(164, 164, 164, byte.MaxValue) : new Color32(45, 209, (byte)252, byte.MaxValue);
+		return (!b) ? new Color32(164, 164, 164, byte.MaxValue) : new Color32(45, 209, 252, byte.MaxValue);
 	}
 
 	private IEnumerator GetDetailsScreenshotTitlesFromDbInit(JsonData dbinit, GalvoDex3DContainer container)
@@ -305,7 +305,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			Debug.Log(x);
 		}
 		container.screenshotTitleArray = control;
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null) app.om.GetObject("CoruselHolder").SetActive(control.Length >= 1);
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null) app.om.GetObject("CoruselHolder").SetActive(control.Length >= 1);
 		return UnityRuntimeServices.EmptyEnumerator;
 	}
 
@@ -313,7 +313,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	{
 		ScreenshotDownloadStruct[] downloads = new ScreenshotDownloadStruct[0];
 		container.coruselImages = new Sprite[0];
-		screenshotHolders = ((Component)this).gameObject.GetComponentsInChildren<ScreenshotHolder>(true);
+		screenshotHolders = this.gameObject.GetComponentsInChildren<ScreenshotHolder>(true);
 		yield return StartCoroutine(ClearScreenshots(Mathf.Min(maxScreenshotCount, container.screenshotTitleArray.Length), downloads));
 		for (int i = 0; i < Mathf.Min(maxScreenshotCount, container.screenshotTitleArray.Length); i++) downloads = (ScreenshotDownloadStruct[])RuntimeServices.AddArrays(typeof(ScreenshotDownloadStruct), downloads, new ScreenshotDownloadStruct[1] { new ScreenshotDownloadStruct(container.screenshotTitleArray[i], screenshotHolders[i]) });
 		yield return StartCoroutine(LoadAndSetScreenshotImages(container, downloads, loading));
@@ -322,7 +322,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private IEnumerator ClearScreenshots(int screenshotCount, ScreenshotDownloadStruct[] downloads)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			GameObject holder = app.om.GetObject("CoruselHolder");
 			ScreenshotHolder[] current = screenshotHolders;
@@ -346,7 +346,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			for (int i = 0; i < screenshotHolders.Length; i++)
 			{
 				Image image = screenshotHolders[i].GetComponent<Image>();
-				((Graphic)image).color = new Color(0.87f, 0.87f, 0.87f);
+				image.color = new Color(0.87f, 0.87f, 0.87f);
 				image.sprite = (Resources.Load("Sprites/Other/ph1") as Sprite);
 			}
 		}
@@ -368,7 +368,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 		gridSize.y = app.om.GetObject("Corusel").GetComponent<RectTransform>().rect.height;
 		gridSize.x = gridSize.y * aspectRatio;
 		tempPos = coruselHolder.GetComponent<RectTransform>().sizeDelta;
-		tempPos.x = (float)count * gridSize.x + 5f * (float)count;
+		tempPos.x = count * gridSize.x + 5f * count;
 		coruselHolder.GetComponent<RectTransform>().sizeDelta = tempPos;
 		coruselHolder.GetComponent<GridLayoutGroup>().cellSize = gridSize;
 	}
@@ -377,7 +377,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	{
 		Resources.UnloadUnusedAssets();
 		container.coruselImages = new Sprite[0];
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.manager != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.manager != null)
 		{
 			string baseUrl = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(app.server.CreateUrl(true), "/"), container.screenshotFolder), "/");
 			DownloadStruct[] download = new DownloadStruct[downloads.Length];
@@ -396,7 +396,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 			{
 				if (string.IsNullOrEmpty(download[i].error))
 				{
-					if ((bool)(UnityEngine.Object)download[i].texture)
+					if ((bool)download[i].texture)
 					{
 						Texture2D texture = download[i].texture;
 						texture.wrapMode = TextureWrapMode.Clamp;
@@ -457,7 +457,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private void SetDetailsPlay(GalvoDex3DContainer container)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.controller != null && app.om != null)
 		{
 			if (RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", app.controller.played), " ").Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", container.sceneId), "#"), container.lexikonID), " ")))
 			{
@@ -474,7 +474,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private void DetailsAddToPlayed()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && !RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", app.controller.played), " ").Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", detailsContainer.sceneId), "#"), detailsContainer.lexikonID), " ")))
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null && app.controller != null && !RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", app.controller.played), " ").Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(" ", detailsContainer.sceneId), "#"), detailsContainer.lexikonID), " ")))
 		{
 			play.SetActive(false);
 			played.SetActive(true);
@@ -488,29 +488,29 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private void SetDetailsFavorite(GalvoDex3DContainer container)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.om != null)
 		{
 			Image favorite = app.om.GetObject("FavoriteImage").GetComponent<Image>();
-			if (app.controller.favorites.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(container.sceneId, "#"), container.lexikonID))) ((Graphic)favorite).color = new Color32(252, 154, 38, byte.MaxValue);
-			else ((Graphic)favorite).color = new Color32(164, 164, 164, byte.MaxValue);
+			if (app.controller.favorites.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(container.sceneId, "#"), container.lexikonID))) favorite.color = new Color32(252, 154, 38, byte.MaxValue);
+			else favorite.color = new Color32(164, 164, 164, byte.MaxValue);
 		}
 	}
 
 	private IEnumerator SetDetailsMainImage(GalvoDex3DContainer container)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.manager != (UnityEngine.Object)null && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.manager != null && app.om != null)
 		{
 			string url = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(app.server.CreateUrl(true), "/"), container.sceneFolder), "/960.jpg");
 			DownloadStruct data = RenderPlayer.downloadManager.CreateDownload(url);
 			yield return StartCoroutine(data.WaitForDownload());
 			if (string.IsNullOrEmpty(data.error))
 			{
-				if ((bool)(UnityEngine.Object)data.texture)
+				if ((bool)data.texture)
 				{
 					Image mainImage = app.om.GetObject("MainImage").GetComponent<Image>();
 					Texture2D texture = data.texture;
-					float aspectRatio = ((Graphic)mainImage).rectTransform.rect.width / ((Graphic)mainImage).rectTransform.rect.height;
-					Rect newRect = new Rect((float)texture.width * 0.5f - (float)texture.height * aspectRatio * 0.5f, 0f, (float)texture.height * aspectRatio, texture.height);
+					float aspectRatio = mainImage.rectTransform.rect.width / mainImage.rectTransform.rect.height;
+					Rect newRect = new Rect(texture.width * 0.5f - texture.height * aspectRatio * 0.5f, 0f, texture.height * aspectRatio, texture.height);
 					texture.wrapMode = TextureWrapMode.Clamp;
 					try
 					{
@@ -547,7 +547,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private IEnumerator GetRelatedContainers(GalvoDex3DContainerStack stack, GalvoDex3DContainer container)
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.manager != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.manager != null)
 		{
 			string urlPostfix = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("?acmd=related_json&azon=", container.sceneId), "&lang_id="), LanguageData.GetUppercaseLanguageId(app.manager.languageId));
 			string url = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(app.server.CreateUrl(true), "/"), "lexikon.php"), urlPostfix);
@@ -574,13 +574,13 @@ public class GalvoDexAppDetails : MonoBehaviour
 	{
 		GameObject relatedHolder = app.om.GetObject("RelatedsHolder");
 		if (app.views.activeView.type == ViewType.list || (app.views.activeView.type == ViewType.tablet && app.views.tabletModeEnabled)) relatedHolder.GetComponent<GridLayoutGroup>().cellSize = app.views.activeView.gridSizeOverride;
-		if ((bool)(UnityEngine.Object)relatedHolder)
+		if ((bool)relatedHolder)
 		{
 			if (relatedHolder.transform.childCount > 0) GalvoDexAppUtils.DestroyAllChildren(relatedHolder);
-			if (((System.Array)stack.containers).Length > 0)
+			if (stack.containers.Length > 0)
 			{
-				int iterator = ((System.Array)stack.containers).Length;
-				if (((System.Array)stack.containers).Length >= relatedNumber) iterator = relatedNumber;
+				int iterator = stack.containers.Length;
+				if (stack.containers.Length >= relatedNumber) iterator = relatedNumber;
 				GameObject prefab = null;
 				if (!app.views.IsDeviceTablet() || !app.views.tabletModeEnabled) prefab = (GameObject)Resources.Load(related_container_prefab_path, typeof(GameObject));
 				else if (app.views.tabletModeEnabled) prefab = (GameObject)Resources.Load(related_container_prefab_path_tablet, typeof(GameObject));
@@ -618,7 +618,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	public virtual void DetailsBackButton()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.panels != (UnityEngine.Object)null && (UnityEngine.Object)app.access != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.panels != null && app.access != null)
 		{
 			app.panels.PanelHistory();
 			StartCoroutine(ClearScreenshotHolders());
@@ -632,7 +632,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	public virtual void DetailsShare()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.manager != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.manager != null)
 		{
 			Debug.Log(RuntimeServices.op_Addition(detailsContainer.extraItemName, "megosztva"));
 			string text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(app.server.CreateUrl(), "/"), app.manager.languageId), "/"), detailsContainer.extraItemName);
@@ -646,18 +646,18 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	public virtual void DetailsFavorite()
 	{
-		if (!RuntimeServices.EqualityOperator(typeof(app), null) && (UnityEngine.Object)app.controller != (UnityEngine.Object)null && (UnityEngine.Object)app.om != (UnityEngine.Object)null)
+		if (!RuntimeServices.EqualityOperator(typeof(app), null) && app.controller != null && app.om != null)
 		{
 			Image favorite = app.om.GetObject("FavoriteImage").GetComponent<Image>();
 			if (app.controller.favorites.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(detailsContainer.sceneId, "#"), detailsContainer.lexikonID)))
 			{
 				app.controller.RemoveFavorite(RuntimeServices.op_Addition(RuntimeServices.op_Addition(detailsContainer.sceneId, "#"), detailsContainer.lexikonID));
-				((Graphic)favorite).color = new Color32(164, 164, 164, byte.MaxValue);
+				favorite.color = new Color32(164, 164, 164, byte.MaxValue);
 			}
 			else
 			{
 				app.controller.AddFavorite(detailsContainer);
-				((Graphic)favorite).color = new Color32(252, 154, 38, byte.MaxValue);
+				favorite.color = new Color32(252, 154, 38, byte.MaxValue);
 			}
 		}
 		GalvoDexAppUtils.CheckFavorites();
@@ -666,7 +666,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private IEnumerator ClearScreenshotHolders()
 	{
 		ScreenshotHolder[] newArray = new ScreenshotHolder[0];
-		foreach (ScreenshotHolder uaa in screenshotHolders) if ((bool)(UnityEngine.Object)uaa) newArray = (ScreenshotHolder[])RuntimeServices.AddArrays(typeof(ScreenshotHolder), newArray, new ScreenshotHolder[1] { uaa });
+		foreach (ScreenshotHolder uaa in screenshotHolders) if ((bool)uaa) newArray = (ScreenshotHolder[])RuntimeServices.AddArrays(typeof(ScreenshotHolder), newArray, new ScreenshotHolder[1] { uaa });
 		screenshotHolders = newArray;
 		return UnityRuntimeServices.EmptyEnumerator;
 	}
@@ -727,16 +727,16 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private void SetSavedIcon(bool value)
 	{
 		bool showOfflineSaveIcons = true;
-		GameObject saveButtonDownload = app.om.GetObject("OfflineSaveButtonDownload", ((Component)app.manager).gameObject);
-		GameObject saveButtonDelete = app.om.GetObject("OfflineSaveButtonDelete", ((Component)app.manager).gameObject);
+		GameObject saveButtonDownload = app.om.GetObject("OfflineSaveButtonDownload", app.manager.gameObject);
+		GameObject saveButtonDelete = app.om.GetObject("OfflineSaveButtonDelete", app.manager.gameObject);
 		GalvoDexAppSandwichMenuButton saveSandwichButtonDownload = null;
 		GalvoDexAppSandwichMenuButton saveSandwichButtonDelete = null;
-		if ((UnityEngine.Object)saveButtonDownload != (UnityEngine.Object)null && (UnityEngine.Object)saveButtonDelete != (UnityEngine.Object)null)
+		if (saveButtonDownload != null && saveButtonDelete != null)
 		{
 			saveSandwichButtonDownload = saveButtonDownload.GetComponent<GalvoDexAppSandwichMenuButton>();
 			saveSandwichButtonDelete = saveButtonDelete.GetComponent<GalvoDexAppSandwichMenuButton>();
 		}
-		if ((UnityEngine.Object)saveButtonDownload != (UnityEngine.Object)null && (UnityEngine.Object)saveButtonDelete != (UnityEngine.Object)null && app.manager.galvodexLoginInfo.IsPremiumUser() && app.offline.offlineModeEnabled == showOfflineSaveIcons)
+		if (saveButtonDownload != null && saveButtonDelete != null && app.manager.galvodexLoginInfo.IsPremiumUser() && app.offline.offlineModeEnabled == showOfflineSaveIcons)
 		{
 			if (value == showOfflineSaveIcons)
 			{

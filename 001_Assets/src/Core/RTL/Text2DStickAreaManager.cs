@@ -59,7 +59,7 @@ public class Text2DStickAreaManagerRectData {
 		debugFromPositions = new Vector3[0];
 		debugToPositions = new Vector3[0];
 		for (int i = 0 ; i < _texts.Length ; i++) {
-			if (_texts[i].lines.Length > 0 && (_texts[i].lines[0] as UnityEngine.Object) != null) UpdateRaycast(_texts[i]);
+			if (_texts[i].lines.Length > 0 && _texts[i].lines[0] != null) UpdateRaycast(_texts[i]);
 		}
 	}
 
@@ -118,7 +118,7 @@ public class Text2DStickAreaManagerRectData {
 		RaycastHit[] hits = null;
 
 		raycastDirection = raycastToPosition+offset-raycastFromPosition;
-		hits = Physics.RaycastAll(raycastFromPosition, raycastDirection, raycastDirection.magnitude, 1 << (((colliderParent as Component).gameObject.layer)&31));
+		hits = Physics.RaycastAll(raycastFromPosition, raycastDirection, raycastDirection.magnitude, 1 << ((colliderParent.gameObject.layer)&31));
 
 		float maximumDistance = 0;
 		int maximumIndex = -1;
@@ -271,9 +271,9 @@ public class Text2DStickAreaManager : MonoBehaviour {
 	public virtual void Start() {
 		if (colliderParent == null) {
 			colliderParent = (new GameObject("text2DStickAreaManagerColliderParent")).transform;
-			(colliderParent as Component).transform.localPosition = new Vector3(0, -10000, 0);
-			(colliderParent as Component).transform.localEulerAngles = Vector3.zero;
-			(colliderParent as Component).transform.localScale = new Vector3(-1, -1, 1);
+			colliderParent.transform.localPosition = new Vector3(0, -10000, 0);
+			colliderParent.transform.localEulerAngles = Vector3.zero;
+			colliderParent.transform.localScale = new Vector3(-1, -1, 1);
 
 			k.temporary.Attach(colliderParent);
 		}

@@ -68,7 +68,7 @@ public class RenderlabSetRenderQueue : MonoBehaviour {
             }
             
             if (!onlyThisRenderer) {
-                Component[] childrenRenderers = (Component[])GetComponentsInChildren(typeof(Renderer));
+                Component[] childrenRenderers = GetComponentsInChildren(typeof(Renderer));
                 for (int i = 0; i < childrenRenderers.Length; i++) {
                     var r = childrenRenderers[i] as Renderer;
                     for (int m = 0; m < r.materials.Length; m++) {

@@ -201,8 +201,8 @@ public class DownloadStruct {
 				try {
 					localFilePath = downloadManager.GetDownloadDirectory() + tmpName;
 					if ( File.Exists(localFilePath) ) {
-						string mD5 = downloadManager.GetDownloadDirectory() + kUtils.ExtractName( (string) tmpName );
-						string extension = kUtils.ExtractExtension( (string) tmpName );
+						string mD5 = downloadManager.GetDownloadDirectory() + kUtils.ExtractName(tmpName);
+						string extension = kUtils.ExtractExtension(tmpName);
 						int i = 1;
 						while ( File.Exists(localFilePath) ) { localFilePath = mD5 + "_" + i + "." + extension; i++; }
 					}
@@ -221,7 +221,7 @@ public class DownloadStruct {
         }
         else if (downloadMethod == DownloadMethod.UnityWWW)
         {
-            www = new WWW(_url, (byte[])null, downloadManager.GetRequestHeader(mwid));
+            www = new WWW(_url, null, downloadManager.GetRequestHeader(mwid));
             UpdateFromWWW();
         }
         else if (downloadMethod == DownloadMethod.WebRequest)

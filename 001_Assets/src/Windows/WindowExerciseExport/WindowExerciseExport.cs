@@ -283,11 +283,11 @@ public class WindowExerciseExport : kWindow
 		{
 			for(int i = 0; i < k.textManager.text2Ds.Length; i++)
 				if(k.textManager.text2Ds[i] != null && languageElementConnections.IsLayerRendered(_camera, k.textManager.text2Ds[i].gameObject.layer))
-					_texts = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), _texts, new kAsset[] {k.textManager.text2Ds[i] as kAsset});
+					_texts = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), _texts, new kAsset[] {k.textManager.text2Ds[i]});
 			
 			for(int i = 0; i < k.textManager.text3Ds.Length; i++)
 				if(k.textManager.text3Ds[i] != null && languageElementConnections.IsLayerRendered(_camera, k.textManager.text3Ds[i].gameObject.layer))
-					_texts = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), _texts, new kAsset[] {k.textManager.text3Ds[i] as kAsset});
+					_texts = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), _texts, new kAsset[] {k.textManager.text3Ds[i]});
 		}
 		
 		return _texts;
@@ -390,7 +390,7 @@ public class WindowExerciseExport : kWindow
 						}
 						
 						if(!hasAlready) 
-							selectedTextWrong = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), selectedTextWrong, new kAsset[] {randomTextWrong as kAsset});
+							selectedTextWrong = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), selectedTextWrong, new kAsset[] {randomTextWrong});
 					}
 					
 					UpdateBackgrounds(currentTexts);
@@ -746,7 +746,7 @@ public class WindowExerciseExport : kWindow
 					
 					if(_button != null && _button.style != ControlButtonStyle.Walking)
 					{
-						Camera[] _cameras = (Camera[])languageElementConnections.GetCamerasByButton((TemplateEvent)templateManager.buttons[templateManager.GetButtonIndexByName(_button.id)]);
+						Camera[] _cameras = languageElementConnections.GetCamerasByButton(templateManager.buttons[templateManager.GetButtonIndexByName(_button.id)]);
 				
 						for(j = 0; j < _cameras.Length; j++)
 						{
@@ -997,7 +997,7 @@ public class WindowExerciseExport : kWindow
 							}
 						}
 						
-						string[] quizIds = (string[])languageElementConnections.GetQuizIdsByButton((TemplateEvent)templateManager.GetButtonByName(templateManager.buttons[i].id));
+						string[] quizIds = languageElementConnections.GetQuizIdsByButton(templateManager.GetButtonByName(templateManager.buttons[i].id));
 						if(quizIds.Length > 0) quizButtonId = templateManager.buttons[i].id;
 					}
 				}
@@ -1807,7 +1807,7 @@ public class WindowExerciseExport : kWindow
 						{
 							if(selectedTextWrong.Length >= selectedTextWrongLimit) selectedTextWrong = RemoveItemFromArrayAtIndex(selectedTextWrong, 0);
 
-							selectedTextWrong = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), selectedTextWrong, new kAsset[] {_text as kAsset});
+							selectedTextWrong = (kAsset[])RuntimeServices.AddArrays(typeof(kAsset), selectedTextWrong, new kAsset[] {_text});
 						}
 					}
 				}

@@ -294,8 +294,8 @@ public class GalvoDexAppProject : MonoBehaviour {
 
 		if(app.language.isRTL) {
 			GUIStyle style = m3DStatic.GetDefaultStyle(description);
-			title.text = (string)kConverter.TextToRTL(container.title, title.rectTransform.rect.width, style, false, false, true);
-			description.text = (string)kConverter.TextToRTL(container.description, description.rectTransform.rect.width, style, false, false, true);
+			title.text = kConverter.TextToRTL(container.title, title.rectTransform.rect.width, style, false, false, true);
+			description.text = kConverter.TextToRTL(container.description, description.rectTransform.rect.width, style, false, false, true);
 		} else {
 			title.text = m3DStatic.FitTextToRectWithDots(container.title, title);
 			description.text = m3DStatic.FitTextToRectWithDots(container.description, description);

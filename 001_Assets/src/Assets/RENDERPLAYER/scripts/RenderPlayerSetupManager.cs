@@ -70,7 +70,7 @@ public class RenderPlayerSetupStruct
 		buildFolderPrefix = string.Empty;
 		buildFolderPostfix = string.Empty;
 		buildFile = string.Empty;
-		cameraBackgroundColor = new UnityEngine.Color32((byte)87, (byte)110, (byte)156, (byte)255);
+		cameraBackgroundColor = new UnityEngine.Color32(87, 110, 156, 255);
 		isSubscriptionAllowed = true;
 		appServerLockID = string.Empty;
 		isPlayStoreAllowed = true;

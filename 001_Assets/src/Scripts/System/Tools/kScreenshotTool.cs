@@ -622,7 +622,7 @@ public class kScreenshotTool : kAsset
                     }
                     else
                     {
-                        if (System.Array.IndexOf(wrongTexts, t as kAsset) < 0)
+                        if (System.Array.IndexOf(wrongTexts, t) < 0)
                         {
                             t.textColor = t.GetOriginalTextColor();
                             t.backgroundColor = t.GetOriginalBackgroundColor();
@@ -680,7 +680,7 @@ public class kScreenshotTool : kAsset
                     }
                     else
                     {
-                        if (System.Array.IndexOf(wrongTexts, t as kAsset) < 0)
+                        if (System.Array.IndexOf(wrongTexts, t) < 0)
                         {
                             t.textColor = t.GetOriginalTextColor();
                             t.backgroundColor = t.GetOriginalBackgroundColor();

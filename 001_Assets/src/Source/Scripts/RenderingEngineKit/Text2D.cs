@@ -132,7 +132,7 @@ public class kText2D : kAsset
         self_.CreateGUIFlag();
         self_.CreateGUIHint();
         self_.CreateGUILink();
-        if (((bool)(UnityEngine.Object)(this.backgroundTexture)))
+        if (((bool)this.backgroundTexture))
         {
             originalBackgroundTexture = backgroundTexture;
             SetBackgroundTexture(backgroundTexture);
@@ -153,8 +153,8 @@ public class kText2D : kAsset
             self_.SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
         }
         SetTextColor(textColor);
-        self_.SetHintColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, (float)(1)));
-        self_.SetLinkColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, (float)(1)));
+        self_.SetHintColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
+        self_.SetLinkColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
         SetBackgroundColor(backgroundColor);
         self_.SetAlignment(alignment);
         self_.SetLineSpacing(lineSpacing);
@@ -170,17 +170,17 @@ public class kText2D : kAsset
             TransitionStruct transition_ = kService.cameraManager.GetCurrentTransition();
             if ((transition_ != null))
             {
-                bool isFromCamera = ((transition_.fromCamera != (UnityEngine.Object)null) && kService.cameraManager.IsLayerOnLayerMask(((UnityEngine.Component)(this)).gameObject.layer, transition_.fromCamera.GetComponent<UnityEngine.Camera>().cullingMask));
-                bool isToCamera = ((transition_.toCamera != (UnityEngine.Object)null) && kService.cameraManager.IsLayerOnLayerMask(((UnityEngine.Component)(this)).gameObject.layer, transition_.toCamera.GetComponent<UnityEngine.Camera>().cullingMask));
+                bool isFromCamera = ((transition_.fromCamera != null) && kService.cameraManager.IsLayerOnLayerMask(this.gameObject.layer, transition_.fromCamera.GetComponent<UnityEngine.Camera>().cullingMask));
+                bool isToCamera = ((transition_.toCamera != null) && kService.cameraManager.IsLayerOnLayerMask(this.gameObject.layer, transition_.toCamera.GetComponent<UnityEngine.Camera>().cullingMask));
                 if ((isFromCamera != isToCamera))
                 {
-                    if ((bool)isFromCamera)
+                    if (isFromCamera)
                     {
                         currentCamera = transition_.fromCamera;
                     }
                     else
                     {
-                        if ((bool)isToCamera)
+                        if (isToCamera)
                         {
                             currentCamera = transition_.toCamera;
                         }
@@ -233,12 +233,12 @@ public class kText2D : kAsset
     {
         kText2D self_ = this;
         guiSelectionComponent = kService.textManager.GetGUISelectionComponent();
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
-            ((UnityEngine.Component)(guiSelectionComponent)).gameObject.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            guiSelectionComponent.texture = (UnityEngine.Texture)texture;
+            guiSelectionComponent.gameObject.layer = this.gameObject.layer;
+            guiSelectionComponent.texture = texture;
             self_.SetPixelInset(guiSelectionComponent, texture);
-            if (((bool)(UnityEngine.Object)(this.backgroundTexture)))
+            if (((bool)this.backgroundTexture))
             {
                 self_.SetBorder(guiSelectionComponent, new RectSideOffset(backgroundSelectedBorder.left, backgroundSelectedBorder.right, backgroundSelectedBorder.top, backgroundSelectedBorder.bottom));
             }
@@ -247,21 +247,21 @@ public class kText2D : kAsset
                 self_.SetBorder(guiSelectionComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
             }
             LateUpdate();
-            ((UnityEngine.Component)(guiSelectionComponent)).gameObject.SetActive(((UnityEngine.Component)(this)).gameObject.activeInHierarchy);
+            guiSelectionComponent.gameObject.SetActive(this.gameObject.activeInHierarchy);
             self_.UpdateGUIEnabledState();
         }
     }
     public override void DetachSelectionComponent()
     {
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
-            ((UnityEngine.Component)(guiSelectionComponent)).transform.position = new UnityEngine.Vector3((float)(-1), (float)(-1), (float)(0));
+            guiSelectionComponent.transform.position = new UnityEngine.Vector3(-1, -1, 0);
             tempColor = guiSelectionComponent.color;
             tempColor.a = 0;
             guiSelectionComponent.color = tempColor;
-            guiSelectionComponent.texture = (UnityEngine.Texture)null;
-            ((UnityEngine.Behaviour)(guiSelectionComponent)).enabled = false;
-            ((UnityEngine.Component)(guiSelectionComponent)).gameObject.SetActive(false);
+            guiSelectionComponent.texture = null;
+            guiSelectionComponent.enabled = false;
+            guiSelectionComponent.gameObject.SetActive(false);
             guiSelectionComponent = null;
         }
     }
@@ -278,7 +278,7 @@ public class kText2D : kAsset
         }
         else
         {
-            if (kService.windowExerciseExport.IsTextSelected((this as kAsset)))
+            if (kService.windowExerciseExport.IsTextSelected(this))
             {
                 background = true;
             }
@@ -287,18 +287,18 @@ public class kText2D : kAsset
                 background = originalBackground;
             }
         }
-        if (((bool)kService.data.IsRightToLeft(languageMode) && !ignoreRightToLeft))
+        if ((kService.data.IsRightToLeft(languageMode) && !ignoreRightToLeft))
         {
-            if ((bool)_useRTLCache)
+            if (_useRTLCache)
             {
-                _text = kConverter.TextToRTL(_text, (object)(((UnityEngine.Component)(this)).gameObject));
+                _text = kConverter.TextToRTL(_text, this.gameObject);
             }
             else
             {
                 _text = kConverter.TextToRTL(_text);
             }
         }
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.text = _text;
         }
@@ -311,7 +311,7 @@ public class kText2D : kAsset
     }
     public override string GetRawText()
     {
-        if ((bool)!(loadFromDataFile))
+        if (!(loadFromDataFile))
         {
             return text;
         }
@@ -411,9 +411,9 @@ public class kText2D : kAsset
         TextHiddenState state_ = state;
         if ((state_ == TextHiddenState.Visible))
         {
-            if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+            if (((bool)this.guiTextComponent))
             {
-                ((UnityEngine.Behaviour)(guiTextComponent)).enabled = visible;
+                guiTextComponent.enabled = visible;
             }
             hidden = state;
         }
@@ -421,9 +421,9 @@ public class kText2D : kAsset
         {
             if ((state_ == TextHiddenState.Hidden))
             {
-                if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+                if (((bool)this.guiTextComponent))
                 {
-                    ((UnityEngine.Behaviour)(guiTextComponent)).enabled = false;
+                    guiTextComponent.enabled = false;
                 }
                 hidden = state;
             }
@@ -440,17 +440,17 @@ public class kText2D : kAsset
     public override void SetActive(bool _active, bool setImmediately)
     {
         kText2D self_ = this;
-        if ((bool)_active)
+        if (_active)
         {
             LateUpdate();
         }
-        if ((bool)setImmediately)
+        if (setImmediately)
         {
-            self_.SetComponentsLayer(((UnityEngine.Component)(this)).gameObject.layer);
+            self_.SetComponentsLayer(this.gameObject.layer);
             fadeProgress = 0;
             alphaFadeFactor = 1f;
             fadeState = Text2DFadeState.None;
-            if ((bool)_active)
+            if (_active)
             {
                 self_.SetActiveComponents(true);
             }
@@ -461,7 +461,7 @@ public class kText2D : kAsset
         }
         else
         {
-            if ((bool)_active)
+            if (_active)
             {
                 self_.FadeIn();
             }
@@ -470,7 +470,7 @@ public class kText2D : kAsset
                 self_.FadeOut();
             }
         }
-        if ((bool)!(_active))
+        if (!(_active))
         {
             SetMode(mode);
         }
@@ -481,13 +481,13 @@ public class kText2D : kAsset
         kText2D self_ = this;
         visible = _visible;
         lastVisible = _visible;
-        if ((bool)withLines)
+        if (withLines)
         {
-            for (int i = 0; (i < ((System.Array)(lines)).Length); i++)
+            for (int i = 0; (i < lines.Length); i++)
             {
-                if (((bool)(UnityEngine.Object)(this.lines[i])))
+                if (((bool)this.lines[i]))
                 {
-                    lines[i].SetVisible((bool)(!kUtils.StringEmpty(text) && _visible));
+                    lines[i].SetVisible(!kUtils.StringEmpty(text) && _visible);
                 }
             }
         }
@@ -523,7 +523,7 @@ public class kText2D : kAsset
     }
     public override void SetFontSize(int _fontSize)
     {
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.fontSize = _fontSize;
         }
@@ -532,7 +532,7 @@ public class kText2D : kAsset
     }
     public override void SetFontStyle(UnityEngine.FontStyle _fontStyle)
     {
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.fontStyle = _fontStyle;
         }
@@ -569,42 +569,42 @@ public class kText2D : kAsset
     }
     public override UnityEngine.Rect GetScreenRect()
     {
-        if (((bool)(this.IsBackgroundVisible() && (bool)(UnityEngine.Object)(this.guiBackgroundComponent))))
+        if (this.IsBackgroundVisible() && (bool)this.guiBackgroundComponent)
         {
             return guiBackgroundComponent.GetScreenRect();
         }
         else
         {
-            if (!(((bool)(UnityEngine.Object)(this.guiTextComponent))))
+            if (!(((bool)this.guiTextComponent)))
             {
-                return new UnityEngine.Rect((float)(0), (float)(0), (float)(0), (float)(0));
+                return new UnityEngine.Rect(0, 0, 0, 0);
             }
         }
         return guiTextComponent.GetScreenRect();
     }
     public override UnityEngine.Rect GetScreenRectWithIcons()
     {
-        UnityEngine.Rect screenRect_ = new UnityEngine.Rect((float)(0), (float)(0), (float)(0), (float)(0));
-        if (((bool)(this.IsBackgroundVisible() && (bool)(UnityEngine.Object)(this.guiBackgroundComponent))))
+        UnityEngine.Rect screenRect_ = new UnityEngine.Rect(0, 0, 0, 0);
+        if (this.IsBackgroundVisible() && (bool)this.guiBackgroundComponent)
         {
             screenRect_ = guiBackgroundComponent.GetScreenRect();
         }
         else
         {
-            if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+            if (((bool)this.guiTextComponent))
             {
                 screenRect_ = guiTextComponent.GetScreenRect();
             }
         }
-        if (((guiFlagComponent != (UnityEngine.Object)null) && ((UnityEngine.Behaviour)(this.guiFlagComponent)).enabled))
+        if (((guiFlagComponent != null) && this.guiFlagComponent.enabled))
         {
             screenRect_ = new UnityEngine.Rect(screenRect_.left - guiFlagComponent.pixelInset.width, screenRect_.top, screenRect_.width + guiFlagComponent.pixelInset.width, screenRect_.height);
         }
-        if (((guiLinkComponent != (UnityEngine.Object)null) && ((UnityEngine.Behaviour)(this.guiLinkComponent)).enabled))
+        if (((guiLinkComponent != null) && this.guiLinkComponent.enabled))
         {
             screenRect_ = new UnityEngine.Rect(screenRect_.left - guiLinkComponent.pixelInset.width, screenRect_.top, screenRect_.width + guiLinkComponent.pixelInset.width, screenRect_.height);
         }
-        if (((guiHintComponent != (UnityEngine.Object)null) && ((UnityEngine.Behaviour)(this.guiHintComponent)).enabled))
+        if (((guiHintComponent != null) && this.guiHintComponent.enabled))
         {
             screenRect_.width = screenRect_.width + guiHintComponent.pixelInset.width;
         }
@@ -617,10 +617,10 @@ public class kText2D : kAsset
     public override void UpdateTextures()
     {
         kText2D self_ = this;
-        if (!(((bool)(UnityEngine.Object)(this.backgroundTexture))))
+        if (!(((bool)this.backgroundTexture)))
         {
             Texture2D backgroundTexture_ = null;
-            if (((bool)kService.textManager.IsBackgroundColored(backgroundColor) && !kService.windowExerciseExport.IsTextSelected((this as kAsset))))
+            if ((kService.textManager.IsBackgroundColored(backgroundColor) && !kService.windowExerciseExport.IsTextSelected(this)))
             {
                 backgroundTexture_ = kService.textManager.text2DResources.backgroundColored;
             }
@@ -628,22 +628,22 @@ public class kText2D : kAsset
             {
                 backgroundTexture_ = kService.textManager.text2DResources.backgroundGrey;
             }
-            if (((bool)(UnityEngine.Object)(backgroundTexture_)))
+            if (((bool)backgroundTexture_))
             {
                 SetBackgroundTexture(backgroundTexture_);
             }
         }
         SetSelectedState(selected);
         Texture2D hintTexture_ = kService.textManager.text2DResources.hintTexture;
-        if ((((bool)(UnityEngine.Object)(hintTexture_)) && ((bool)(UnityEngine.Object)(this.guiHintComponent))))
+        if ((((bool)hintTexture_) && ((bool)this.guiHintComponent)))
         {
-            guiHintComponent.texture = (UnityEngine.Texture)hintTexture_;
+            guiHintComponent.texture = hintTexture_;
             self_.SetPixelInset(guiHintComponent, hintTexture_);
         }
         Texture2D linkTexture_ = kService.textManager.text2DResources.GetLinkTexture();
-        if ((((bool)(UnityEngine.Object)(linkTexture_)) && ((bool)(UnityEngine.Object)(this.guiLinkComponent))))
+        if ((((bool)linkTexture_) && ((bool)this.guiLinkComponent)))
         {
-            guiLinkComponent.texture = (UnityEngine.Texture)linkTexture_;
+            guiLinkComponent.texture = linkTexture_;
             self_.SetPixelInset(guiLinkComponent, linkTexture_);
         }
     }
@@ -655,7 +655,7 @@ public class kText2D : kAsset
     public override bool IsBackgroundVisible()
     {
         bool isVisible_ = visible;
-        if ((bool)isVisible_)
+        if (isVisible_)
         {
             bool showBackground_ = background;
             if (!showBackground_)
@@ -666,24 +666,24 @@ public class kText2D : kAsset
             {
                 showBackground_ = (selected != TextSelectedState.None);
             }
-            isVisible_ = (bool)showBackground_;
+            isVisible_ = showBackground_;
         }
         return isVisible_;
     }
     public override bool IsTranslatable()
     {
         bool isTranslatable_ = translatable;
-        if ((bool)isTranslatable_)
+        if (isTranslatable_)
         {
             isTranslatable_ = loadFromDataFile;
         }
-        if ((bool)isTranslatable_)
+        if (isTranslatable_)
         {
-            isTranslatable_ = (bool)(kService.data.languageId != kService.data.secondaryLanguageId);
+            isTranslatable_ = kService.data.languageId != kService.data.secondaryLanguageId;
         }
-        if ((bool)isTranslatable_)
+        if (isTranslatable_)
         {
-            isTranslatable_ = (bool)(mode != TextMode.Game);
+            isTranslatable_ = mode != TextMode.Game;
         }
         return isTranslatable_;
     }
@@ -707,11 +707,11 @@ public class kText2D : kAsset
     public override void SkinSizeMultiply()
     {
         kText2D self_ = this;
-        SetFontSize(Mathf.RoundToInt(((((originalFontSize * 0.01f) * (float)(kGlobals.fontSize)) * kGlobals.skinSize))));
+        SetFontSize(Mathf.RoundToInt(((((originalFontSize * 0.01f) * kGlobals.fontSize) * kGlobals.skinSize))));
         hintMaxWidth = originalHintMaxWidth * kGlobals.skinSize;
         fixedOffset.x = originalOffsetX * kGlobals.skinSize;
         fixedOffset.y = originalOffsetY * kGlobals.skinSize;
-        if (!((bool)(UnityEngine.Object)(this.backgroundTexture)))
+        if (!((bool)this.backgroundTexture))
         {
             padding.left = Mathf.FloorToInt(originalPadding.left * kGlobals.skinSize);
             padding.right = Mathf.FloorToInt(originalPadding.right * kGlobals.skinSize);
@@ -743,14 +743,14 @@ public class kText2D : kAsset
         kText2D self_ = this;
         int i = default(int);
         UnityEngine.Rect screenRect_ = guiTextComponent.GetScreenRect();
-        if ((((bool)(UnityEngine.Object)(this.guiTextComponent) && (bool)(UnityEngine.Object)(this.guiBackgroundComponent)) && (bool)(UnityEngine.Object)(this.currentCamera)))
+        if ((((bool)this.guiTextComponent && (bool)this.guiBackgroundComponent) && (bool)this.currentCamera))
         {
             bool isRightToLeft_ = kService.data.IsRightToLeft(languageMode);
-            UnityEngine.Vector3 visibilityOffset_ = (bool)((bool)(UnityEngine.Object)(visibilityObject)) ? visibilityObject.position - ((UnityEngine.Component)(this)).transform.position : visibilityPoint;
+            UnityEngine.Vector3 visibilityOffset_ = (bool)visibilityObject ? visibilityObject.position - this.transform.position : visibilityPoint;
             UnityEngine.Vector3 newPosition_ = default(UnityEngine.Vector3);
             if (this.IsBackgroundVisible())
             {
-                if ((bool)(UnityEngine.Object)(this.backgroundTexture))
+                if ((bool)this.backgroundTexture)
                 {
                     screenRect_.width = screenRect_.width + (13 + padding.left + padding.right);
                     screenRect_.height = screenRect_.height + (5 + padding.top + padding.bottom);
@@ -778,14 +778,14 @@ public class kText2D : kAsset
                 screenRect_.y = 0 - (screenRect_.height * 0.5f) - 1;
             }
             UnityEngine.Vector2 newScreenPosition_ = default(UnityEngine.Vector2);
-            if ((bool)@fixed)
+            if (@fixed)
             {
                 newScreenPosition_ = UnityEngine.Vector2.zero;
                 if ((fixedAlignTo == FixedAlignTo.PhysicalScreen))
                 {
-                    HorizontalAlign overrideHAlign_ = (bool)!(overrideFixedPositioning) ? fixedHorzAlign : overriddenFixedHorzAlign;
-                    VerticalAlign overrideVAlign_ = (bool)!(overrideFixedPositioning) ? fixedVertAlign : overriddenFixedVertAlign;
-                    if (((overrideHAlign_ == HorizontalAlign.Left) || ((bool)((bool)(overrideHAlign_ == HorizontalAlign.None) && !kService.data.IsRightToLeft()))))
+                    HorizontalAlign overrideHAlign_ = !(overrideFixedPositioning) ? fixedHorzAlign : overriddenFixedHorzAlign;
+                    VerticalAlign overrideVAlign_ = !(overrideFixedPositioning) ? fixedVertAlign : overriddenFixedVertAlign;
+                    if (((overrideHAlign_ == HorizontalAlign.Left) || overrideHAlign_ == HorizontalAlign.None && !kService.data.IsRightToLeft()))
                     {
                         newScreenPosition_.x = fixedOffset.x;
                     }
@@ -797,19 +797,19 @@ public class kText2D : kAsset
                         }
                         else
                         {
-                            if (((bool)((bool)(overrideHAlign_ == HorizontalAlign.Right) || ((bool)((bool)(overrideHAlign_ == HorizontalAlign.None) && kService.data.IsRightToLeft())))))
+                            if (overrideHAlign_ == HorizontalAlign.Right || overrideHAlign_ == HorizontalAlign.None && kService.data.IsRightToLeft())
                             {
                                 newScreenPosition_.x = (UnityEngine.Screen.width - (screenRect_.width + fixedOffset.x));
                             }
                         }
                     }
-                    if ((bool)overrideFixedPositioning && (overrideVAlign_ == VerticalAlign.Bottom))
+                    if (overrideFixedPositioning && (overrideVAlign_ == VerticalAlign.Bottom))
                     {
                         newScreenPosition_.y = (UnityEngine.Screen.height - (screenRect_.height + fixedOffset.y));
                     }
                     else
                     {
-                        if (((bool)((bool)(overrideVAlign_ == VerticalAlign.Top) || (overrideVAlign_ == VerticalAlign.None))))
+                        if (overrideVAlign_ == VerticalAlign.Top || (overrideVAlign_ == VerticalAlign.None))
                         {
                             newScreenPosition_.y = fixedOffset.y;
                         }
@@ -831,7 +831,7 @@ public class kText2D : kAsset
                 }
                 else
                 {
-                    if (((bool)((bool)(fixedHorzAlign == HorizontalAlign.Left) || ((bool)((bool)(fixedHorzAlign == HorizontalAlign.None) && !kService.data.IsRightToLeft())))))
+                    if (fixedHorzAlign == HorizontalAlign.Left || fixedHorzAlign == HorizontalAlign.None && !kService.data.IsRightToLeft())
                     {
                         newScreenPosition_.x = kScreen.rect.Left(Mathf.FloorToInt(fixedOffset.x));
                     }
@@ -843,13 +843,13 @@ public class kText2D : kAsset
                         }
                         else
                         {
-                            if (((bool)((bool)(fixedHorzAlign == HorizontalAlign.Right) || ((bool)((bool)(fixedHorzAlign == HorizontalAlign.None) && kService.data.IsRightToLeft())))))
+                            if (fixedHorzAlign == HorizontalAlign.Right || fixedHorzAlign == HorizontalAlign.None && kService.data.IsRightToLeft())
                             {
                                 newScreenPosition_.x = kScreen.rect.Right(Mathf.FloorToInt(screenRect_.width + fixedOffset.x));
                             }
                         }
                     }
-                    if (((bool)((bool)(fixedVertAlign == VerticalAlign.Top) || (fixedVertAlign == VerticalAlign.None))))
+                    if (fixedVertAlign == VerticalAlign.Top || (fixedVertAlign == VerticalAlign.None))
                     {
                         newScreenPosition_.y = kScreen.rect.Top(Mathf.FloorToInt(fixedOffset.y));
                     }
@@ -872,40 +872,40 @@ public class kText2D : kAsset
                 float lineFixed_ = 0;
                 if (isRightToLeft_)
                 {
-                    if (this.IsTranslatable() && ((bool)(fixedHorzAlign == HorizontalAlign.Right) || (fixedHorzAlign == HorizontalAlign.None)))
+                    if (this.IsTranslatable() && (fixedHorzAlign == HorizontalAlign.Right || (fixedHorzAlign == HorizontalAlign.None)))
                     {
                         signFixed_ = guiFlagComponent.pixelInset.width + 15f;
                     }
                     else
                     {
-                        if ((bool)(this.HasHint() && (fixedHorzAlign == HorizontalAlign.Left)))
+                        if (this.HasHint() && (fixedHorzAlign == HorizontalAlign.Left))
                         {
                             signFixed_ = -(guiHintComponent.pixelInset.width + 15f);
                         }
                     }
-                    newPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector3(newScreenPosition_.x - screenRect_.x - signFixed_, UnityEngine.Screen.height - (newScreenPosition_.y - screenRect_.y + lineFixed_), (float)(0)));
+                    newPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector3(newScreenPosition_.x - screenRect_.x - signFixed_, UnityEngine.Screen.height - (newScreenPosition_.y - screenRect_.y + lineFixed_), 0));
                 }
                 else
                 {
-                    if (this.IsTranslatable() && ((bool)(fixedHorzAlign == HorizontalAlign.Left) || (fixedHorzAlign == HorizontalAlign.None)))
+                    if (this.IsTranslatable() && (fixedHorzAlign == HorizontalAlign.Left || (fixedHorzAlign == HorizontalAlign.None)))
                     {
                         signFixed_ = guiFlagComponent.pixelInset.width + 15f;
                     }
                     else
                     {
-                        if ((bool)(this.HasHint() && (fixedHorzAlign == HorizontalAlign.Right)))
+                        if (this.HasHint() && (fixedHorzAlign == HorizontalAlign.Right))
                         {
                             signFixed_ = -(guiHintComponent.pixelInset.width + 15f);
                         }
                     }
-                    newPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector3(newScreenPosition_.x - screenRect_.x + signFixed_, UnityEngine.Screen.height - (newScreenPosition_.y - screenRect_.y + lineFixed_), (float)(0)));
+                    newPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector3(newScreenPosition_.x - screenRect_.x + signFixed_, UnityEngine.Screen.height - (newScreenPosition_.y - screenRect_.y + lineFixed_), 0));
                 }
             }
             else
             {
-                newPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().WorldToViewportPoint(((UnityEngine.Component)(this)).transform.position);
+                newPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().WorldToViewportPoint(this.transform.position);
             }
-            screenPosition = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ViewportToScreenPoint(newPosition_);
+            screenPosition = this.currentCamera.GetComponent<UnityEngine.Camera>().ViewportToScreenPoint(newPosition_);
             UnityEngine.Vector2 stuckOverRun_;
             UnityEngine.Vector3 screenPosition_;
             UnityEngine.Vector3 oldScreenPosition_;
@@ -914,16 +914,16 @@ public class kText2D : kAsset
             float maxXStuck_;
             float minYStuck_;
             float maxYStuck_;
-            if ((((bool)stuck && (lines.Length > 0) && (bool)(UnityEngine.Object)(this.lines[0])) && !(bool)(@fixed)))
+            if (((stuck && (lines.Length > 0) && (bool)this.lines[0]) && !@fixed))
             {
                 if (!(this.externalStuckHandling))
                 {
-                    stuckOverRun_ = new UnityEngine.Vector2((float)(0), (float)(0));
+                    stuckOverRun_ = new UnityEngine.Vector2(0, 0);
                     screenPosition_ = screenPosition;
-                    oldScreenPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().WorldToScreenPoint(kUtils.AveragePosition(lines));
+                    oldScreenPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().WorldToScreenPoint(kUtils.AveragePosition(lines));
                     lineCenter_ = kUtils.AveragePosition(lines);
-                    minXStuck_ = kScreen.rect.left + (stuckMargins.left * kGlobals.skinSize) + (screenRect_.width * 0.5f) + (((guiLinkComponent == (UnityEngine.Object)null || !(((UnityEngine.Behaviour)(this.guiLinkComponent)).enabled)) ? 0 : guiLinkComponent.pixelInset.width));
-                    maxXStuck_ = kScreen.rect.right - (stuckMargins.right * kGlobals.skinSize) - (screenRect_.width * 0.5f) - (((guiLinkComponent == (UnityEngine.Object)null || !(((UnityEngine.Behaviour)(this.guiLinkComponent)).enabled)) ? 0 : guiLinkComponent.pixelInset.width));
+                    minXStuck_ = kScreen.rect.left + (stuckMargins.left * kGlobals.skinSize) + (screenRect_.width * 0.5f) + (((guiLinkComponent == null || !(this.guiLinkComponent.enabled)) ? 0 : guiLinkComponent.pixelInset.width));
+                    maxXStuck_ = kScreen.rect.right - (stuckMargins.right * kGlobals.skinSize) - (screenRect_.width * 0.5f) - (((guiLinkComponent == null || !(this.guiLinkComponent.enabled)) ? 0 : guiLinkComponent.pixelInset.width));
                     isStuck = false;
                     if ((screenPosition.x < minXStuck_))
                     {
@@ -963,81 +963,81 @@ public class kText2D : kAsset
                             isStuck = true;
                         }
                     }
-                    if ((bool)(this.isStuck))
+                    if (this.isStuck)
                     {
-                        newPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(screenPosition);
-                        stuckPosition = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(newPosition_);
+                        newPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(screenPosition);
+                        stuckPosition = this.currentCamera.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(newPosition_);
                     }
                 }
-                if (((bool)externalStuckHandling && (bool)isStuck))
+                if ((externalStuckHandling && isStuck))
                 {
                     screenPosition = stuckScreenPosition;
-                    newPosition_ = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(stuckScreenPosition);
-                    stuckPosition = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(newPosition_);
+                    newPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(stuckScreenPosition);
+                    stuckPosition = this.currentCamera.GetComponent<UnityEngine.Camera>().ViewportToWorldPoint(newPosition_);
                 }
             }
-            ((UnityEngine.Component)(guiTextComponent)).transform.position = newPosition_;
-            ((UnityEngine.Component)(guiBackgroundComponent)).transform.position = newPosition_;
+            guiTextComponent.transform.position = newPosition_;
+            guiBackgroundComponent.transform.position = newPosition_;
             guiBackgroundComponent.pixelInset = screenRect_;
-            if ((bool)(UnityEngine.Object)(this.guiSelectionComponent))
+            if ((bool)this.guiSelectionComponent)
             {
-                ((UnityEngine.Component)(guiSelectionComponent)).transform.position = newPosition_;
+                guiSelectionComponent.transform.position = newPosition_;
                 guiSelectionComponent.pixelInset = screenRect_;
             }
-            ((UnityEngine.Component)(guiHintComponent)).transform.position = newPosition_;
-            if ((bool)isRightToLeft_)
+            guiHintComponent.transform.position = newPosition_;
+            if (isRightToLeft_)
             {
-                ((UnityEngine.Component)(guiFlagComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + ((screenRect_.width * 0.5f) + (((bool)!(hasLink) ? 0 : guiLinkComponent.pixelInset.width * 1.2f)) + (guiFlagComponent.pixelInset.width * 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
-                ((UnityEngine.Component)(guiHintComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + (guiHintComponent.pixelInset.width * 0.5f + 4 * kGlobals.skinSize)), screenPosition.y - (2 * kGlobals.skinSize)));
-                ((UnityEngine.Component)(guiLinkComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + guiLinkComponent.pixelInset.width * ((bool)((!(this.background) && selected == TextSelectedState.None)) ? 0.75f : 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiFlagComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + ((screenRect_.width * 0.5f) + ((!(hasLink) ? 0 : guiLinkComponent.pixelInset.width * 1.2f)) + (guiFlagComponent.pixelInset.width * 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiHintComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + (guiHintComponent.pixelInset.width * 0.5f + 4 * kGlobals.skinSize)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiLinkComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + guiLinkComponent.pixelInset.width * ((!(this.background) && selected == TextSelectedState.None) ? 0.75f : 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
             }
             else
             {
-                ((UnityEngine.Component)(guiFlagComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - ((screenRect_.width * 0.5f) + (((bool)!(hasLink) ? 0 : guiLinkComponent.pixelInset.width * 1.2f)) + (guiFlagComponent.pixelInset.width * 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
-                ((UnityEngine.Component)(guiHintComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + (guiHintComponent.pixelInset.width - 4 * kGlobals.skinSize)), screenPosition.y - (2 * kGlobals.skinSize)));
-                ((UnityEngine.Component)(guiLinkComponent)).transform.position = ((UnityEngine.Component)(this.currentCamera)).GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + guiLinkComponent.pixelInset.width * ((bool)((!(this.background) && selected == TextSelectedState.None)) ? 0.75f : 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiFlagComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - ((screenRect_.width * 0.5f) + ((!(hasLink) ? 0 : guiLinkComponent.pixelInset.width * 1.2f)) + (guiFlagComponent.pixelInset.width * 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiHintComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x + (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + (guiHintComponent.pixelInset.width - 4 * kGlobals.skinSize)), screenPosition.y - (2 * kGlobals.skinSize)));
+                guiLinkComponent.transform.position = this.currentCamera.GetComponent<UnityEngine.Camera>().ScreenToViewportPoint(new UnityEngine.Vector2(screenPosition.x - (((hidden != TextHiddenState.Hidden) ? screenRect_.width : kConstants.TEXTGAME_HIDDEN_TEXT_WIDTH * kGlobals.skinSize) * 0.5f + guiLinkComponent.pixelInset.width * ((!(this.background) && selected == TextSelectedState.None) ? 0.75f : 0.5f)), screenPosition.y - (2 * kGlobals.skinSize)));
             }
-            float wantedDistance_ = (bool)!(@fixed) ? UnityEngine.Vector3.Distance(((UnityEngine.Component)(this)).transform.position, ((UnityEngine.Component)(this.currentCamera)).transform.position) : 0.0001f;
-            float visibilityPointDistance_ = UnityEngine.Vector3.Distance(((UnityEngine.Component)(this)).transform.position + visibilityOffset_, ((UnityEngine.Component)(this.currentCamera)).transform.position);
-            float lineDistance_ = UnityEngine.Vector3.Distance(((UnityEngine.Component)(this)).transform.position, ((UnityEngine.Component)(this)).transform.position + visibilityOffset_);
+            float wantedDistance_ = !(@fixed) ? UnityEngine.Vector3.Distance(this.transform.position, this.currentCamera.transform.position) : 0.0001f;
+            float visibilityPointDistance_ = UnityEngine.Vector3.Distance(this.transform.position + visibilityOffset_, this.currentCamera.transform.position);
+            float lineDistance_ = UnityEngine.Vector3.Distance(this.transform.position, this.transform.position + visibilityOffset_);
             if (updateMaxVisibleAngle)
             {
-                maxVisibleAngle = ((UnityEngine.Component)(this.currentCamera)).camera.fieldOfView * (((float)(UnityEngine.Screen.width) + (float)(0)) / UnityEngine.Screen.height);
+                maxVisibleAngle = this.currentCamera.camera.fieldOfView * ((Screen.width + (float)(0)) / UnityEngine.Screen.height);
             }
-            angleToCamera = UnityEngine.Vector3.Angle(((UnityEngine.Component)(this.currentCamera)).transform.forward, ((UnityEngine.Component)(this)).transform.position - ((UnityEngine.Component)(this.currentCamera)).transform.position);
-            for (i = 0; (i < ((System.Array)(lines)).Length); ++i)
+            angleToCamera = UnityEngine.Vector3.Angle(this.currentCamera.transform.forward, this.transform.position - this.currentCamera.transform.position);
+            for (i = 0; (i < lines.Length); ++i)
             {
-                if ((((lines[i] != (UnityEngine.Object)null) && ((UnityEngine.Component)(this.lines[i])).gameObject.activeInHierarchy)))
+                if ((((lines[i] != null) && this.lines[i].gameObject.activeInHierarchy)))
                 {
-                    angleToCamera = Mathf.Max(angleToCamera, UnityEngine.Vector3.Angle(((UnityEngine.Component)(this.currentCamera)).transform.forward, ((UnityEngine.Component)(this.lines[i])).transform.position - ((UnityEngine.Component)(this.currentCamera)).transform.position));
+                    angleToCamera = Mathf.Max(angleToCamera, UnityEngine.Vector3.Angle(this.currentCamera.transform.forward, this.lines[i].transform.position - this.currentCamera.transform.position));
                 }
             }
             visibilityPointDistance_ = visibilityPointDistance_ + visibilityOffset;
-            tempVec3 = ((UnityEngine.Component)(this.guiTextComponent)).transform.localPosition;
+            tempVec3 = this.guiTextComponent.transform.localPosition;
             tempVec3.z = -wantedDistance_;
-            ((UnityEngine.Component)(guiTextComponent)).transform.localPosition = tempVec3;
-            tempVec3 = ((UnityEngine.Component)(this.guiBackgroundComponent)).transform.localPosition;
+            guiTextComponent.transform.localPosition = tempVec3;
+            tempVec3 = this.guiBackgroundComponent.transform.localPosition;
             tempVec3.z = (-wantedDistance_ - 0.001f);
-            ((UnityEngine.Component)(guiBackgroundComponent)).transform.localPosition = tempVec3;
-            if ((bool)(UnityEngine.Object)(this.guiSelectionComponent))
+            guiBackgroundComponent.transform.localPosition = tempVec3;
+            if ((bool)this.guiSelectionComponent)
             {
-                tempVec3 = ((UnityEngine.Component)(this.guiSelectionComponent)).transform.localPosition;
+                tempVec3 = this.guiSelectionComponent.transform.localPosition;
                 tempVec3.z = (-wantedDistance_ + 0.001f);
-                ((UnityEngine.Component)(guiSelectionComponent)).transform.localPosition = tempVec3;
+                guiSelectionComponent.transform.localPosition = tempVec3;
             }
-            tempVec3 = ((UnityEngine.Component)(this.guiFlagComponent)).transform.localPosition;
+            tempVec3 = this.guiFlagComponent.transform.localPosition;
             tempVec3.z = (-wantedDistance_ + 0.0001f);
-            ((UnityEngine.Component)(guiFlagComponent)).transform.localPosition = tempVec3;
-            tempVec3 = ((UnityEngine.Component)(this.guiHintComponent)).transform.localPosition;
+            guiFlagComponent.transform.localPosition = tempVec3;
+            tempVec3 = this.guiHintComponent.transform.localPosition;
             tempVec3.z = (-wantedDistance_ + 0.0001f);
-            ((UnityEngine.Component)(guiHintComponent)).transform.localPosition = tempVec3;
-            tempVec3 = ((UnityEngine.Component)(this.guiLinkComponent)).transform.localPosition;
+            guiHintComponent.transform.localPosition = tempVec3;
+            tempVec3 = this.guiLinkComponent.transform.localPosition;
             tempVec3.z = (-wantedDistance_ + 0.0001f);
-            ((UnityEngine.Component)(guiLinkComponent)).transform.localPosition = tempVec3;
+            guiLinkComponent.transform.localPosition = tempVec3;
             currentTextColor = textColor;
             UnityEngine.Color currentBackgroundColor_ = backgroundColor;
             float fadeDistanceEdgeModifier_ = 1f;
-            if ((bool)@fixed)
+            if (@fixed)
             {
                 currentTextColor.a = textColor.a;
                 currentBackgroundColor_.a = backgroundColor.a;
@@ -1065,29 +1065,29 @@ public class kText2D : kAsset
                         }
                         else
                         {
-                            currentTextColor.a = Mathf.Clamp(textColor.a / (float)(lineDistance_) * (float)((visibilityPointDistance_ - wantedDistance_)) * fadeSpeed, (float)(0), (float)(textColor.a));
-                            currentBackgroundColor_.a = Mathf.Clamp(backgroundColor.a / (float)(lineDistance_) * (float)((visibilityPointDistance_ - wantedDistance_)) * fadeSpeed, (float)(0), (float)(backgroundColor.a));
+                            currentTextColor.a = Mathf.Clamp(textColor.a / (float)(lineDistance_) * (float)((visibilityPointDistance_ - wantedDistance_)) * fadeSpeed, 0, textColor.a);
+                            currentBackgroundColor_.a = Mathf.Clamp(backgroundColor.a / (float)(lineDistance_) * (float)((visibilityPointDistance_ - wantedDistance_)) * fadeSpeed, 0, backgroundColor.a);
                         }
                     }
                     if (((fadeDistance.inner > 0) || (fadeDistance.outer > 0)))
                     {
                         float innerDistance_ = fadeDistance.inner * 0.2f;
                         float outerDistance_ = fadeDistance.outer * 0.4f;
-                        if ((bool)(((fadeDistance.outer > 0) && wantedDistance_ > fadeDistance.outer) || ((bool)((fadeDistance.inner > 0) && wantedDistance_ < fadeDistance.inner))))
+                        if (((fadeDistance.outer > 0) && wantedDistance_ > fadeDistance.outer) || (fadeDistance.inner > 0) && wantedDistance_ < fadeDistance.inner)
                         {
                             currentTextColor.a = 0;
                             currentBackgroundColor_.a = 0;
                         }
                         else
                         {
-                            if ((bool)((((wantedDistance_ > fadeDistance.inner) && wantedDistance_ < fadeDistance.inner + innerDistance_) && (fadeDistance.inner > 0))))
+                            if ((((wantedDistance_ > fadeDistance.inner) && wantedDistance_ < fadeDistance.inner + innerDistance_) && (fadeDistance.inner > 0)))
                             {
                                 currentTextColor.a = currentTextColor.a / innerDistance_ * (wantedDistance_ - fadeDistance.inner);
                                 currentBackgroundColor_.a = currentBackgroundColor_.a / innerDistance_ * (wantedDistance_ - fadeDistance.inner);
                             }
                             else
                             {
-                                if ((bool)((((wantedDistance_ < fadeDistance.outer) && wantedDistance_ > fadeDistance.outer - outerDistance_) && (fadeDistance.outer > 0))))
+                                if ((((wantedDistance_ < fadeDistance.outer) && wantedDistance_ > fadeDistance.outer - outerDistance_) && (fadeDistance.outer > 0)))
                                 {
                                     currentTextColor.a = currentTextColor.a / outerDistance_ * (fadeDistance.outer - wantedDistance_);
                                     currentBackgroundColor_.a = currentBackgroundColor_.a / outerDistance_ * (fadeDistance.outer - wantedDistance_);
@@ -1095,7 +1095,7 @@ public class kText2D : kAsset
                             }
                         }
                     }
-                    if ((bool)hideOnEdges)
+                    if (hideOnEdges)
                     {
                         float[] distances_ = new float[0];
                         distances_ = ((float[])(RuntimeServices.AddArrays(typeof(float), distances_, new float[]{screenPosition.x})));
@@ -1112,7 +1112,7 @@ public class kText2D : kAsset
             }
             currentTextColor.a = currentTextColor.a * fadeDistanceEdgeModifier_;
             currentBackgroundColor_.a = currentBackgroundColor_.a * fadeDistanceEdgeModifier_;
-            if ((((bool)stuck && (lines.Length > 0) && (bool)(UnityEngine.Object)(this.lines[0])) && !(bool)(@fixed)))
+            if (((stuck && (lines.Length > 0) && (bool)this.lines[0]) && !@fixed))
             {
                 currentTextColor.a = currentTextColor.a * lines[0].GetStuckOverRunAlpha();
                 currentBackgroundColor_.a = currentBackgroundColor_.a * lines[0].GetStuckOverRunAlpha();
@@ -1126,143 +1126,143 @@ public class kText2D : kAsset
             self_.SetFlagAlpha(currentTextColor.a * 0.5f);
             self_.SetHintAlpha(currentTextColor.a * 0.5f);
             self_.SetLinkAlpha(currentTextColor.a * 0.5f);
-            isFaded = (bool)(currentTextColor.a <= 0.001f);
+            isFaded = currentTextColor.a <= 0.001f;
         }
     }
     private void CreateGUIText()
     {
-        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)(UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_TEXT, typeof(UnityEngine.GameObject)));
-        if (((bool)(UnityEngine.Object)(component_)))
+        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_TEXT, typeof(UnityEngine.GameObject)));
+        if (((bool)component_))
         {
-            ((UnityEngine.Object)(component_)).name = kConstants.TEXT2D_OBJECT_TEXT + " (" + ((UnityEngine.Object)(this.gameObject)).name + ")";
-            component_.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            kService.temporary.Attach(component_, ((UnityEngine.Object)(this.gameObject)).name);
-            guiTextComponent = (UnityEngine.GUIText)component_.GetComponent<UnityEngine.GUIText>();
+            component_.name = kConstants.TEXT2D_OBJECT_TEXT + " (" + this.gameObject.name + ")";
+            component_.layer = this.gameObject.layer;
+            kService.temporary.Attach(component_, this.gameObject.name);
+            guiTextComponent = component_.GetComponent<UnityEngine.GUIText>();
             guiTextComponent.text = text;
             guiTextComponent.alignment = alignment;
             guiTextComponent.fontSize = fontSize;
             guiTextComponent.fontStyle = fontStyle;
             guiTextComponent.lineSpacing = lineSpacing;
-            ((UnityEngine.Behaviour)(guiTextComponent)).enabled = false;
+            guiTextComponent.enabled = false;
         }
-        if (!(((bool)(UnityEngine.Object)(component_))) || !(((bool)(UnityEngine.Object)(this.guiTextComponent))))
+        if (!(((bool)component_)) || !(((bool)this.guiTextComponent)))
         {
-            RenderSharp.Debug.LogError((object)(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED), (UnityEngine.Object)(this));
+            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED, this);
         }
     }
     private void CreateGUIBackground()
     {
-        UnityEngine.GameObject component_ = (UnityEngine.GameObject)null;
+        UnityEngine.GameObject component_ = null;
         string objectName_ = string.Empty;
-        component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)(UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(UnityEngine.GameObject)));
+        component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(UnityEngine.GameObject)));
         objectName_ = kConstants.TEXT2D_OBJECT_BACKGROUND;
-        if (((bool)(UnityEngine.Object)(component_)))
+        if (((bool)component_))
         {
-            ((UnityEngine.Object)(component_)).name = objectName_ + " (" + ((UnityEngine.Object)(this.gameObject)).name + ")";
-            component_.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            kService.temporary.Attach(component_, ((UnityEngine.Object)(this.gameObject)).name);
-            guiBackgroundComponent = (UnityEngine.GUITexture)component_.GetComponent<UnityEngine.GUITexture>();
-            ((UnityEngine.Behaviour)(guiBackgroundComponent)).enabled = false;
+            component_.name = objectName_ + " (" + this.gameObject.name + ")";
+            component_.layer = this.gameObject.layer;
+            kService.temporary.Attach(component_, this.gameObject.name);
+            guiBackgroundComponent = component_.GetComponent<UnityEngine.GUITexture>();
+            guiBackgroundComponent.enabled = false;
         }
-        if (!(((bool)(UnityEngine.Object)(component_))) || !(((bool)(UnityEngine.Object)(this.guiBackgroundComponent))))
+        if (!(((bool)component_)) || !(((bool)this.guiBackgroundComponent)))
         {
-            RenderSharp.Debug.LogError((object)(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED), (UnityEngine.Object)(this));
+            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED, this);
         }
     }
     private void CreateGUIFlag()
     {
-        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)(UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_FLAG, typeof(UnityEngine.GameObject)));
-        if (((bool)(UnityEngine.Object)(component_)))
+        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_FLAG, typeof(UnityEngine.GameObject)));
+        if (((bool)component_))
         {
-            ((UnityEngine.Object)(component_)).name = kConstants.TEXT2D_OBJECT_FLAG + " (" + ((UnityEngine.Object)(this.gameObject)).name + ")";
-            component_.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            kService.temporary.Attach(component_, ((UnityEngine.Object)(this.gameObject)).name);
-            guiFlagComponent = (UnityEngine.GUITexture)component_.GetComponent<UnityEngine.GUITexture>();
-            ((UnityEngine.Behaviour)(guiFlagComponent)).enabled = false;
+            component_.name = kConstants.TEXT2D_OBJECT_FLAG + " (" + this.gameObject.name + ")";
+            component_.layer = this.gameObject.layer;
+            kService.temporary.Attach(component_, this.gameObject.name);
+            guiFlagComponent = component_.GetComponent<UnityEngine.GUITexture>();
+            guiFlagComponent.enabled = false;
         }
-        if (!(((bool)(UnityEngine.Object)(component_))) || !(((bool)(UnityEngine.Object)(this.guiFlagComponent))))
+        if (!(((bool)component_)) || !(((bool)this.guiFlagComponent)))
         {
-            RenderSharp.Debug.LogError((object)(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED), (UnityEngine.Object)(this));
+            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED, this);
         }
     }
     private void CreateGUIHint()
     {
-        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)(UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_HINT, typeof(UnityEngine.GameObject)));
-        if (((bool)(UnityEngine.Object)(component_)))
+        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_HINT, typeof(UnityEngine.GameObject)));
+        if (((bool)component_))
         {
-            ((UnityEngine.Object)(component_)).name = kConstants.TEXT2D_OBJECT_HINT + " (" + ((UnityEngine.Object)(this.gameObject)).name + ")";
-            component_.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            kService.temporary.Attach(component_, ((UnityEngine.Object)(this.gameObject)).name);
-            guiHintComponent = (UnityEngine.GUITexture)component_.GetComponent<UnityEngine.GUITexture>();
-            ((UnityEngine.Behaviour)(guiHintComponent)).enabled = false;
+            component_.name = kConstants.TEXT2D_OBJECT_HINT + " (" + this.gameObject.name + ")";
+            component_.layer = this.gameObject.layer;
+            kService.temporary.Attach(component_, this.gameObject.name);
+            guiHintComponent = component_.GetComponent<UnityEngine.GUITexture>();
+            guiHintComponent.enabled = false;
         }
-        if (!(((bool)(UnityEngine.Object)(component_))) || !(((bool)(UnityEngine.Object)(this.guiHintComponent))))
+        if (!(((bool)component_)) || !(((bool)this.guiHintComponent)))
         {
-            RenderSharp.Debug.LogError((object)(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED), (UnityEngine.Object)(this));
+            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
         }
     }
     private void CreateGUILink()
     {
-        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)(UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_LINK, typeof(UnityEngine.GameObject)));
-        if (((bool)(UnityEngine.Object)(component_)))
+        UnityEngine.GameObject component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_LINK, typeof(UnityEngine.GameObject)));
+        if (((bool)component_))
         {
-            ((UnityEngine.Object)(component_)).name = kConstants.TEXT2D_OBJECT_LINK + " (" + ((UnityEngine.Object)(this.gameObject)).name + ")";
-            component_.layer = ((UnityEngine.Component)(this)).gameObject.layer;
-            kService.temporary.Attach(component_, ((UnityEngine.Object)(this.gameObject)).name);
-            guiLinkComponent = (UnityEngine.GUITexture)component_.GetComponent<UnityEngine.GUITexture>();
-            ((UnityEngine.Behaviour)(guiLinkComponent)).enabled = false;
+            component_.name = kConstants.TEXT2D_OBJECT_LINK + " (" + this.gameObject.name + ")";
+            component_.layer = this.gameObject.layer;
+            kService.temporary.Attach(component_, this.gameObject.name);
+            guiLinkComponent = component_.GetComponent<UnityEngine.GUITexture>();
+            guiLinkComponent.enabled = false;
         }
     }
     private void UpdateGUIEnabledState()
     {
         kText2D self_ = this;
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
-            ((UnityEngine.Behaviour)(guiTextComponent)).enabled = (bool)(visible && ((UnityEngine.Component)(guiTextComponent)).gameObject.activeInHierarchy && hidden == TextHiddenState.Visible && !isFaded);
+            guiTextComponent.enabled = visible && guiTextComponent.gameObject.activeInHierarchy && hidden == TextHiddenState.Visible && !isFaded;
         }
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
-            ((UnityEngine.Behaviour)(guiBackgroundComponent)).enabled = (bool)(IsBackgroundVisible() && ((UnityEngine.Component)(guiBackgroundComponent)).gameObject.activeInHierarchy && !isFaded);
+            guiBackgroundComponent.enabled = IsBackgroundVisible() && guiBackgroundComponent.gameObject.activeInHierarchy && !isFaded;
         }
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
-            ((UnityEngine.Behaviour)(guiSelectionComponent)).enabled = (bool)(IsBackgroundVisible() && ((UnityEngine.Component)(guiSelectionComponent)).gameObject.activeInHierarchy && !isFaded);
+            guiSelectionComponent.enabled = IsBackgroundVisible() && guiSelectionComponent.gameObject.activeInHierarchy && !isFaded;
         }
-        if (((bool)(UnityEngine.Object)(this.guiFlagComponent)))
+        if (((bool)this.guiFlagComponent))
         {
-            ((UnityEngine.Behaviour)(guiFlagComponent)).enabled = (bool)(visible && IsTranslatable() && ((UnityEngine.Component)(guiFlagComponent)).gameObject.activeInHierarchy && !isFaded);
+            guiFlagComponent.enabled = visible && IsTranslatable() && guiFlagComponent.gameObject.activeInHierarchy && !isFaded;
         }
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
-            ((UnityEngine.Behaviour)(guiHintComponent)).enabled = (bool)(visible && HasHint() && ((UnityEngine.Component)(guiHintComponent)).gameObject.activeInHierarchy && !isFaded && self_.IsHintShowingAtCurrentCamera());
+            guiHintComponent.enabled = visible && HasHint() && guiHintComponent.gameObject.activeInHierarchy && !isFaded && self_.IsHintShowingAtCurrentCamera();
         }
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
-            ((UnityEngine.Behaviour)(guiLinkComponent)).enabled = (bool)(visible && hasLink && kService.links.GetVisible() && ((UnityEngine.Component)(guiLinkComponent)).gameObject.activeInHierarchy && !isFaded && kGlobals.relatedVisible);
+            guiLinkComponent.enabled = visible && hasLink && kService.links.GetVisible() && guiLinkComponent.gameObject.activeInHierarchy && !isFaded && kGlobals.relatedVisible;
         }
     }
     public override void SetNonTextComponentsVisible(bool _state)
     {
-        if (((bool)(UnityEngine.Object)(this.guiFlagComponent)))
+        if (((bool)this.guiFlagComponent))
         {
-            ((UnityEngine.Component)(guiFlagComponent)).gameObject.SetActive(_state);
+            guiFlagComponent.gameObject.SetActive(_state);
         }
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
-            ((UnityEngine.Component)(guiHintComponent)).gameObject.SetActive(_state);
+            guiHintComponent.gameObject.SetActive(_state);
         }
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
-            ((UnityEngine.Component)(guiLinkComponent)).gameObject.SetActive(_state);
+            guiLinkComponent.gameObject.SetActive(_state);
         }
     }
     public override void SetBackgroundTexture(Texture2D texture)
     {
         kText2D self_ = this;
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
-            guiBackgroundComponent.texture = (UnityEngine.Texture)texture;
-            if (((bool)(UnityEngine.Object)(texture)))
+            guiBackgroundComponent.texture = texture;
+            if (((bool)texture))
             {
                 self_.SetPixelInset(guiBackgroundComponent, texture);
             }
@@ -1272,7 +1272,7 @@ public class kText2D : kAsset
     {
         kText2D self_ = this;
         UnityEngine.Texture textureToSet_ = originalBackgroundTexture;
-        if (textureToSet_ == (UnityEngine.Object)null)
+        if (textureToSet_ == null)
         {
             if (originalBackgroundTextureColored)
             {
@@ -1283,10 +1283,10 @@ public class kText2D : kAsset
                 textureToSet_ = kService.textManager.text2DResources.backgroundGrey;
             }
         }
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
             guiBackgroundComponent.texture = textureToSet_;
-            if (((bool)(UnityEngine.Object)(textureToSet_)))
+            if (((bool)textureToSet_))
             {
                 self_.SetPixelInset(guiBackgroundComponent, (UnityEngine.Texture2D)textureToSet_);
             }
@@ -1294,37 +1294,37 @@ public class kText2D : kAsset
     }
     public override void SetTextColor(UnityEngine.Color color)
     {
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.material.color = color;
         }
     }
     public override void SetBackgroundColor(UnityEngine.Color color)
     {
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
             guiBackgroundComponent.color = color;
         }
     }
     private void SetHintColor(UnityEngine.Color color)
     {
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
             guiHintComponent.color = color / 2f;
         }
     }
     private void SetLinkColor(UnityEngine.Color color)
     {
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
             guiLinkComponent.color = color * 0.5f;
         }
     }
     private void SetLinesAlpha(float alpha)
     {
-        for (int i = 0; (i < ((System.Array)(lines)).Length); i++)
+        for (int i = 0; (i < lines.Length); i++)
         {
-            if (((bool)(UnityEngine.Object)(this.lines[i])))
+            if (((bool)this.lines[i]))
             {
                 lines[i].SetLineAlpha(alpha);
                 lines[i].SetSymbolsAlpha(alpha);
@@ -1333,7 +1333,7 @@ public class kText2D : kAsset
     }
     private void SetSelectionAlpha(float alpha)
     {
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
             tempColor = guiSelectionComponent.color;
             tempColor.a = alpha;
@@ -1342,7 +1342,7 @@ public class kText2D : kAsset
     }
     private void SetFlagAlpha(float alpha)
     {
-        if (((bool)(UnityEngine.Object)(this.guiFlagComponent)))
+        if (((bool)this.guiFlagComponent))
         {
             tempColor = guiFlagComponent.color;
             tempColor.a = alpha;
@@ -1351,7 +1351,7 @@ public class kText2D : kAsset
     }
     private void SetHintAlpha(float alpha)
     {
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
             tempColor = guiHintComponent.color;
             tempColor.a = alpha;
@@ -1360,7 +1360,7 @@ public class kText2D : kAsset
     }
     private void SetLinkAlpha(float alpha)
     {
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
             tempColor = guiLinkComponent.color;
             tempColor.a = alpha;
@@ -1369,7 +1369,7 @@ public class kText2D : kAsset
     }
     private void SetAlignment(UnityEngine.TextAlignment _alignment)
     {
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.alignment = _alignment;
         }
@@ -1378,7 +1378,7 @@ public class kText2D : kAsset
     }
     private void SetLineSpacing(float _lineSpacing)
     {
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
             guiTextComponent.lineSpacing = _lineSpacing;
         }
@@ -1388,34 +1388,34 @@ public class kText2D : kAsset
     private void SetFlagTexture(UnityEngine.Texture2D texture)
     {
         kText2D self_ = this;
-        if ((bool)(UnityEngine.Object)(this.guiFlagComponent) && (bool)(texture))
+        if ((bool)this.guiFlagComponent && (bool)(texture))
         {
-            guiFlagComponent.texture = (UnityEngine.Texture)texture;
+            guiFlagComponent.texture = texture;
             self_.SetPixelInset(guiFlagComponent, texture);
         }
     }
     private void SetPixelInset(UnityEngine.GUITexture _guiTexture, UnityEngine.Texture2D texture)
     {
-        if (((bool)(UnityEngine.Object)(_guiTexture) && (bool)(UnityEngine.Object)(texture)))
+        if (((bool)_guiTexture && (bool)texture))
         {
-            _guiTexture.pixelInset = new UnityEngine.Rect((float)(-(((texture).width / 2))), (float)(-(((texture).height / 2))), (float)((texture).width), (float)((texture).height));
+            _guiTexture.pixelInset = new UnityEngine.Rect(-(((texture).width / 2)), -(((texture).height / 2)), (texture).width, (texture).height);
         }
     }
     private void SetBorder(UnityEngine.GUITexture _guiTexture, RectSideOffset border)
     {
         float borderNormalization_ = 1f;
-        if ((((bool)!(backgroundTexture) && (border.left == border.right) && (border.left == border.top) && (border.left == border.bottom) && !(fontSize >= (15f) * kGlobals.skinSize))))
+        if (((!(backgroundTexture) && (border.left == border.right) && (border.left == border.top) && (border.left == border.bottom) && !(fontSize >= (15f) * kGlobals.skinSize))))
         {
             borderNormalization_ = fontSize * 1f / ((15f) * kGlobals.skinSize);
         }
-        if (((bool)(UnityEngine.Object)(_guiTexture)))
+        if (((bool)_guiTexture))
         {
             _guiTexture.border = new UnityEngine.RectOffset(Mathf.FloorToInt(border.left * borderNormalization_), Mathf.FloorToInt(border.right * borderNormalization_), Mathf.FloorToInt(border.top * borderNormalization_), Mathf.FloorToInt(border.bottom * borderNormalization_));
         }
     }
     private void SetFont(UnityEngine.Font _font)
     {
-        if (((bool)((bool)(UnityEngine.Object)(this.guiTextComponent) && (bool)(UnityEngine.Object)(_font))))
+        if ((bool)this.guiTextComponent && (bool)_font)
         {
             guiTextComponent.font = _font;
             guiTextComponent.material = _font.material;
@@ -1425,7 +1425,7 @@ public class kText2D : kAsset
     {
         bool showHint_ = true;
         kCameraControl currentCamera_ = kService.cameraManager.GetCurrentCamera();
-        if (((bool)((bool)(UnityEngine.Object)(currentCamera_)) && currentCamera_.HasFlag(CameraFlag.Animated) && !(hintShowWhenAnimated)))
+        if (((bool)currentCamera_ && currentCamera_.HasFlag(CameraFlag.Animated) && !(hintShowWhenAnimated)))
         {
             showHint_ = false;
         }
@@ -1437,7 +1437,7 @@ public class kText2D : kAsset
         if ((fadeState != Text2DFadeState.FadingOut))
         {
             fadeProgress = 0;
-            if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+            if (((bool)this.guiTextComponent))
             {
                 fadeAlphaFrom = guiTextComponent.material.color.a;
             }
@@ -1463,58 +1463,58 @@ public class kText2D : kAsset
     }
     private void SetActiveComponents(bool _active)
     {
-        ((UnityEngine.Component)(this)).gameObject.SetActive(_active);
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        this.gameObject.SetActive(_active);
+        if (((bool)this.guiTextComponent))
         {
-            ((UnityEngine.Component)(guiTextComponent)).gameObject.SetActive(_active);
+            guiTextComponent.gameObject.SetActive(_active);
         }
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
-            ((UnityEngine.Component)(guiBackgroundComponent)).gameObject.SetActive(_active);
+            guiBackgroundComponent.gameObject.SetActive(_active);
         }
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
-            ((UnityEngine.Component)(guiSelectionComponent)).gameObject.SetActive(_active);
+            guiSelectionComponent.gameObject.SetActive(_active);
         }
-        if (((bool)(UnityEngine.Object)(this.guiFlagComponent)))
+        if (((bool)this.guiFlagComponent))
         {
-            ((UnityEngine.Component)(guiFlagComponent)).gameObject.SetActive(_active);
+            guiFlagComponent.gameObject.SetActive(_active);
         }
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
-            ((UnityEngine.Component)(guiHintComponent)).gameObject.SetActive(_active);
+            guiHintComponent.gameObject.SetActive(_active);
         }
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
-            ((UnityEngine.Component)(guiLinkComponent)).gameObject.SetActive(_active);
+            guiLinkComponent.gameObject.SetActive(_active);
         }
     }
     private void SetComponentsLayer(int _layer)
     {
         int layer_ = _layer;
-        if (((bool)(UnityEngine.Object)(this.guiTextComponent)))
+        if (((bool)this.guiTextComponent))
         {
-            ((UnityEngine.Component)(guiTextComponent)).gameObject.layer = layer_;
+            guiTextComponent.gameObject.layer = layer_;
         }
-        if (((bool)(UnityEngine.Object)(this.guiBackgroundComponent)))
+        if (((bool)this.guiBackgroundComponent))
         {
-            ((UnityEngine.Component)(guiBackgroundComponent)).gameObject.layer = layer_;
+            guiBackgroundComponent.gameObject.layer = layer_;
         }
-        if (((bool)(UnityEngine.Object)(this.guiSelectionComponent)))
+        if (((bool)this.guiSelectionComponent))
         {
-            ((UnityEngine.Component)(guiSelectionComponent)).gameObject.layer = layer_;
+            guiSelectionComponent.gameObject.layer = layer_;
         }
-        if (((bool)(UnityEngine.Object)(this.guiFlagComponent)))
+        if (((bool)this.guiFlagComponent))
         {
-            ((UnityEngine.Component)(guiFlagComponent)).gameObject.layer = layer_;
+            guiFlagComponent.gameObject.layer = layer_;
         }
-        if (((bool)(UnityEngine.Object)(this.guiHintComponent)))
+        if (((bool)this.guiHintComponent))
         {
-            ((UnityEngine.Component)(guiHintComponent)).gameObject.layer = layer_;
+            guiHintComponent.gameObject.layer = layer_;
         }
-        if (((bool)(UnityEngine.Object)(this.guiLinkComponent)))
+        if (((bool)this.guiLinkComponent))
         {
-            ((UnityEngine.Component)(guiLinkComponent)).gameObject.layer = layer_;
+            guiLinkComponent.gameObject.layer = layer_;
         }
     }
     private void UpdateFade()
@@ -1525,12 +1525,12 @@ public class kText2D : kAsset
         {
             fadeProgress += UnityEngine.Time.deltaTime * kService.textManager.fadeSpeed;
             alphaFadeFactor = Mathf.Lerp(fadeAlphaFrom, fadeAlphaTo, fadeProgress);
-            if (((bool)(UnityEngine.Object)(currentCamera)))
+            if (((bool)currentCamera))
             {
                 int newLayer_ = 0;
                 for (int i = 0; (i < 32); i++)
                 {
-                    if ((kUtils.IsLayerInLayerMask(i, ((UnityEngine.Component)(currentCamera)).GetComponent<UnityEngine.Camera>().cullingMask)))
+                    if ((kUtils.IsLayerInLayerMask(i, currentCamera.GetComponent<UnityEngine.Camera>().cullingMask)))
                     {
                         newLayer_ = i;
                         break;
@@ -1538,7 +1538,7 @@ public class kText2D : kAsset
                 }
                 self_.SetComponentsLayer(newLayer_);
             }
-            if ((bool)(fadeProgress >= 1f))
+            if (fadeProgress >= 1f)
             {
                 if ((fadeState == Text2DFadeState.FadingOut))
                 {
@@ -1547,7 +1547,7 @@ public class kText2D : kAsset
                 fadeState = Text2DFadeState.None;
                 fadeProgress = 0;
                 alphaFadeFactor = 1f;
-                self_.SetComponentsLayer(((UnityEngine.Component)(this)).gameObject.layer);
+                self_.SetComponentsLayer(this.gameObject.layer);
             }
         }
         else
@@ -1558,28 +1558,28 @@ public class kText2D : kAsset
     public override void SetTextLayer(TextLayer _textLayer)
     {
         textLayer = _textLayer;
-        for (int i2 = 0; (i2 < ((System.Array)(lines)).Length); i2++)
+        for (int i2 = 0; (i2 < lines.Length); i2++)
         {
-            if (((bool)(UnityEngine.Object)(this.lines[i2])))
+            if (((bool)this.lines[i2]))
                 lines[i2].SetTextLayer(_textLayer);
         }
     }
     public override bool IsVisibleOnCamera(kCameraControl _cameraControl)
     {
         bool isVisible_;
-        if ((textLayer != (UnityEngine.Object)null))
+        if ((textLayer != null))
         {
             isVisible_ = textLayer.IsVisibleOnCamera(_cameraControl);
         }
         else
         {
             {
-                if (!(_cameraControl == (UnityEngine.Object)null))
+                if (!(_cameraControl == null))
                     layerMask = _cameraControl.GetComponent<UnityEngine.Camera>().cullingMask;
                 currentTransition = kService.cameraManager.GetCurrentTransition();
                 if ((currentTransition != null) && (currentTransition.layerMask != 0))
                     layerMask = currentTransition.layerMask;
-                if ((!(_cameraControl == (UnityEngine.Object)null) && kUtils.IsLayerInLayerMask(gameObject.layer, layerMask)))
+                if ((!(_cameraControl == null) && kUtils.IsLayerInLayerMask(gameObject.layer, layerMask)))
                     isVisible_ = true;
                 else
                     isVisible_ = false;
@@ -1589,20 +1589,20 @@ public class kText2D : kAsset
     }
     public override void OnDrawGizmos()
     {
-        UnityEngine.Gizmos.DrawIcon(((UnityEngine.Component)(this)).transform.position, "Gizmo Text Object");
+        UnityEngine.Gizmos.DrawIcon(this.transform.position, "Gizmo Text Object");
     }
     public override void OnDrawGizmosSelected()
     {
-        UnityEngine.Vector3 visibilityOffset_ = (bool)((bool)(UnityEngine.Object)(visibilityObject)) ? visibilityObject.position - ((UnityEngine.Component)(this)).transform.position : visibilityPoint;
+        UnityEngine.Vector3 visibilityOffset_ = (bool)visibilityObject ? visibilityObject.position - this.transform.position : visibilityPoint;
         if (visibilityOffset_ != UnityEngine.Vector3.zero)
         {
             UnityEngine.Gizmos.color = new UnityEngine.Color(0.6039216f, 0.3019608f, 0.85882354f);
-            UnityEngine.Gizmos.DrawLine(((UnityEngine.Component)(this)).transform.position, ((UnityEngine.Component)(this)).transform.position + visibilityOffset_);
-            UnityEngine.Gizmos.DrawIcon(((UnityEngine.Component)(this)).transform.position + visibilityOffset_, "Gizmo Visibility Point");
-            UnityEngine.Gizmos.color = new UnityEngine.Color((float)(0), (float)(0), (float)(0));
-            for (int i_ = 0; (i_ < ((System.Array)(lines)).Length); i_++)
+            UnityEngine.Gizmos.DrawLine(this.transform.position, this.transform.position + visibilityOffset_);
+            UnityEngine.Gizmos.DrawIcon(this.transform.position + visibilityOffset_, "Gizmo Visibility Point");
+            UnityEngine.Gizmos.color = new UnityEngine.Color(0, 0, 0);
+            for (int i_ = 0; (i_ < lines.Length); i_++)
             {
-                UnityEngine.Gizmos.DrawLine(((UnityEngine.Component)(this)).transform.position, ((UnityEngine.Component)(this.lines[i_])).transform.position);
+                UnityEngine.Gizmos.DrawLine(this.transform.position, this.lines[i_].transform.position);
             }
         }
     }

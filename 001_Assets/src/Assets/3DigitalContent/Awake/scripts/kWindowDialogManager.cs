@@ -72,7 +72,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowGalvodexFreeLimitReachedDialog(string _limitResetDate, string _premiumUrl, string lexikonId)
     {
         var self_ = this;
-        if (!(UnityEngine.Object)galvodexFreeLimitReachedDialog)
+        if (!galvodexFreeLimitReachedDialog)
         {
             galvodexFreeLimitReachedDialog = gameObject.AddComponent<kWindowDialog>();
             galvodexFreeLimitReachedDialog.windowId = kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED;
@@ -111,7 +111,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowGalvodexOpenPremiumContentDialog(object[] _params, int _remaining, string _premiumUrl, SceneOpenMode _openMode, string lexikonId)
     {
         var self_ = this;
-        if (!(UnityEngine.Object)galvodexOpenPremiumContentDialog)
+        if (!galvodexOpenPremiumContentDialog)
         {
             galvodexOpenPremiumContentDialog = gameObject.AddComponent<kWindowDialog>();
             galvodexOpenPremiumContentDialog.windowId = kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM;
@@ -163,7 +163,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowGalvodexRegisterNewAccountDialog(object[] _params, SceneOpenMode _openMode, string lexikonId)
     {
         var self_ = this;
-        if (!(UnityEngine.Object)galvodexRegisterNewAccountDialog)
+        if (!galvodexRegisterNewAccountDialog)
         {
             galvodexRegisterNewAccountDialog = gameObject.AddComponent<kWindowDialog>();
             galvodexRegisterNewAccountDialog.windowId = kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT;
@@ -195,7 +195,7 @@ public class kWindowDialogManager : kAsset
     {
         var self_ = this;
         narrAnimPlayer = _narrAnimPlayer;
-        if (!(UnityEngine.Object)narrationLoadingDialog)
+        if (!narrationLoadingDialog)
         {
             narrationLoadingDialog = gameObject.AddComponent<kWindowDialog>();
             narrationLoadingDialog.windowId = kConstants.WDIALOG_NARRATION_LOADING_WINDOW;
@@ -218,7 +218,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowQuitWindowDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)quitDialog)
+        if (!quitDialog)
         {
             quitDialog = gameObject.AddComponent<kWindowDialog>();
             quitDialog.windowId = kConstants.WDIALOG_QUITWINDOW;
@@ -240,7 +240,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowBackToMenu3DWindowDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)backToMenu3DDialog)
+        if (!backToMenu3DDialog)
         {
             backToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
             backToMenu3DDialog.windowId = kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW;
@@ -262,7 +262,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowNavigateToMenu3DDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)navigateToMenu3DDialog)
+        if (!navigateToMenu3DDialog)
         {
             navigateToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
             navigateToMenu3DDialog.windowId = kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW;
@@ -291,7 +291,7 @@ public class kWindowDialogManager : kAsset
         var self_ = this;
         related = _related;
         relatedStartButton = _startButton;
-        if (!(UnityEngine.Object)openRelatedDialog)
+        if (!openRelatedDialog)
         {
             openRelatedDialog = gameObject.AddComponent<kWindowDialog>();
             openRelatedDialog.windowId = kConstants.WDIALOG_OPEN_RELATED;
@@ -330,7 +330,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowLoadFailedDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)loadFailedDialog)
+        if (!loadFailedDialog)
         {
             loadFailedDialog = gameObject.AddComponent<kWindowDialog>();
             loadFailedDialog.windowId = kConstants.WDIALOG_LOAD_FAILED_WINDOW;
@@ -357,7 +357,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowAccessForbiddenDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)accessForbiddenDialog)
+        if (!accessForbiddenDialog)
         {
             accessForbiddenDialog = gameObject.AddComponent<kWindowDialog>();
             accessForbiddenDialog.windowId = kConstants.WDIALOG_ACCESS_FORBIDDEN;
@@ -379,7 +379,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowUnknownErrorContactDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)unknownErrorContactDialog)
+        if (!unknownErrorContactDialog)
         {
             unknownErrorContactDialog = gameObject.AddComponent<kWindowDialog>();
             unknownErrorContactDialog.windowId = kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT;
@@ -401,7 +401,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowBigScreenDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)bigScreenDialog)
+        if (!bigScreenDialog)
         {
             bigScreenDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenDialog.windowId = kConstants.WDIALOG_BIG_SCREEN;
@@ -424,7 +424,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowBigScreenBookLicenceDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)bigScreenBookLicenceDialog)
+        if (!bigScreenBookLicenceDialog)
         {
             bigScreenBookLicenceDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenBookLicenceDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE;
@@ -447,7 +447,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowBigScreenStudentDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)bigScreenStudentDialog)
+        if (!bigScreenStudentDialog)
         {
             bigScreenStudentDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenStudentDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_STUDENT;
@@ -470,7 +470,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowBigScreenFreeUserDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)bigScreenFreeUserDialog)
+        if (!bigScreenFreeUserDialog)
         {
             bigScreenFreeUserDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenFreeUserDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_FREE_USER;
@@ -493,7 +493,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowCriticalUpdateDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)criticalUpdateDialog)
+        if (!criticalUpdateDialog)
         {
             criticalUpdateDialog = gameObject.AddComponent<kWindowDialog>();
             criticalUpdateDialog.windowId = kConstants.WDIALOG_CRITICAL_UPDATE;
@@ -516,7 +516,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowCommonUpdateDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)commonUpdateDialog)
+        if (!commonUpdateDialog)
         {
             commonUpdateDialog = gameObject.AddComponent<kWindowDialog>();
             commonUpdateDialog.windowId = kConstants.WDIALOG_COMMON_UPDATE;
@@ -539,7 +539,7 @@ public class kWindowDialogManager : kAsset
     public override void ShowUpdateFailedDialog()
     {
         var self_ = this;
-        if (!(UnityEngine.Object)updateFailedDialog)
+        if (!updateFailedDialog)
         {
             updateFailedDialog = gameObject.AddComponent<kWindowDialog>();
             updateFailedDialog.windowId = kConstants.WDIALOG_UPDATE_FAILED;
@@ -606,7 +606,7 @@ public class kWindowDialogManager : kAsset
 		                galvodexAccesspParams,
 		                new object[]
 		                {
-			                related as object
+			                related
 		                }
 	                }));
                     galvodexAccesspParams = ((object[]) RuntimeServices.AddArrays(typeof(object), new System.Array[]
@@ -614,7 +614,7 @@ public class kWindowDialogManager : kAsset
 		                galvodexAccesspParams,
 		                new object[]
 		                {
-			                relatedStartButton as object
+			                relatedStartButton
 		                }
 	                }));
                     StartCoroutine(k.galvoDexSceneAccessManager.RequestOpenRelated(galvodexAccesspParams));

@@ -373,7 +373,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     public virtual void ShowSpecialMainPageAfterWebView(UniWebView webview, UniWebViewMessage msg)
     {
         string[] filenames = msg.Args["name"].Split(new char[] {"/"[0]});
-        if (UnityScript.Lang.Extensions.get_length(( System.Array) filenames) >= 2)
+        if (UnityScript.Lang.Extensions.get_length(filenames) >= 2)
         {
             string name = filenames[1];
             ShowSpecialMainPageAfterWebView(webview, name);

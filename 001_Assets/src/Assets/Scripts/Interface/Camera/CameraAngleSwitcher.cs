@@ -67,7 +67,7 @@ public class CameraAngleSwitcherGroupData {
 		nextSwitchOrderIndex = switchOrderIndex + 1;
 		if (switchSliderValue >= switchOrder.Length)
 			switchSliderValue = 0;
-		switchSliderMod = switchSliderValue - (float)switchOrderIndex;
+		switchSliderMod = switchSliderValue - switchOrderIndex;
 		if (switchSliderMod < 0.5f)
 			desiredSwitchSlider = switchSliderUnitSize * switchOrderIndex;
 		else

@@ -1025,7 +1025,7 @@ public class kText3D : kAsset
 		//quick checks
 		if(textMesh && GetComponent<Collider>() && backgroundMesh && backgroundMaterial)
 		{
-			float textMeshTextLineCount = (float)kUtils.GetLineCount(textMeshText);
+			float textMeshTextLineCount = kUtils.GetLineCount(textMeshText);
 
 			Vector3 cs = Vector3.Scale(CalcColliderSize(Mathf.FloorToInt(textMeshTextLineCount)), kUtils.GetObjectParentsScale(transform));
 
@@ -1466,7 +1466,7 @@ public class kText3D : kAsset
 			Vector2 pB = new Vector2(0, 0);
 
 			bool rightToLeft = k.data.IsRightToLeft(languageMode);
-			float textMeshTextLineCount = (float)kUtils.GetLineCount(textMeshText);
+			float textMeshTextLineCount = kUtils.GetLineCount(textMeshText);
 			Vector2 boxColliderSize = CalcColliderSize();
 			float gap = boxColliderSize.y/textMeshTextLineCount*0.3f;
 
@@ -1548,7 +1548,7 @@ public class kText3D : kAsset
 			Vector2 pB = new Vector2(0, 0);
 
 			bool rightToLeft = kService.data.IsRightToLeft(languageMode);
-			float textMeshTextLineCount = (float)kUtils.GetLineCount(textMeshText);
+			float textMeshTextLineCount = kUtils.GetLineCount(textMeshText);
 			Vector2 boxColliderSize = CalcColliderSize();
 			float gap = boxColliderSize.y/textMeshTextLineCount*0.3f;
 
@@ -1630,7 +1630,7 @@ public class kText3D : kAsset
 			Vector2 pB = new Vector2(0, 0);
 
 			bool rightToLeft = kService.data.IsRightToLeft(languageMode);
-			float textMeshTextLineCount = (float)kUtils.GetLineCount(textMeshText);
+			float textMeshTextLineCount = kUtils.GetLineCount(textMeshText);
 			Vector2 boxColliderSize = CalcColliderSize();
 			float gap = boxColliderSize.y/textMeshTextLineCount*0.5f;
 
@@ -1737,7 +1737,7 @@ public class kText3D : kAsset
 		Vector2 borderSizeValue = new Vector2();
 		if(backgroundSettings.growRelativeToTextSize)
 		{
-			float textMeshTextLineCount = (float)kUtils.GetLineCount(textMeshText);
+			float textMeshTextLineCount = kUtils.GetLineCount(textMeshText);
 			growSizeValue = Vector2.Scale(backgroundSettings.growBackground, new Vector2(size.y/textMeshTextLineCount, size.y/textMeshTextLineCount));
 			borderSizeValue = Vector2.Scale(backgroundSettings.growBorder, new Vector2(size.y/textMeshTextLineCount, size.y/textMeshTextLineCount));
 		}
