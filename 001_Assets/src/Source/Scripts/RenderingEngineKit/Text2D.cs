@@ -112,7 +112,6 @@ public class kText2D : kAsset
     private bool overrideFixedPositioning = false;
     public override void Start()
     {
-        kText2D self_ = this;
         originalFontSize = fontSize;
         originalBackgroundColor = backgroundColor;
         originalTextColor = textColor;
@@ -127,16 +126,16 @@ public class kText2D : kAsset
         lastFontStyle = fontStyle;
         lastLineSpacing = lineSpacing;
         lastVisible = visible;
-        self_.CreateGUIText();
-        self_.CreateGUIBackground();
-        self_.CreateGUIFlag();
-        self_.CreateGUIHint();
-        self_.CreateGUILink();
+        CreateGUIText();
+        CreateGUIBackground();
+        CreateGUIFlag();
+        CreateGUIHint();
+        CreateGUILink();
         if (((bool)this.backgroundTexture))
         {
             originalBackgroundTexture = backgroundTexture;
             SetBackgroundTexture(backgroundTexture);
-            self_.SetBorder(guiBackgroundComponent, backgroundBorder);
+            SetBorder(guiBackgroundComponent, backgroundBorder);
         }
         else
         {
@@ -150,20 +149,19 @@ public class kText2D : kAsset
                 originalBackgroundTextureColored = false;
                 SetBackgroundTexture(kService.textManager.text2DResources.backgroundGrey);
             }
-            self_.SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+            SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
         }
         SetTextColor(textColor);
-        self_.SetHintColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
-        self_.SetLinkColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
+        SetHintColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
+        SetLinkColor(new UnityEngine.Color(0.92156863f, 0.92156863f, 0.92156863f, 1));
         SetBackgroundColor(backgroundColor);
-        self_.SetAlignment(alignment);
-        self_.SetLineSpacing(lineSpacing);
+        SetAlignment(alignment);
+        SetLineSpacing(lineSpacing);
         SetVisible(visible);
         SetActive(false, true);
     }
     public override void LateUpdate()
     {
-        kText2D self_ = this;
         currentCamera = kService.cameraManager.GetCurrentCamera();
         if (kService.cameraManager.IsFading())
         {
@@ -188,7 +186,7 @@ public class kText2D : kAsset
                 }
             }
         }
-        self_.DoPositionAndFadeDistance();
+        DoPositionAndFadeDistance();
         if ((lastAlignment != alignment))
         {
             SetAlignment(this.alignment);
@@ -203,7 +201,7 @@ public class kText2D : kAsset
         }
         if ((lastLineSpacing != lineSpacing))
         {
-            self_.SetLineSpacing(lineSpacing);
+            SetLineSpacing(lineSpacing);
         }
         if ((lastVisible != visible))
         {
@@ -222,8 +220,8 @@ public class kText2D : kAsset
             }
             backgroundColor.a = (textColor.a * backgroundColorDivider);
         }
-        self_.UpdateGUIEnabledState();
-        self_.UpdateFade();
+        UpdateGUIEnabledState();
+        UpdateFade();
     }
     public override void SetBackgroundAlphaModifier(bool _state)
     {
@@ -231,24 +229,23 @@ public class kText2D : kAsset
     }
     public override void AttachSelectionComponent(Texture2D texture)
     {
-        kText2D self_ = this;
         guiSelectionComponent = kService.textManager.GetGUISelectionComponent();
         if (((bool)this.guiSelectionComponent))
         {
             guiSelectionComponent.gameObject.layer = this.gameObject.layer;
             guiSelectionComponent.texture = texture;
-            self_.SetPixelInset(guiSelectionComponent, texture);
+            SetPixelInset(guiSelectionComponent, texture);
             if (((bool)this.backgroundTexture))
             {
-                self_.SetBorder(guiSelectionComponent, new RectSideOffset(backgroundSelectedBorder.left, backgroundSelectedBorder.right, backgroundSelectedBorder.top, backgroundSelectedBorder.bottom));
+                SetBorder(guiSelectionComponent, new RectSideOffset(backgroundSelectedBorder.left, backgroundSelectedBorder.right, backgroundSelectedBorder.top, backgroundSelectedBorder.bottom));
             }
             else
             {
-                self_.SetBorder(guiSelectionComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+                SetBorder(guiSelectionComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
             }
             LateUpdate();
             guiSelectionComponent.gameObject.SetActive(this.gameObject.activeInHierarchy);
-            self_.UpdateGUIEnabledState();
+            UpdateGUIEnabledState();
         }
     }
     public override void DetachSelectionComponent()
@@ -353,17 +350,15 @@ public class kText2D : kAsset
     }
     public override void SetLanguageMode(TextLanguageMode _languageMode)
     {
-        kText2D self_ = this;
-        TextLanguageMode languageMode_ = _languageMode;
-        if ((languageMode_ == TextLanguageMode.Primary))
+        if ((_languageMode == TextLanguageMode.Primary))
         {
-            self_.SetFlagTexture(kData.language.flags.small);
+            SetFlagTexture(kData.language.flags.small);
         }
         else
         {
-            if ((languageMode_ == TextLanguageMode.Secondary))
+            if ((_languageMode == TextLanguageMode.Secondary))
             {
-                self_.SetFlagTexture(kData.secondaryLanguage.flags.small);
+                SetFlagTexture(kData.secondaryLanguage.flags.small);
             }
         }
         languageMode = _languageMode;
@@ -378,22 +373,21 @@ public class kText2D : kAsset
     }
     public override void SetSelectedState(TextSelectedState state)
     {
-        TextSelectedState state_ = state;
-        if ((state_ == TextSelectedState.None))
+        if ((state == TextSelectedState.None))
         {
             DetachSelectionComponent();
             selected = state;
         }
         else
         {
-            if ((state_ == TextSelectedState.Normal))
+            if ((state == TextSelectedState.Normal))
             {
                 AttachSelectionComponent(kService.textManager.text2DResources.backgroundSelectedNormal);
                 selected = state;
             }
             else
             {
-                if ((state_ == TextSelectedState.Wrong))
+                if ((state == TextSelectedState.Wrong))
                 {
                     AttachSelectionComponent(kService.textManager.text2DResources.backgroundSelectedWrong);
                     selected = state;
@@ -408,8 +402,7 @@ public class kText2D : kAsset
     }
     public override void SetHiddenState(TextHiddenState state)
     {
-        TextHiddenState state_ = state;
-        if ((state_ == TextHiddenState.Visible))
+        if ((state == TextHiddenState.Visible))
         {
             if (((bool)this.guiTextComponent))
             {
@@ -419,7 +412,7 @@ public class kText2D : kAsset
         }
         else
         {
-            if ((state_ == TextHiddenState.Hidden))
+            if ((state == TextHiddenState.Hidden))
             {
                 if (((bool)this.guiTextComponent))
                 {
@@ -439,46 +432,44 @@ public class kText2D : kAsset
     }
     public override void SetActive(bool _active, bool setImmediately)
     {
-        kText2D self_ = this;
         if (_active)
         {
             LateUpdate();
         }
         if (setImmediately)
         {
-            self_.SetComponentsLayer(this.gameObject.layer);
+            SetComponentsLayer(this.gameObject.layer);
             fadeProgress = 0;
             alphaFadeFactor = 1f;
             fadeState = Text2DFadeState.None;
             if (_active)
             {
-                self_.SetActiveComponents(true);
+                SetActiveComponents(true);
             }
             else
             {
-                self_.SetActiveComponents(false);
+                SetActiveComponents(false);
             }
         }
         else
         {
             if (_active)
             {
-                self_.FadeIn();
+                FadeIn();
             }
             else
             {
-                self_.FadeOut();
+                FadeOut();
             }
         }
         if (!(_active))
         {
             SetMode(mode);
         }
-        self_.UpdateGUIEnabledState();
+        UpdateGUIEnabledState();
     }
     public override void SetVisible(bool _visible, bool withLines)
     {
-        kText2D self_ = this;
         visible = _visible;
         lastVisible = _visible;
         if (withLines)
@@ -491,7 +482,7 @@ public class kText2D : kAsset
                 }
             }
         }
-        self_.UpdateGUIEnabledState();
+        UpdateGUIEnabledState();
     }
     public override void SetVisible(bool _visible)
     {
@@ -616,7 +607,6 @@ public class kText2D : kAsset
     }
     public override void UpdateTextures()
     {
-        kText2D self_ = this;
         if (!(((bool)this.backgroundTexture)))
         {
             Texture2D backgroundTexture_ = null;
@@ -638,19 +628,18 @@ public class kText2D : kAsset
         if ((((bool)hintTexture_) && ((bool)this.guiHintComponent)))
         {
             guiHintComponent.texture = hintTexture_;
-            self_.SetPixelInset(guiHintComponent, hintTexture_);
+            SetPixelInset(guiHintComponent, hintTexture_);
         }
         Texture2D linkTexture_ = kService.textManager.text2DResources.GetLinkTexture();
         if ((((bool)linkTexture_) && ((bool)this.guiLinkComponent)))
         {
             guiLinkComponent.texture = linkTexture_;
-            self_.SetPixelInset(guiLinkComponent, linkTexture_);
+            SetPixelInset(guiLinkComponent, linkTexture_);
         }
     }
     public override void UpdateFont()
     {
-        kText2D self_ = this;
-        self_.SetFont(kSkinManager.skin.fontRegular);
+        SetFont(kSkinManager.skin.fontRegular);
     }
     public override bool IsBackgroundVisible()
     {
@@ -706,7 +695,6 @@ public class kText2D : kAsset
     }
     public override void SkinSizeMultiply()
     {
-        kText2D self_ = this;
         SetFontSize(Mathf.RoundToInt(((((originalFontSize * 0.01f) * kGlobals.fontSize) * kGlobals.skinSize))));
         hintMaxWidth = originalHintMaxWidth * kGlobals.skinSize;
         fixedOffset.x = originalOffsetX * kGlobals.skinSize;
@@ -717,7 +705,7 @@ public class kText2D : kAsset
             padding.right = Mathf.FloorToInt(originalPadding.right * kGlobals.skinSize);
             padding.top = Mathf.FloorToInt(originalPadding.top * kGlobals.skinSize);
             padding.bottom = Mathf.FloorToInt(originalPadding.bottom * kGlobals.skinSize);
-            self_.SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
+            SetBorder(guiBackgroundComponent, new RectSideOffset(Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_LEFT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_RIGHT * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_TOP * kGlobals.skinSize), Mathf.FloorToInt(kConstants.TEXT2D_BG_BORDER_BOTTOM * kGlobals.skinSize)));
         }
     }
     public override string GetTranslationId()
@@ -740,7 +728,6 @@ public class kText2D : kAsset
     }
     private void DoPositionAndFadeDistance()
     {
-        kText2D self_ = this;
         int i = default(int);
         UnityEngine.Rect screenRect_ = guiTextComponent.GetScreenRect();
         if ((((bool)this.guiTextComponent && (bool)this.guiBackgroundComponent) && (bool)this.currentCamera))
@@ -1121,11 +1108,11 @@ public class kText2D : kAsset
             currentBackgroundColor_.a = currentBackgroundColor_.a * alphaFadeFactor;
             SetTextColor(currentTextColor);
             SetBackgroundColor(currentBackgroundColor_);
-            self_.SetLinesAlpha(currentTextColor.a);
-            self_.SetSelectionAlpha(currentTextColor.a * 0.5f);
-            self_.SetFlagAlpha(currentTextColor.a * 0.5f);
-            self_.SetHintAlpha(currentTextColor.a * 0.5f);
-            self_.SetLinkAlpha(currentTextColor.a * 0.5f);
+            SetLinesAlpha(currentTextColor.a);
+            SetSelectionAlpha(currentTextColor.a * 0.5f);
+            SetFlagAlpha(currentTextColor.a * 0.5f);
+            SetHintAlpha(currentTextColor.a * 0.5f);
+            SetLinkAlpha(currentTextColor.a * 0.5f);
             isFaded = currentTextColor.a <= 0.001f;
         }
     }
@@ -1215,7 +1202,6 @@ public class kText2D : kAsset
     }
     private void UpdateGUIEnabledState()
     {
-        kText2D self_ = this;
         if (((bool)this.guiTextComponent))
         {
             guiTextComponent.enabled = visible && guiTextComponent.gameObject.activeInHierarchy && hidden == TextHiddenState.Visible && !isFaded;
@@ -1234,7 +1220,7 @@ public class kText2D : kAsset
         }
         if (((bool)this.guiHintComponent))
         {
-            guiHintComponent.enabled = visible && HasHint() && guiHintComponent.gameObject.activeInHierarchy && !isFaded && self_.IsHintShowingAtCurrentCamera();
+            guiHintComponent.enabled = visible && HasHint() && guiHintComponent.gameObject.activeInHierarchy && !isFaded && IsHintShowingAtCurrentCamera();
         }
         if (((bool)this.guiLinkComponent))
         {
@@ -1258,19 +1244,17 @@ public class kText2D : kAsset
     }
     public override void SetBackgroundTexture(Texture2D texture)
     {
-        kText2D self_ = this;
         if (((bool)this.guiBackgroundComponent))
         {
             guiBackgroundComponent.texture = texture;
             if (((bool)texture))
             {
-                self_.SetPixelInset(guiBackgroundComponent, texture);
+                SetPixelInset(guiBackgroundComponent, texture);
             }
         }
     }
     public override void ResetBackgroundTexture()
     {
-        kText2D self_ = this;
         UnityEngine.Texture textureToSet_ = originalBackgroundTexture;
         if (textureToSet_ == null)
         {
@@ -1288,7 +1272,7 @@ public class kText2D : kAsset
             guiBackgroundComponent.texture = textureToSet_;
             if (((bool)textureToSet_))
             {
-                self_.SetPixelInset(guiBackgroundComponent, (UnityEngine.Texture2D)textureToSet_);
+                SetPixelInset(guiBackgroundComponent, (UnityEngine.Texture2D)textureToSet_);
             }
         }
     }
@@ -1387,11 +1371,10 @@ public class kText2D : kAsset
     }
     private void SetFlagTexture(UnityEngine.Texture2D texture)
     {
-        kText2D self_ = this;
         if ((bool)this.guiFlagComponent && (bool)(texture))
         {
             guiFlagComponent.texture = texture;
-            self_.SetPixelInset(guiFlagComponent, texture);
+            SetPixelInset(guiFlagComponent, texture);
         }
     }
     private void SetPixelInset(UnityEngine.GUITexture _guiTexture, UnityEngine.Texture2D texture)
@@ -1433,7 +1416,6 @@ public class kText2D : kAsset
     }
     private void FadeOut()
     {
-        kText2D self_ = this;
         if ((fadeState != Text2DFadeState.FadingOut))
         {
             fadeProgress = 0;
@@ -1444,12 +1426,11 @@ public class kText2D : kAsset
             fadeAlphaTo = 0;
             fadeState = Text2DFadeState.FadingOut;
             alphaFadeFactor = 1f;
-            self_.DoPositionAndFadeDistance();
+            DoPositionAndFadeDistance();
         }
     }
     private void FadeIn()
     {
-        kText2D self_ = this;
         if ((fadeState != Text2DFadeState.FadingIn))
         {
             fadeProgress = 0;
@@ -1457,8 +1438,8 @@ public class kText2D : kAsset
             fadeAlphaTo = 1f;
             fadeState = Text2DFadeState.FadingIn;
             alphaFadeFactor = 0;
-            self_.DoPositionAndFadeDistance();
-            self_.SetActiveComponents(true);
+            DoPositionAndFadeDistance();
+            SetActiveComponents(true);
         }
     }
     private void SetActiveComponents(bool _active)
@@ -1491,35 +1472,33 @@ public class kText2D : kAsset
     }
     private void SetComponentsLayer(int _layer)
     {
-        int layer_ = _layer;
         if (((bool)this.guiTextComponent))
         {
-            guiTextComponent.gameObject.layer = layer_;
+            guiTextComponent.gameObject.layer = _layer;
         }
         if (((bool)this.guiBackgroundComponent))
         {
-            guiBackgroundComponent.gameObject.layer = layer_;
+            guiBackgroundComponent.gameObject.layer = _layer;
         }
         if (((bool)this.guiSelectionComponent))
         {
-            guiSelectionComponent.gameObject.layer = layer_;
+            guiSelectionComponent.gameObject.layer = _layer;
         }
         if (((bool)this.guiFlagComponent))
         {
-            guiFlagComponent.gameObject.layer = layer_;
+            guiFlagComponent.gameObject.layer = _layer;
         }
         if (((bool)this.guiHintComponent))
         {
-            guiHintComponent.gameObject.layer = layer_;
+            guiHintComponent.gameObject.layer = _layer;
         }
         if (((bool)this.guiLinkComponent))
         {
-            guiLinkComponent.gameObject.layer = layer_;
+            guiLinkComponent.gameObject.layer = _layer;
         }
     }
     private void UpdateFade()
     {
-        kText2D self_ = this;
         currentCamera = kService.cameraManager.GetCurrentCamera();
         if (((fadeState == Text2DFadeState.FadingIn) || (fadeState == Text2DFadeState.FadingOut)))
         {
@@ -1536,18 +1515,18 @@ public class kText2D : kAsset
                         break;
                     }
                 }
-                self_.SetComponentsLayer(newLayer_);
+                SetComponentsLayer(newLayer_);
             }
             if (fadeProgress >= 1f)
             {
                 if ((fadeState == Text2DFadeState.FadingOut))
                 {
-                    self_.SetActiveComponents(false);
+                    SetActiveComponents(false);
                 }
                 fadeState = Text2DFadeState.None;
                 fadeProgress = 0;
                 alphaFadeFactor = 1f;
-                self_.SetComponentsLayer(this.gameObject.layer);
+                SetComponentsLayer(this.gameObject.layer);
             }
         }
         else

@@ -71,7 +71,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowGalvodexFreeLimitReachedDialog(string _limitResetDate, string _premiumUrl, string lexikonId)
     {
-        var self_ = this;
         if (!galvodexFreeLimitReachedDialog)
         {
             galvodexFreeLimitReachedDialog = gameObject.AddComponent<kWindowDialog>();
@@ -82,7 +81,7 @@ public class kWindowDialogManager : kAsset
             k.windowManager.AddWindow(galvodexFreeLimitReachedDialog);
             galvodexPremiumAccountUrl = _premiumUrl;
             galvodexApiRemainingResetDate = _limitResetDate;
-            self_.SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
+            SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
             {
                 windowDialogs,
@@ -96,7 +95,7 @@ public class kWindowDialogManager : kAsset
         {
             galvodexPremiumAccountUrl = _premiumUrl;
             galvodexApiRemainingResetDate = _limitResetDate;
-            self_.SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
+            SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
         }
         galvodexFreeLimitReachedDialog.SetLexikonId(lexikonId);
         if (!galvodexFreeLimitReachedDialog.enabled)
@@ -110,7 +109,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowGalvodexOpenPremiumContentDialog(object[] _params, int _remaining, string _premiumUrl, SceneOpenMode _openMode, string lexikonId)
     {
-        var self_ = this;
         if (!galvodexOpenPremiumContentDialog)
         {
             galvodexOpenPremiumContentDialog = gameObject.AddComponent<kWindowDialog>();
@@ -121,7 +119,7 @@ public class kWindowDialogManager : kAsset
             k.windowManager.AddWindow(galvodexOpenPremiumContentDialog);
             galvodexPremiumAccountUrl = _premiumUrl;
             galvodexApiRemainingSceneNumber = _remaining;
-            self_.SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
+            SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
 			windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
 	                windowDialogs,
@@ -135,7 +133,7 @@ public class kWindowDialogManager : kAsset
         {
             galvodexPremiumAccountUrl = _premiumUrl;
             galvodexApiRemainingSceneNumber = _remaining;
-            self_.SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
+            SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
         }
         galvodexOpenPremiumContentDialog.SetLexikonId(lexikonId);
         premiumOpenMode = _openMode;
@@ -162,7 +160,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowGalvodexRegisterNewAccountDialog(object[] _params, SceneOpenMode _openMode, string lexikonId)
     {
-        var self_ = this;
         if (!galvodexRegisterNewAccountDialog)
         {
             galvodexRegisterNewAccountDialog = gameObject.AddComponent<kWindowDialog>();
@@ -171,7 +168,7 @@ public class kWindowDialogManager : kAsset
             galvodexRegisterNewAccountDialog.SetClosable(true);
             galvodexRegisterNewAccountDialog.SetLexikonId(lexikonId);
             k.windowManager.AddWindow(galvodexRegisterNewAccountDialog);
-            self_.SetupMessages(kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT, galvodexRegisterNewAccountDialog);
+            SetupMessages(kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT, galvodexRegisterNewAccountDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -193,7 +190,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowNarrationLoadingDialog(kAnimationPlayer _narrAnimPlayer)
     {
-        var self_ = this;
         narrAnimPlayer = _narrAnimPlayer;
         if (!narrationLoadingDialog)
         {
@@ -201,7 +197,7 @@ public class kWindowDialogManager : kAsset
             narrationLoadingDialog.windowId = kConstants.WDIALOG_NARRATION_LOADING_WINDOW;
             narrationLoadingDialog.SetMinWidth(350);
             k.windowManager.AddWindow(narrationLoadingDialog);
-            self_.SetupMessages(kConstants.WDIALOG_NARRATION_LOADING_WINDOW, narrationLoadingDialog);
+            SetupMessages(kConstants.WDIALOG_NARRATION_LOADING_WINDOW, narrationLoadingDialog);
 			windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
 	                windowDialogs,
@@ -217,13 +213,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowQuitWindowDialog()
     {
-        var self_ = this;
         if (!quitDialog)
         {
             quitDialog = gameObject.AddComponent<kWindowDialog>();
             quitDialog.windowId = kConstants.WDIALOG_QUITWINDOW;
             k.windowManager.AddWindow(quitDialog);
-            self_.SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
+            SetupMessages(kConstants.WDIALOG_QUITWINDOW, quitDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -239,13 +234,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowBackToMenu3DWindowDialog()
     {
-        var self_ = this;
         if (!backToMenu3DDialog)
         {
             backToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
             backToMenu3DDialog.windowId = kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW;
             k.windowManager.AddWindow(backToMenu3DDialog);
-            self_.SetupMessages(kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW, backToMenu3DDialog);
+            SetupMessages(kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW, backToMenu3DDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -261,13 +255,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowNavigateToMenu3DDialog()
     {
-        var self_ = this;
         if (!navigateToMenu3DDialog)
         {
             navigateToMenu3DDialog = gameObject.AddComponent<kWindowDialog>();
             navigateToMenu3DDialog.windowId = kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW;
             k.windowManager.AddWindow(navigateToMenu3DDialog);
-            self_.SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW, navigateToMenu3DDialog);
+            SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW, navigateToMenu3DDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -288,7 +281,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowOpenRelatedDialog(RelatedStruct _related, string _startButton)
     {
-        var self_ = this;
         related = _related;
         relatedStartButton = _startButton;
         if (!openRelatedDialog)
@@ -296,7 +288,7 @@ public class kWindowDialogManager : kAsset
             openRelatedDialog = gameObject.AddComponent<kWindowDialog>();
             openRelatedDialog.windowId = kConstants.WDIALOG_OPEN_RELATED;
             k.windowManager.AddWindow(openRelatedDialog);
-            self_.SetupMessages(kConstants.WDIALOG_OPEN_RELATED, openRelatedDialog);
+            SetupMessages(kConstants.WDIALOG_OPEN_RELATED, openRelatedDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -329,13 +321,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowLoadFailedDialog()
     {
-        var self_ = this;
         if (!loadFailedDialog)
         {
             loadFailedDialog = gameObject.AddComponent<kWindowDialog>();
             loadFailedDialog.windowId = kConstants.WDIALOG_LOAD_FAILED_WINDOW;
             k.windowManager.AddWindow(loadFailedDialog);
-            self_.SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
+            SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -347,7 +338,7 @@ public class kWindowDialogManager : kAsset
         }
         else
         {
-            self_.SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
+            SetupMessages(kConstants.WDIALOG_LOAD_FAILED_WINDOW, loadFailedDialog);
         }
         loadFailedDialog.UpdateDialogSize();
         if (!loadFailedDialog.enabled)
@@ -356,13 +347,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowAccessForbiddenDialog()
     {
-        var self_ = this;
         if (!accessForbiddenDialog)
         {
             accessForbiddenDialog = gameObject.AddComponent<kWindowDialog>();
             accessForbiddenDialog.windowId = kConstants.WDIALOG_ACCESS_FORBIDDEN;
             k.windowManager.AddWindow(accessForbiddenDialog);
-            self_.SetupMessages(kConstants.WDIALOG_ACCESS_FORBIDDEN, accessForbiddenDialog);
+            SetupMessages(kConstants.WDIALOG_ACCESS_FORBIDDEN, accessForbiddenDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -378,13 +368,12 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowUnknownErrorContactDialog()
     {
-        var self_ = this;
         if (!unknownErrorContactDialog)
         {
             unknownErrorContactDialog = gameObject.AddComponent<kWindowDialog>();
             unknownErrorContactDialog.windowId = kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT;
             k.windowManager.AddWindow(unknownErrorContactDialog);
-            self_.SetupMessages(kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT, unknownErrorContactDialog);
+            SetupMessages(kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT, unknownErrorContactDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -400,14 +389,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowBigScreenDialog()
     {
-        var self_ = this;
         if (!bigScreenDialog)
         {
             bigScreenDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenDialog.windowId = kConstants.WDIALOG_BIG_SCREEN;
             k.windowManager.AddWindow(bigScreenDialog);
             bigScreenDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN, bigScreenDialog);
+            SetupMessages(kConstants.WDIALOG_BIG_SCREEN, bigScreenDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -423,14 +411,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowBigScreenBookLicenceDialog()
     {
-        var self_ = this;
         if (!bigScreenBookLicenceDialog)
         {
             bigScreenBookLicenceDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenBookLicenceDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE;
             k.windowManager.AddWindow(bigScreenBookLicenceDialog);
             bigScreenBookLicenceDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE, bigScreenBookLicenceDialog);
+            SetupMessages(kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE, bigScreenBookLicenceDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -446,14 +433,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowBigScreenStudentDialog()
     {
-        var self_ = this;
         if (!bigScreenStudentDialog)
         {
             bigScreenStudentDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenStudentDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_STUDENT;
             k.windowManager.AddWindow(bigScreenStudentDialog);
             bigScreenStudentDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_STUDENT, bigScreenStudentDialog);
+            SetupMessages(kConstants.WDIALOG_BIG_SCREEN_STUDENT, bigScreenStudentDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -469,14 +455,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowBigScreenFreeUserDialog()
     {
-        var self_ = this;
         if (!bigScreenFreeUserDialog)
         {
             bigScreenFreeUserDialog = gameObject.AddComponent<kWindowDialog>();
             bigScreenFreeUserDialog.windowId = kConstants.WDIALOG_BIG_SCREEN_FREE_USER;
             k.windowManager.AddWindow(bigScreenFreeUserDialog);
             bigScreenFreeUserDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, bigScreenFreeUserDialog);
+            SetupMessages(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, bigScreenFreeUserDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -492,14 +477,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowCriticalUpdateDialog()
     {
-        var self_ = this;
         if (!criticalUpdateDialog)
         {
             criticalUpdateDialog = gameObject.AddComponent<kWindowDialog>();
             criticalUpdateDialog.windowId = kConstants.WDIALOG_CRITICAL_UPDATE;
             k.windowManager.AddWindow(criticalUpdateDialog);
             criticalUpdateDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_CRITICAL_UPDATE, criticalUpdateDialog);
+            SetupMessages(kConstants.WDIALOG_CRITICAL_UPDATE, criticalUpdateDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -515,14 +499,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowCommonUpdateDialog()
     {
-        var self_ = this;
         if (!commonUpdateDialog)
         {
             commonUpdateDialog = gameObject.AddComponent<kWindowDialog>();
             commonUpdateDialog.windowId = kConstants.WDIALOG_COMMON_UPDATE;
             k.windowManager.AddWindow(commonUpdateDialog);
             commonUpdateDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_COMMON_UPDATE, commonUpdateDialog);
+            SetupMessages(kConstants.WDIALOG_COMMON_UPDATE, commonUpdateDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -538,14 +521,13 @@ public class kWindowDialogManager : kAsset
 
     public override void ShowUpdateFailedDialog()
     {
-        var self_ = this;
         if (!updateFailedDialog)
         {
             updateFailedDialog = gameObject.AddComponent<kWindowDialog>();
             updateFailedDialog.windowId = kConstants.WDIALOG_UPDATE_FAILED;
             k.windowManager.AddWindow(updateFailedDialog);
             updateFailedDialog.SetMinWidth(350);
-            self_.SetupMessages(kConstants.WDIALOG_UPDATE_FAILED, updateFailedDialog);
+            SetupMessages(kConstants.WDIALOG_UPDATE_FAILED, updateFailedDialog);
             windowDialogs = (kWindowDialog[]) RuntimeServices.AddArrays(typeof(kWindowDialog), new System.Array[]
                 {
                     windowDialogs,
@@ -561,7 +543,6 @@ public class kWindowDialogManager : kAsset
 
     public override void ProcessButtonPress(kWindowDialog dialog, string button)
     {
-        var self_ = this;
         if (dialog == quitDialog)
         {
             if (button == kConstants.WDIALOG_YESBUTTON)
@@ -695,7 +676,7 @@ public class kWindowDialogManager : kAsset
             else
             {
                 if (button == kConstants.WDIALOG_YESBUTTON)
-                    self_.AppCallback("PURCHASE", galvodexFreeLimitReachedDialog.GetLexikonId());
+                    AppCallback("PURCHASE", galvodexFreeLimitReachedDialog.GetLexikonId());
                 else galvodexFreeLimitReachedDialog.Hide();
             }
         }
@@ -707,7 +688,7 @@ public class kWindowDialogManager : kAsset
                     (RenderPlayer.renderPlayer.playerMode != RenderPlayerMode.GalvoDex_Android))
                     Application.OpenURL(galvodexPremiumAccountUrl);
                 else
-                    self_.AppCallback("PURCHASE", galvodexOpenPremiumContentDialog.GetLexikonId());
+                    AppCallback("PURCHASE", galvodexOpenPremiumContentDialog.GetLexikonId());
             }
             else if (button == kConstants.WDIALOG_NOBUTTON)
             {
@@ -752,9 +733,9 @@ public class kWindowDialogManager : kAsset
             else
             {
                 if (button == kConstants.WDIALOG_YESBUTTON)
-                    self_.AppCallback("LOGIN", galvodexRegisterNewAccountDialog.GetLexikonId());
+                    AppCallback("LOGIN", galvodexRegisterNewAccountDialog.GetLexikonId());
                 else if (button == kConstants.WDIALOG_NOBUTTON)
-                    self_.AppCallback("REGISTRATION", galvodexRegisterNewAccountDialog.GetLexikonId());
+                    AppCallback("REGISTRATION", galvodexRegisterNewAccountDialog.GetLexikonId());
             }
         }
         else if (dialog == criticalUpdateDialog)
@@ -830,7 +811,6 @@ public class kWindowDialogManager : kAsset
 
     public override void OnLanguageChanged(object[] @params)
     {
-        var self_ = this;
         if (initialized)
         {
             if (quitDialog != null)
@@ -839,60 +819,60 @@ public class kWindowDialogManager : kAsset
             }
             if (backToMenu3DDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW, backToMenu3DDialog);
+                SetupMessages(kConstants.WDIALOG_BACK_TO_MENU3D_WINDOW, backToMenu3DDialog);
             }
             if (openRelatedDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_OPEN_RELATED, openRelatedDialog);
+                SetupMessages(kConstants.WDIALOG_OPEN_RELATED, openRelatedDialog);
             }
             if (navigateToMenu3DDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW, navigateToMenu3DDialog);
+                SetupMessages(kConstants.WDIALOG_NAVIGATE_TO_MENU3D_WINDOW, navigateToMenu3DDialog);
             }
             if (narrationLoadingDialog != null)
             {
                 narrationLoadingDialog.Hide();
-                self_.SetupMessages(kConstants.WDIALOG_NARRATION_LOADING_WINDOW, narrationLoadingDialog);
+                SetupMessages(kConstants.WDIALOG_NARRATION_LOADING_WINDOW, narrationLoadingDialog);
             }
             if (galvodexFreeLimitReachedDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
+                SetupMessages(kConstants.WDIALOG_GALVODEX_FREE_LIMIT_REACHED, galvodexFreeLimitReachedDialog);
             }
             if (galvodexOpenPremiumContentDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
+                SetupMessages(kConstants.WDIALOG_GALVODEX_OPEN_PREMIUM, galvodexOpenPremiumContentDialog);
             }
             if (galvodexRegisterNewAccountDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT, galvodexRegisterNewAccountDialog);
+                SetupMessages(kConstants.WDIALOG_GALVODEX_REGISTER_ACCOUNT, galvodexRegisterNewAccountDialog);
             }
             if (accessForbiddenDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_ACCESS_FORBIDDEN, accessForbiddenDialog);
+                SetupMessages(kConstants.WDIALOG_ACCESS_FORBIDDEN, accessForbiddenDialog);
             }
             if (unknownErrorContactDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT, unknownErrorContactDialog);
+                SetupMessages(kConstants.WDIALOG_UNKNOWN_ERROR_CONTACT, unknownErrorContactDialog);
             }
             if (bigScreenDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN, bigScreenDialog);
+                SetupMessages(kConstants.WDIALOG_BIG_SCREEN, bigScreenDialog);
             }
             if (bigScreenBookLicenceDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE, bigScreenBookLicenceDialog);
+                SetupMessages(kConstants.WDIALOG_BIG_SCREEN_BOOK_LICENCE, bigScreenBookLicenceDialog);
             }
             if (bigScreenStudentDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_STUDENT, bigScreenStudentDialog);
+                SetupMessages(kConstants.WDIALOG_BIG_SCREEN_STUDENT, bigScreenStudentDialog);
             }
             if (bigScreenFreeUserDialog != null)
             {
-                self_.SetupMessages(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, bigScreenFreeUserDialog);
+                SetupMessages(kConstants.WDIALOG_BIG_SCREEN_FREE_USER, bigScreenFreeUserDialog);
             }
-            if (criticalUpdateDialog != null) self_.SetupMessages(kConstants.WDIALOG_CRITICAL_UPDATE, criticalUpdateDialog);
-            if (commonUpdateDialog != null) self_.SetupMessages(kConstants.WDIALOG_COMMON_UPDATE, commonUpdateDialog);
-            if (updateFailedDialog != null) self_.SetupMessages(kConstants.WDIALOG_UPDATE_FAILED, updateFailedDialog);
+            if (criticalUpdateDialog != null) SetupMessages(kConstants.WDIALOG_CRITICAL_UPDATE, criticalUpdateDialog);
+            if (commonUpdateDialog != null) SetupMessages(kConstants.WDIALOG_COMMON_UPDATE, commonUpdateDialog);
+            if (updateFailedDialog != null) SetupMessages(kConstants.WDIALOG_UPDATE_FAILED, updateFailedDialog);
         }
     }
 
