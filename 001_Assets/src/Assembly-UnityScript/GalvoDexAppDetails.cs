@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using LitJson;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
-using Debug = RenderSharp.Debug;
 
 [Serializable]
 public class GalvoDexAppDetails : MonoBehaviour

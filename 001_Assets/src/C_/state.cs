@@ -1,6 +1,5 @@
 using System;
 using LitJson;
-using RenderSharp;
 using UnityEngine;
 
 [System.Serializable]

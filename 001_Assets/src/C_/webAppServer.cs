@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Linq;
-using RenderSharp;
 using LitJson;
-using Debug = RenderSharp.Debug;
 
 [System.Serializable]
 public class GalvoDexAppServer : MonoBehaviour

@@ -108,6 +108,6 @@ public partial class kData : MonoBehaviour {
 
 	void Fail(string message) {
 		error = message;
-		RenderSharp.Debug.LogError(message, this);
+		UnityEngine.Debug.LogError(message, this);
 	}
 }

@@ -38,7 +38,7 @@ public partial class kService : MonoBehaviour {
 		yield return StartCoroutine(data.Load(dataFolder));
 		if (data.error != null) yield break;
 		ready = true;
-		RenderSharp.Debug.Log("kService: scene " + kData.sceneId + " ready (" + data.languageId + ", " + data.secondaryLanguageId + ")");
+		UnityEngine.Debug.Log("kService: scene " + kData.sceneId + " ready (" + data.languageId + ", " + data.secondaryLanguageId + ")");
 		foreach (kAsset asset in FindObjectsOfType(typeof(kAsset))) asset.Initialize();
 		events.DoReady();
 	}
@@ -54,15 +54,15 @@ public partial class kService : MonoBehaviour {
 	public virtual void SendMessageToRenderPlayer(string method, object[] _params) {
 		GameObject player = GameObject.Find(kConstants.RENDERPLAYER_OBJECT);
 		if (player) player.SendMessage(method, _params, SendMessageOptions.DontRequireReceiver);
-		else RenderSharp.Debug.Log("Message to host: " + method + (_params != null && _params.Length > 0 ? " " + _params[0] : ""));
+		else UnityEngine.Debug.Log("Message to host: " + method + (_params != null && _params.Length > 0 ? " " + _params[0] : ""));
 	}
 
 	public virtual void SendMsgToTelriLia() {
-		RenderSharp.Debug.Log("Message to TelriLia");
+		UnityEngine.Debug.Log("Message to TelriLia");
 	}
 
 	public virtual void SendMsgToValdatroBook() {
-		RenderSharp.Debug.Log("Message to ValdatroBook");
+		UnityEngine.Debug.Log("Message to ValdatroBook");
 	}
 }
 

@@ -177,7 +177,7 @@ public class DownloadStruct {
             this.downloadMethod = DownloadMethod.UnityWebClient;
             client = new WebClient();
             client.Encoding = System.Text.Encoding.UTF8;
-			RenderSharp.Debug.Log(">>> Getting proxy: "+UrlForLog(url));
+			UnityEngine.Debug.Log(">>> Getting proxy: "+UrlForLog(url));
             if (downloadManager.UseProxy(_url))
             {
                 client.Proxy = downloadManager.GetProxy();
@@ -190,7 +190,7 @@ public class DownloadStruct {
 				try {
 					text = client.DownloadString( _url );
 				} catch ( System.Exception e ) {
-					RenderSharp.Debug.LogError("************************** Download Exception **************************\n"+e+"\n************************************************************************");
+					UnityEngine.Debug.LogError("************************** Download Exception **************************\n"+e+"\n************************************************************************");
 					error = e.ToString();
 				}
 				isDone = true;
@@ -211,7 +211,7 @@ public class DownloadStruct {
 					client.DownloadFileCompleted += DownloadFileCallback;
 					client.DownloadFileAsync( uri, localFilePath );
 				} catch ( System.Exception e ) {
-					RenderSharp.Debug.LogError("************************** Download Exception **************************\n"+e+"\n************************************************************************");
+					UnityEngine.Debug.LogError("************************** Download Exception **************************\n"+e+"\n************************************************************************");
 					error = e.ToString();
 					isDone = true;
 					SetTime();
@@ -242,7 +242,7 @@ public class DownloadStruct {
                 }
                 else
                 {
-                    RenderSharp.Debug.LogWarning("A donwloadType nincs implementálva a WebRequest download methodhoz!");
+                    UnityEngine.Debug.LogWarning("A donwloadType nincs implementálva a WebRequest download methodhoz!");
                     error = "Not implemented for the WebRequest method: " + downloadType;
                     isDone = true;
                     SetTime();
@@ -263,7 +263,7 @@ public class DownloadStruct {
                 progress = 1f;
             }
         }
-		if ( forceSecureProtocol ) RenderSharp.Debug.Log("Forcing secure protocol: "+UrlForLog(_url));
+		if ( forceSecureProtocol ) UnityEngine.Debug.Log("Forcing secure protocol: "+UrlForLog(_url));
     }
     public virtual bool MyRemoteCertificateValidationCallback(System.Object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
     {
@@ -393,7 +393,7 @@ public class DownloadStruct {
 		error = "Aborted";
 		isDone = true;
 		SetTime();
-		RenderSharp.Debug.Log("Download aborted.");
+		UnityEngine.Debug.Log("Download aborted.");
 	}
 
 	public virtual void UpdateFromWWW() {

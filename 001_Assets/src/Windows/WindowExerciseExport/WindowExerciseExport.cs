@@ -954,7 +954,7 @@ public class WindowExerciseExport : kWindow
 				}
 				catch(System.Exception)
 				{
-					RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
+					UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG);
 				}
 			}
 		}

@@ -9,7 +9,7 @@ public class kTelriLiaJsonInspector : kAsset {
 		image = _image;
 		activity = _activity;
 		data = _data;
-		RenderSharp.Debug.Log("TelriLia exercise drop: " + _activity + ", image " + _image.Length + " chars, data (decoded) "
+		UnityEngine.Debug.Log("TelriLia exercise drop: " + _activity + ", image " + _image.Length + " chars, data (decoded) "
 			+ kConverter.SwapBrackets(System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(_data))));
 	}
 }

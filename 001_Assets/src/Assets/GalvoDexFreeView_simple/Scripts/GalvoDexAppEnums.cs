@@ -267,7 +267,7 @@ public class GalvoDexAppProject : MonoBehaviour {
 					if(app.manager.IsLoading("Play")) app.manager.SetLoading(false, "Play");
 					app.server.ShowNetDialog(container);
 				} else {
-					RenderSharp.Debug.Log(app.server.internet.internetType.ToString());
+					UnityEngine.Debug.Log(app.server.internet.internetType.ToString());
 					app.manager.SetLoading(false, "Play");
 				}
 			} else if(app.offline.IsOfflineModeActivated()) {
@@ -283,7 +283,7 @@ public class GalvoDexAppProject : MonoBehaviour {
 			}
 			runningPlayCheck = false;
 		} else {
-			RenderSharp.Debug.Log("Check already running");
+			UnityEngine.Debug.Log("Check already running");
 		}
 	} 
 

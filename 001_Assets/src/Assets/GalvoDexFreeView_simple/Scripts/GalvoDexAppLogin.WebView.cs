@@ -32,6 +32,6 @@ public partial class GalvoDexAppLogin : MonoBehaviour
 		JsonData answer = string.IsNullOrEmpty(download.error) ? JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(download.text)) : null;
 		bool valid = answer != null && kJson.JsonContainsKey(answer, "valid") && kJson.JsonToBoolean(kJson.JsonGetData(answer, "valid"));
 		info.premiumUntil = valid && kJson.JsonContainsKey(answer, "premium_until") ? kJson.JsonToString(kJson.JsonGetData(answer, "premium_until")) : string.Empty;
-		RenderSharp.Debug.Log("Login refreshed: " + (info.IsPremiumUser() ? "premium until " + info.premiumUntil : "no premium"));
+		UnityEngine.Debug.Log("Login refreshed: " + (info.IsPremiumUser() ? "premium until " + info.premiumUntil : "no premium"));
 	}
 }

@@ -29,7 +29,7 @@ public partial class GalvoDexAppLogin
 		}
 		app.manager.galvodexLoginInfo.loginToken = RenderPlayer.renderPlayer.loginToken = kJson.JsonToString(kJson.JsonGetData(json, "login_token"));
 		app.manager.galvodexLoginInfo.premiumUntil = kJson.JsonToString(kJson.JsonGetData(json, "premium_until"));
-		RenderSharp.Debug.Log("Logged in: " + kJson.JsonToString(kJson.JsonGetData(json, "loginname")));
+		UnityEngine.Debug.Log("Logged in: " + kJson.JsonToString(kJson.JsonGetData(json, "loginname")));
 		if (app.webviewController.webviewAfterLogin)
 		{
 			app.webviewController.webviewAfterLogin = false;

@@ -33,7 +33,7 @@ public partial class GalvoDexAppPanels : MonoBehaviour
 	public void PanelTransitionByName(string name, string messageId)
 	{
 		PanelTransitionByName(name, true);
-		RenderSharp.Debug.Log("Panel " + name + ": " + messageId);
+		UnityEngine.Debug.Log("Panel " + name + ": " + messageId);
 	}
 
 	public void PanelHistory()

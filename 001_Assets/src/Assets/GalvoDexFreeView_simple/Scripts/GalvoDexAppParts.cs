@@ -176,7 +176,7 @@ public partial class GalvoDexAppLang : MonoBehaviour
 // The device's services (Android's toast and quit, tablet size).
 public partial class GalvoDexAndroidUtilities : MonoBehaviour
 {
-	public void PopToast(string textId, int seconds) { RenderSharp.Debug.Log("Toast (" + seconds + " s): " + app.language.GetLanguageItem(textId, null)); }
+	public void PopToast(string textId, int seconds) { UnityEngine.Debug.Log("Toast (" + seconds + " s): " + app.language.GetLanguageItem(textId, null)); }
 
 	public void QuitApplication() { Application.Quit(); }
 
@@ -239,7 +239,7 @@ public partial class GalvoDexAppDialog
 			entityButton.button = b;
 			button.GetComponent<Button>().onClick.AddListener(entityButton.OnButtonClicked);
 		}
-		RenderSharp.Debug.Log("Dialog " + id + ": " + titleId + " / " + messageId);
+		UnityEngine.Debug.Log("Dialog " + id + ": " + titleId + " / " + messageId);
 	}
 
 	public static void ButtonCallback(DialogBoxButton button) { Answer(button.value); }

@@ -79,7 +79,7 @@ public partial class GalvoDexFreeViewManager : MonoBehaviour
 			data.played = app.controller.played;
 			app.prefs.SetData(data);
 		}
-		RenderSharp.Debug.Log("Load3D: " + key);
+		UnityEngine.Debug.Log("Load3D: " + key);
 		RenderPlayer.renderPlayer.gameObject.SendMessage("LoadBundle", new object[] { container.sceneFolder, container.sceneId }, SendMessageOptions.DontRequireReceiver);
 		yield break;
 	}

@@ -46,7 +46,7 @@ public partial class RenderPlayer : MonoBehaviour {
 	// The scene asks to be closed: back to the app that opened it; here, the program ends.
 	public virtual IEnumerator OnQuitToApp(object[] _params) {
 		yield return null;
-		RenderSharp.Debug.Log("RenderPlayer: quit to app (" + (_params != null && _params.Length > 0 ? _params[0] : null) + ")");
+		UnityEngine.Debug.Log("RenderPlayer: quit to app (" + (_params != null && _params.Length > 0 ? _params[0] : null) + ")");
 		Application.Quit();
 	}
 

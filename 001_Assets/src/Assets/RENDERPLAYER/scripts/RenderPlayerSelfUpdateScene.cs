@@ -58,7 +58,7 @@ public class RenderPlayerSelfUpdateScene : MonoBehaviour
 					System.IO.File.Delete(Application.dataPath + "/" + UPDATER_FILE_NAME);
 				}
 				System.IO.File.WriteAllBytes(Application.dataPath + "/" + UPDATER_FILE_NAME, www.bytes);
-				RenderSharp.Debug.Log("Updater: Download completed.");
+				UnityEngine.Debug.Log("Updater: Download completed.");
 				DoUpdate();
 			}
 		}
@@ -109,14 +109,14 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 		if (!updateChecked)
 		{
 			baseURL = recievedBaseUrl;
-			RenderSharp.Debug.Log("Updater: Looking for version file (" + baseURL + VERSION_FILE_SUBPATH + ")");
+			UnityEngine.Debug.Log("Updater: Looking for version file (" + baseURL + VERSION_FILE_SUBPATH + ")");
 			if (IsUpdateEnabled() && !string.IsNullOrEmpty(baseURL))
 			{
 				StartCoroutine_Auto(Application.platform == RuntimePlatform.WindowsPlayer ? CheckForUpdates() : CheckUpdateForOtherPlatforms());
 			}
 			else
 			{
-				RenderSharp.Debug.Log("Updater: Disabled. (disable.selfupdate)");
+				UnityEngine.Debug.Log("Updater: Disabled. (disable.selfupdate)");
 			}
 		}
 	}
@@ -157,12 +157,12 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 			}
 			else
 			{
-				RenderSharp.Debug.Log("Updater: No update available for this version.");
+				UnityEngine.Debug.Log("Updater: No update available for this version.");
 			}
 		}
 		else
 		{
-			RenderSharp.Debug.Log("Updater: Error during the download (" + www.error + ")");
+			UnityEngine.Debug.Log("Updater: Error during the download (" + www.error + ")");
 		}
 		updateChecked = true;
 	}
@@ -189,7 +189,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 				}
 				else
 				{
-					RenderSharp.Debug.Log("Updater: No update available for this version.");
+					UnityEngine.Debug.Log("Updater: No update available for this version.");
 				}
 			}
 			languageID = RenderPlayer.renderPlayer.GetLanguageID();
@@ -221,7 +221,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 		www = RenderPlayer.downloadManager.CreateDownload(updateURL);
 		www.SetReadOnly(true);
 		yield return StartCoroutine(www.WaitForDownload());
-		RenderSharp.Debug.Log("Updater: Downloading from: " + updateURL);
+		UnityEngine.Debug.Log("Updater: Downloading from: " + updateURL);
 		if (string.IsNullOrEmpty(www.error))
 		{
 			if (System.IO.File.Exists(Application.dataPath + UPDATER_FILE_NAME))
@@ -229,12 +229,12 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 				System.IO.File.Delete(Application.dataPath + UPDATER_FILE_NAME);
 			}
 			System.IO.File.WriteAllBytes(Application.dataPath + UPDATER_FILE_NAME, www.bytes);
-			RenderSharp.Debug.Log("Updater: Download completed.");
+			UnityEngine.Debug.Log("Updater: Download completed.");
 			DoUpdate(Application.dataPath + UPDATER_FILE_NAME);
 		}
 		else
 		{
-			RenderSharp.Debug.Log("Updater: Error (" + www.error + ")");
+			UnityEngine.Debug.Log("Updater: Error (" + www.error + ")");
 		}
 	}
 	
@@ -245,7 +245,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 	
 	public virtual void DoUpdate(string updateFile)
 	{
-		RenderSharp.Debug.Log("Updater: Install update.");
+		UnityEngine.Debug.Log("Updater: Install update.");
 		if (IsItSafeToOverride())
 		{
 			System.Diagnostics.ProcessStartInfo processStartInfo;
@@ -280,7 +280,7 @@ public class RenderPlayerSelfUpdater : MonoBehaviour
 		currentProcess.Dispose();
 		if (sameProcessCnt > 0)
 		{
-			RenderSharp.Debug.Log("Updater: Multiple Player instances detected, update skipped. ");
+			UnityEngine.Debug.Log("Updater: Multiple Player instances detected, update skipped. ");
 			return false;
 		}
 		return true;

@@ -96,7 +96,7 @@ public class kDownloadManager : kAsset {
 			proxy = new System.Net.WebProxy(_server, true, null, credentials);
 		}
 		useProxy = true;
-		RenderSharp.Debug.Log(">>> Using proxy...");
+		UnityEngine.Debug.Log(">>> Using proxy...");
 	}
 	public override DownloadStruct CreateDownload(string _url) {return CreateDownload(_url, true);}
 	public override DownloadStruct CreateDownload(string _url, string[] _downloadsToWait) {return CreateDownload(_url, true, _downloadsToWait);}

@@ -11,6 +11,6 @@ public partial class kValdatroBookJsonInspector : MonoBehaviour
     {
         imagePng = base64Png;
         imageTitle = title;
-        RenderSharp.Debug.Log("ValdatroBook image drop \"" + title + "\": PNG of " + Convert.FromBase64String(base64Png).Length + " bytes");
+        UnityEngine.Debug.Log("ValdatroBook image drop \"" + title + "\": PNG of " + Convert.FromBase64String(base64Png).Length + " bytes");
     }
 }

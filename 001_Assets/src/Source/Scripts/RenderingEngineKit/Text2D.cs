@@ -1134,7 +1134,7 @@ public class kText2D : kAsset
         }
         if (!(((bool)component_)) || !(((bool)this.guiTextComponent)))
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED, this);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_TEXT_CREATE_FAILED, this);
         }
     }
     private void CreateGUIBackground()
@@ -1153,7 +1153,7 @@ public class kText2D : kAsset
         }
         if (!(((bool)component_)) || !(((bool)this.guiBackgroundComponent)))
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED, this);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_BACKGROUND_CREATE_FAILED, this);
         }
     }
     private void CreateGUIFlag()
@@ -1169,7 +1169,7 @@ public class kText2D : kAsset
         }
         if (!(((bool)component_)) || !(((bool)this.guiFlagComponent)))
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED, this);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_FLAG_CREATE_FAILED, this);
         }
     }
     private void CreateGUIHint()
@@ -1185,7 +1185,7 @@ public class kText2D : kAsset
         }
         if (!(((bool)component_)) || !(((bool)this.guiHintComponent)))
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT2D_HINT_CREATE_FAILED, this);
         }
     }
     private void CreateGUILink()

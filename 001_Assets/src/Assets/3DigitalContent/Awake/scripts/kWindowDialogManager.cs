@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Boo.Lang;
 using Boo.Lang.Runtime;
-using RenderSharp;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
@@ -901,7 +900,7 @@ public class kWindowDialogManager : kAsset
         }
         catch (Exception)
         {
-            RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG + " - windows/" + dialogName);
+            UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_SERVICE_LANG + " - windows/" + dialogName);
         }
         dialog.UpdateText(titleMsg, dialogMsg, yesButton, noButton, cancelButton);
         if (dialog == galvodexOpenPremiumContentDialog)

@@ -101,7 +101,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 				yield return StartCoroutine(_www.WaitForDownload());
 			}
 			if(string.IsNullOrEmpty(_www.error)){
-				RenderSharp.Debug.Log("\n******************************** LOG EVENT *******************************\n" +
+				UnityEngine.Debug.Log("\n******************************** LOG EVENT *******************************\n" +
 										"Request:\n" +
 										k.dataSource.GetAuthBaseUrl() +
 										kConstants.GALVODEX_LOG_OPEN_EVENT_URL +
@@ -123,7 +123,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 					}
 				}
 				catch (Exception _e) {
-					RenderSharp.Debug.Log (_e);
+					UnityEngine.Debug.Log (_e);
 				}
 			}
 		}
@@ -149,7 +149,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 					}
 				}
 			} else {
-				RenderSharp.Debug.Log ("################################## NO RESPONSE - EXITING... ##################################");
+				UnityEngine.Debug.Log ("################################## NO RESPONSE - EXITING... ##################################");
 				k.windowDialogManager.ShowAccessForbiddenDialog ();
 				yield return new WaitForSeconds (1.0f);
 				Time.timeScale = 0;
@@ -249,7 +249,7 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 				                        "\",\"scene_id\":\"" + this.sceneId + "\"}"), false);
 			yield return StartCoroutine(_lexikonWWW.WaitForDownload());
 			if(string.IsNullOrEmpty(_lexikonWWW.error)){
-				RenderSharp.Debug.Log("\n********************************* OPEN 3D *********************************\n" +
+				UnityEngine.Debug.Log("\n********************************* OPEN 3D *********************************\n" +
 										"Request:\n" +
 										k.dataSource.GetAuthBaseUrl() +
 										kConstants.GALVODEX_SCENE_ACCESS_API_URL +
@@ -285,11 +285,11 @@ public class GalvoDexSceneAccessManager : MonoBehaviour  {
 					}
 				}
 				catch (Exception _e) {
-					RenderSharp.Debug.Log (_e);
+					UnityEngine.Debug.Log (_e);
 				}
 			}
 			else{
-				RenderSharp.Debug.Log("Hiba történt a hozzáférési adatok letöltése közben.");
+				UnityEngine.Debug.Log("Hiba történt a hozzáférési adatok letöltése közben.");
 			}
 		}
 	}

@@ -210,7 +210,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
         }
         else
         {
-            RenderSharp.Debug.Log("Az url nem lehet üres");
+            UnityEngine.Debug.Log("Az url nem lehet üres");
         }
     }
     
@@ -308,7 +308,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
             {
                 if (keyCode == 4)
                 {
-                    RenderSharp.Debug.Log("sadasdasdasdasd");
+                    UnityEngine.Debug.Log("sadasdasdasdasd");
                     if (siteType == SiteType.paypal && !isMainPageOfSubscription)
                     {
                         webView.Load(originalURL);

@@ -10,6 +10,6 @@ public class CameraLinkManager : MonoBehaviour {
 				return;
 			}
 		}
-		RenderSharp.Debug.LogWarning("CameraLinkManager: no camera " + cameraName);
+		UnityEngine.Debug.LogWarning("CameraLinkManager: no camera " + cameraName);
 	}
 }

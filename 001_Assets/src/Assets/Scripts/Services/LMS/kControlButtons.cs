@@ -501,7 +501,7 @@ public class ControlIconStruct
             this.SetVisible(kJson.JsonToBoolean(jsonData["visible"]));
             this.LoadIcons();
             }
-            catch (Exception) { RenderSharp.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT); }
+            catch (Exception) { UnityEngine.Debug.LogError(kLogMessages.ERR_DATA_MISSINGKEY_DBINIT); }
         }
     }
 

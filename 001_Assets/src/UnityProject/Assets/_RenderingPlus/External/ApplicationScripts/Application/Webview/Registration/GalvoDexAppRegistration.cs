@@ -244,14 +244,14 @@ public class GalvoDexAppRegistration : MonoBehaviour
             var regUrl = app.server.CreateUrl(false, true) + "/" +(app.manager.languageId.ToLower())  +"/" + "Mobile/api/register" + parameters;
 
 
-            RenderSharp.Debug.Log(regUrl.Split('?')[0]);
+            UnityEngine.Debug.Log(regUrl.Split('?')[0]);
 
             if(regUrl.Contains (" "))
                 regUrl = regUrl.Replace(" ", "+");
 
 
 			DownloadStruct responseData = RenderPlayer.downloadManager.CreateDownload(regUrl, false);
-			RenderSharp.Debug.Log("Regisztráció API hívás: " + regUrl.Split('?')[0]);
+			UnityEngine.Debug.Log("Regisztráció API hívás: " + regUrl.Split('?')[0]);
 
 
             yield return StartCoroutine(responseData.WaitForDownload());
@@ -604,7 +604,7 @@ public class GalvoDexAppRegistration : MonoBehaviour
         foreach (NativeEditBox native in natives)
         {
             if (native.enabled)
-                RenderSharp.Debug.Log("Nem kéne látnunk");
+                UnityEngine.Debug.Log("Nem kéne látnunk");
             native.enabled = true;
         }
 

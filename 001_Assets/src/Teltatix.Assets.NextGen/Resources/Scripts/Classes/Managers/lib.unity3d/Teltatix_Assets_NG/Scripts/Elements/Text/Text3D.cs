@@ -851,7 +851,7 @@ public class kText3D : kAsset
 			flagObject.GetComponent<Collider>().enabled = false;
 		}
 		if(!flagObject)
-			RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT3D_FLAG_CREATE_FAILED, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT3D_FLAG_CREATE_FAILED, this);
 	}
 
 
@@ -891,7 +891,7 @@ public class kText3D : kAsset
 			hintObject.GetComponent<Collider>().enabled = false;
 		}
 		if(!hintObject)
-			RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT3D_HINT_CREATE_FAILED, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT3D_HINT_CREATE_FAILED, this);
 	}
 
 
@@ -931,7 +931,7 @@ public class kText3D : kAsset
 			linkObject.GetComponent<Collider>().enabled = false;
 		}
 		if(!linkObject)
-			RenderSharp.Debug.LogError(kLogMessages.ERR_TEXT3D_HINT_CREATE_FAILED, this);
+			UnityEngine.Debug.LogError(kLogMessages.ERR_TEXT3D_HINT_CREATE_FAILED, this);
 	}
 	#endregion
 
