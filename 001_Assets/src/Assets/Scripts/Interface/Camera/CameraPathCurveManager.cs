@@ -6,16 +6,16 @@ public class CameraPathCurveManagerSegmentStruct {
 	public PathCurve cameraPathCurve;
 	public PathCurve targetPathCurve;
 	public float length;
-	public KeyframeStructTangentTpye inTangentType;
-	public KeyframeStructTangentTpye outTangentType;
+	public KeyframeStructTangentType inTangentType;
+	public KeyframeStructTangentType outTangentType;
 	//these variables are for Debugging only
 	public Color debugColor;
 	public float calculatedCameraSpeed;
 	public float relativeCameraSpeed;
 	public float averageTargetDistance;
 	public CameraPathCurveManagerSegmentStruct (){
-		this.inTangentType = KeyframeStructTangentTpye.Constant;
-		this.outTangentType = KeyframeStructTangentTpye.Constant;
+		this.inTangentType = KeyframeStructTangentType.Constant;
+		this.outTangentType = KeyframeStructTangentType.Constant;
 		this.debugColor = Color.clear;
 	}
 }

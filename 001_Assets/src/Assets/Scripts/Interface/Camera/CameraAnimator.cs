@@ -4,7 +4,7 @@ using UnityEngine;
 
 [Serializable]
 [ExecuteInEditMode]
-public class CameraAnitator : MonoBehaviour{
+public class CameraAnimator : MonoBehaviour{
 
-	public CameraAnitator() {}
+	public CameraAnimator() {}
 }

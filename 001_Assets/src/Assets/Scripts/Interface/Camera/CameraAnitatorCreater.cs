@@ -1,8 +1,0 @@
-using System;
-using UnityEngine;
-
-[Serializable]
-public class CameraAnitatorCreater : MonoBehaviour{
-
-	public CameraAnitatorCreater() {}
-}

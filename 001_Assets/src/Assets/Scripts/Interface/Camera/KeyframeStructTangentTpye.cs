@@ -1,2 +1,0 @@
-// The tangent of a camera path segment's ends.
-public enum KeyframeStructTangentTpye { Constant }

@@ -1,0 +1,2 @@
+// The tangent of a camera path segment's ends.
+public enum KeyframeStructTangentType { Constant }
