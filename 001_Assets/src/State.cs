@@ -13,7 +13,7 @@ public class State
 	public ViewType activeView;
 	
 	private bool ConstructorInitializers_GalvoDex_Models_State;
-	public State(bool iCS, string aC, bool iSA, string aS, ViewType aV)
+	public State(bool isCategorySelected, string activeCategory, bool isSearchActive, string activeSearch, ViewType activeView)
 	{
 		if(!ConstructorInitializers_GalvoDex_Models_State) {
 			this.activeCategory = "ALL";
@@ -21,11 +21,11 @@ public class State
 			ConstructorInitializers_GalvoDex_Models_State = true;
 		}
 		
-		this.isCategorySelected = iCS;
-		this.activeCategory = aC;
-		this.isSearchActive = iSA;
-		this.activeSearch = aS;
-		this.activeView = aV;
+		this.isCategorySelected = isCategorySelected;
+		this.activeCategory = activeCategory;
+		this.isSearchActive = isSearchActive;
+		this.activeSearch = activeSearch;
+		this.activeView = activeView;
 	}	
 	
 	public State(State otherState)
