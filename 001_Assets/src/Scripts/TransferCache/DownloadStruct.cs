@@ -9,7 +9,6 @@ using System.Net;
 using System.Net.Security;
 using System.Text;
 using UnityEngine;
-using RTL;
 
 [System.Serializable()]
 public class DownloadStruct {

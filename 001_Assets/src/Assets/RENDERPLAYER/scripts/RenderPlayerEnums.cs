@@ -17,7 +17,3 @@ public class RenderPlayerExternalCommunication : MonoBehaviour {
 // The critical-update dialog object of the self-updater (the critical update opens the update scene instead).
 public class RenderPlayerCriticalUpdateAvailable : MonoBehaviour {
 }
-
-// The namespace of the right-to-left text helpers, imported by the download code.
-namespace RTL {
-}
