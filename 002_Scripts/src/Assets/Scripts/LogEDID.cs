@@ -1,5 +1,4 @@
 using UnityEngine;
-using EDIDPull;
 using System.Collections.Generic;
 
 
