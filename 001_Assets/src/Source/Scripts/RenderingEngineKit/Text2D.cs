@@ -684,10 +684,10 @@ public class kText2D : kAsset
     {
         externalStuckHandling = _externalStuckHandling;
     }
-    public override void SetStuckPosition(UnityEngine.Vector3 _stuckPosition, bool _isStruck)
+    public override void SetStuckPosition(UnityEngine.Vector3 _stuckPosition, bool _isStuck)
     {
         stuckScreenPosition = _stuckPosition;
-        isStuck = _isStruck;
+        isStuck = _isStuck;
     }
     public override UnityEngine.Vector3 GetStuckPosition()
     {
@@ -896,7 +896,6 @@ public class kText2D : kAsset
             UnityEngine.Vector2 stuckOverRun_;
             UnityEngine.Vector3 screenPosition_;
             UnityEngine.Vector3 oldScreenPosition_;
-            UnityEngine.Vector3 lineCenter_;
             float minXStuck_;
             float maxXStuck_;
             float minYStuck_;
@@ -908,7 +907,6 @@ public class kText2D : kAsset
                     stuckOverRun_ = new UnityEngine.Vector2(0, 0);
                     screenPosition_ = screenPosition;
                     oldScreenPosition_ = this.currentCamera.GetComponent<UnityEngine.Camera>().WorldToScreenPoint(kUtils.AveragePosition(lines));
-                    lineCenter_ = kUtils.AveragePosition(lines);
                     minXStuck_ = kScreen.rect.left + (stuckMargins.left * kGlobals.skinSize) + (screenRect_.width * 0.5f) + (((guiLinkComponent == null || !(this.guiLinkComponent.enabled)) ? 0 : guiLinkComponent.pixelInset.width));
                     maxXStuck_ = kScreen.rect.right - (stuckMargins.right * kGlobals.skinSize) - (screenRect_.width * 0.5f) - (((guiLinkComponent == null || !(this.guiLinkComponent.enabled)) ? 0 : guiLinkComponent.pixelInset.width));
                     isStuck = false;
@@ -1140,12 +1138,10 @@ public class kText2D : kAsset
     private void CreateGUIBackground()
     {
         UnityEngine.GameObject component_ = null;
-        string objectName_ = string.Empty;
         component_ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.GameObject)Resources.Load(kConstants.TEXT2D_PREFAB_BACKGROUND, typeof(UnityEngine.GameObject)));
-        objectName_ = kConstants.TEXT2D_OBJECT_BACKGROUND;
         if (((bool)component_))
         {
-            component_.name = objectName_ + " (" + this.gameObject.name + ")";
+            component_.name = kConstants.TEXT2D_OBJECT_BACKGROUND + " (" + this.gameObject.name + ")";
             component_.layer = this.gameObject.layer;
             kService.temporary.Attach(component_, this.gameObject.name);
             guiBackgroundComponent = component_.GetComponent<UnityEngine.GUITexture>();

@@ -1090,11 +1090,11 @@ public class kText3D : kAsset
 			GetComponent<Renderer>().material.SetFloat("_value", _bendValue);
 		
 			//background, hint and flag properties
-			Vector3 polarPosScale = kUtils.GetObjectParentsScale(transform);
-			if(polarPosScale.x == 0)
-				polarPosScale.x = 1f;
+			Vector3 parentsScale = kUtils.GetObjectParentsScale(transform);
+			if(parentsScale.x == 0)
+				parentsScale.x = 1f;
 			if(backgroundMaterial)
-				backgroundMaterial.SetFloat("_value", (1/polarPosScale.x)*_bendValue);
+				backgroundMaterial.SetFloat("_value", (1/parentsScale.x)*_bendValue);
 
 
 			//update flag
@@ -1514,13 +1514,13 @@ public class kText3D : kAsset
 			tempPos = flagObject.transform.localEulerAngles;
 			if(bendValue >= 0)
 			{
-				tempPos.y = 90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
+				tempPos.y = 90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
 			else
 			{
-				tempPos.y = -(90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
+				tempPos.y = -(90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
@@ -1596,13 +1596,13 @@ public class kText3D : kAsset
 			tempPos = linkObject.transform.localEulerAngles;
 			if(bendValue >= 0)
 			{
-				tempPos.y = 90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
+				tempPos.y = 90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
 			else
 			{
-				tempPos.y = -(90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
+				tempPos.y = -(90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
@@ -1678,13 +1678,13 @@ public class kText3D : kAsset
 			tempPos = hintObject.transform.localEulerAngles;
 			if(bendValue >= 0)
 			{
-				tempPos.y = -(90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
+				tempPos.y = -(90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB))); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
 			else
 			{
-				tempPos.y = 90 - 57.29578f*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
+				tempPos.y = 90 - Mathf.Rad2Deg*Mathf.Asin(Mathf.Abs(pA.x-pB.x)/Vector2.Distance(pA, pB)); //arcsin, degree = pi/180
 				if(rightToLeft)
 					tempPos.y *= -1;
 			}
@@ -1703,12 +1703,12 @@ public class kText3D : kAsset
 	private bool IsHintShowingAtCurrentCamera()
 	{
 		//check if hint show on animation is allowed
-		bool val = true;
+		bool showHint = true;
 		kCameraControl curCam = kService.cameraManager.GetCurrentCamera();
 		if(curCam && curCam.HasFlag(CameraFlag.Animated) && !hintShowWhenAnimated)
-			val = false;
+			showHint = false;
 
-		return val;
+		return showHint;
 	}
 
 
