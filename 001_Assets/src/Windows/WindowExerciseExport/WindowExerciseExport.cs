@@ -518,16 +518,16 @@ public class WindowExerciseExport : kWindow
 			if(Input.touchCount > 0)
 			{
 				Rect tmp = kUtils.ReverseYAndHeight(windowRect);
-				bool cam = tmp.Contains (Input.GetTouch(Input.touchCount - 1).position);
-				if(!cam)
+				bool touchInside = tmp.Contains (Input.GetTouch(Input.touchCount - 1).position);
+				if(!touchInside)
 				{
 					if(submenuType != ExerciseExportType.None)
 					{
 						Rect tmp2 = kUtils.ReverseYAndHeight (panelRect);
-						cam = tmp2.Contains(Input.GetTouch(Input.touchCount - 1).position);
+						touchInside = tmp2.Contains(Input.GetTouch(Input.touchCount - 1).position);
 					}
 				}
-				if (cam) 
+				if (touchInside) 
 				{
 					_state = true;
 				}
@@ -1258,17 +1258,17 @@ public class WindowExerciseExport : kWindow
 		LitJson.JsonData _data = null;
 		int _answerIndex = 0;
 		
-		string _answerDivider = ",";
-		string _startBrace = "{";
+		string _answersJson = ",";
+		string _exerciseJson = "{";
 		
 		string resultStr = string.Empty;
 		
 		if(_type == ExerciseExportType.Place)
 		{
-			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
-			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
-			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
 			
 			// Question
 			if(kData.language.service != null && kJson.JsonContainsKey(kData.language.service, "external/exercise"))
@@ -1279,14 +1279,14 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Text"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
-						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
 				}
 			}
 			
-			_startBrace = _startBrace + ("\"num_of_answers\":");
+			_exerciseJson = _exerciseJson + ("\"num_of_answers\":");
 			
 			foreach(kText2D _text in k.textManager.text2Ds)
 			{
@@ -1313,14 +1313,14 @@ public class WindowExerciseExport : kWindow
 						
 						if(viewPoint.x >= 0 && viewPoint.x <= 1)
 						{
-							_answerDivider 	= _answerDivider + ("\"answer_" + _answerIndex + "\":{");
-							_answerDivider 	= _answerDivider + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
-							_answerDivider 	= _answerDivider + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
-							_answerDivider 	= _answerDivider + ("\"pinx1\":" + lineOrigin.x.ToString(CultureInfo.InvariantCulture) + ",");
-							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - lineOrigin.y).ToString(CultureInfo.InvariantCulture) + ",");
-							_answerDivider 	= _answerDivider + ("\"pinx2\":" + (viewPoint.x - lineOrigin.x).ToString(CultureInfo.InvariantCulture) + ",");
-							_answerDivider 	= _answerDivider + ("\"piny2\":" + (1.0f - viewPoint.y - (1.0f - lineOrigin.y)).ToString(CultureInfo.InvariantCulture));
-							_answerDivider 	= _answerDivider + ("},");
+							_answersJson 	= _answersJson + ("\"answer_" + _answerIndex + "\":{");
+							_answersJson 	= _answersJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
+							_answersJson 	= _answersJson + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
+							_answersJson 	= _answersJson + ("\"pinx1\":" + lineOrigin.x.ToString(CultureInfo.InvariantCulture) + ",");
+							_answersJson 	= _answersJson + ("\"piny1\":" + (1.0f - lineOrigin.y).ToString(CultureInfo.InvariantCulture) + ",");
+							_answersJson 	= _answersJson + ("\"pinx2\":" + (viewPoint.x - lineOrigin.x).ToString(CultureInfo.InvariantCulture) + ",");
+							_answersJson 	= _answersJson + ("\"piny2\":" + (1.0f - viewPoint.y - (1.0f - lineOrigin.y)).ToString(CultureInfo.InvariantCulture));
+							_answersJson 	= _answersJson + ("},");
 							_answerIndex++;
 						}
 					}
@@ -1340,31 +1340,31 @@ public class WindowExerciseExport : kWindow
 					
 						if(viewPoint.x >= 0 && viewPoint.x <= 1)
 						{
-							_answerDivider 	= _answerDivider + ("\"answer_" + _answerIndex + "\":{");
-							_answerDivider 	= _answerDivider + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
-							_answerDivider 	= _answerDivider + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
-							_answerDivider 	= _answerDivider + ("\"pinx1\":" + viewPoint.x.ToString(CultureInfo.InvariantCulture) + ",");
-							_answerDivider 	= _answerDivider + ("\"piny1\":" + (1.0f - viewPoint.y).ToString(CultureInfo.InvariantCulture) + ",");
-							_answerDivider 	= _answerDivider + ("\"pinx2\":0,");
-							_answerDivider 	= _answerDivider + ("\"piny2\":0");
-							_answerDivider 	= _answerDivider + ("},");
+							_answersJson 	= _answersJson + ("\"answer_" + _answerIndex + "\":{");
+							_answersJson 	= _answersJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_text.GetRawText().Replace("\n", " ").Replace("  ", " ")) + "\",");
+							_answersJson 	= _answersJson + ("\"text_trans_id\":\"" + _text.GetTranslationId() + ".text\",");
+							_answersJson 	= _answersJson + ("\"pinx1\":" + viewPoint.x.ToString(CultureInfo.InvariantCulture) + ",");
+							_answersJson 	= _answersJson + ("\"piny1\":" + (1.0f - viewPoint.y).ToString(CultureInfo.InvariantCulture) + ",");
+							_answersJson 	= _answersJson + ("\"pinx2\":0,");
+							_answersJson 	= _answersJson + ("\"piny2\":0");
+							_answersJson 	= _answersJson + ("},");
 							_answerIndex++;
 						}
 					}
 				}
 			}
 			
-			_answerDivider = _answerDivider.Remove(_answerDivider.Length - 1);
-			_answerDivider = _answerDivider + ("}");
+			_answersJson = _answersJson.Remove(_answersJson.Length - 1);
+			_answersJson = _answersJson + ("}");
 			
-			resultStr = _startBrace + _answerIndex + _answerDivider;
+			resultStr = _exerciseJson + _answerIndex + _answersJson;
 		}
 		else if(_type == ExerciseExportType.Pair)
 		{
-			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
-			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
-			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
 			
 			// Question
 			if(kData.language.service != null && kJson.JsonContainsKey(kData.language.service, "external/exercise"))
@@ -1375,8 +1375,8 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Hint"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
-						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
 				}
@@ -1465,40 +1465,40 @@ public class WindowExerciseExport : kWindow
 				_telriLiaWrongIds = kUtils.RemoveItemFromArrayAtIndex(_telriLiaWrongIds, j);
 			}
 			
-			_startBrace 	= _startBrace + ("\"num_of_answers\":" + (_t2DHints.Length * 2 + _telriLiaWrongAnswers.Length) + ",");
+			_exerciseJson 	= _exerciseJson + ("\"num_of_answers\":" + (_t2DHints.Length * 2 + _telriLiaWrongAnswers.Length) + ",");
 			
 			for(i = 0; i < _t2DHints.Length; i++)
 			{
-				_startBrace 	= _startBrace + ("\"answer_" + i + "\":{");
-				_startBrace 	= _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_t2DHints[i]).Replace("\n", " ").Replace("  ", " ") + "\",");
-				_startBrace 	= _startBrace + ("\"text_trans_id\":\"" + _t2DIds[i] + ".hint\",");
-				_startBrace 	= _startBrace + ("\"group\":1,");
-				_startBrace 	= _startBrace + ("\"link\":\"" + (_t2DHints.Length + i) + "\"");
-				_startBrace 	= _startBrace + ("},");
+				_exerciseJson 	= _exerciseJson + ("\"answer_" + i + "\":{");
+				_exerciseJson 	= _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_t2DHints[i]).Replace("\n", " ").Replace("  ", " ") + "\",");
+				_exerciseJson 	= _exerciseJson + ("\"text_trans_id\":\"" + _t2DIds[i] + ".hint\",");
+				_exerciseJson 	= _exerciseJson + ("\"group\":1,");
+				_exerciseJson 	= _exerciseJson + ("\"link\":\"" + (_t2DHints.Length + i) + "\"");
+				_exerciseJson 	= _exerciseJson + ("},");
 			}
 			
 			for(i = 0; i < _t2DTexts.Length; i++)
 			{
-				_startBrace 	= _startBrace + ("\"answer_" + (_t2DHints.Length + i) + "\":{");
-				_startBrace 	= _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_t2DTexts[i]) + "\",");
-				_startBrace 	= _startBrace + ("\"text_trans_id\":\"" + _t2DIds[i] + ".text\",");
-				_startBrace 	= _startBrace + ("\"group\":2,");
-				_startBrace 	= _startBrace + ("\"link\":\"" + i + "\"");
-				_startBrace 	= _startBrace + ("},");
+				_exerciseJson 	= _exerciseJson + ("\"answer_" + (_t2DHints.Length + i) + "\":{");
+				_exerciseJson 	= _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_t2DTexts[i]) + "\",");
+				_exerciseJson 	= _exerciseJson + ("\"text_trans_id\":\"" + _t2DIds[i] + ".text\",");
+				_exerciseJson 	= _exerciseJson + ("\"group\":2,");
+				_exerciseJson 	= _exerciseJson + ("\"link\":\"" + i + "\"");
+				_exerciseJson 	= _exerciseJson + ("},");
 			}
 			
 			for(i = 0; i < _telriLiaWrongAnswers.Length; i++)
 			{
-				_startBrace 	= _startBrace + ("\"answer_" + (2 * _t2DHints.Length + i) + "\":{");
-				_startBrace 	= _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_telriLiaWrongAnswers[i]) + "\",");
-				_startBrace 	= _startBrace + ("\"text_trans_id\":\"" + _telriLiaWrongIds[i] + ".text\",");
-				_startBrace 	= _startBrace + ("\"group\":2");
-				_startBrace 	= _startBrace + ("},");
+				_exerciseJson 	= _exerciseJson + ("\"answer_" + (2 * _t2DHints.Length + i) + "\":{");
+				_exerciseJson 	= _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(_telriLiaWrongAnswers[i]) + "\",");
+				_exerciseJson 	= _exerciseJson + ("\"text_trans_id\":\"" + _telriLiaWrongIds[i] + ".text\",");
+				_exerciseJson 	= _exerciseJson + ("\"group\":2");
+				_exerciseJson 	= _exerciseJson + ("},");
 			}
 			
-			_startBrace = _startBrace.Remove(_startBrace.Length - 1);
-			_startBrace 	= _startBrace + ("}");
-			resultStr = _startBrace;
+			_exerciseJson = _exerciseJson.Remove(_exerciseJson.Length - 1);
+			_exerciseJson 	= _exerciseJson + ("}");
+			resultStr = _exerciseJson;
 		}
 		else if(_type == ExerciseExportType.Quiz) // Quiz
 		{
@@ -1514,43 +1514,43 @@ public class WindowExerciseExport : kWindow
 				}
 			}
 			
-			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
-			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
-			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
 			
-			_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(quizQuestion) + "\",");
-			_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + quizTranslationId + ".kerdes\",");
-			_startBrace = _startBrace + ("\"num_of_answers\":" + quizAnswers.Length + ",");
+			_exerciseJson = _exerciseJson + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(quizQuestion) + "\",");
+			_exerciseJson = _exerciseJson + ("\"question_text_trans_id\":\"" + quizTranslationId + ".kerdes\",");
+			_exerciseJson = _exerciseJson + ("\"num_of_answers\":" + quizAnswers.Length + ",");
 			
 			for(i = 0; i < quizAnswers.Length; i++)
 			{
-				_startBrace = _startBrace + ("\"answer_" + i + "\":{");
-				_startBrace = _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(quizAnswers[i]) + "\",");
-				_startBrace = _startBrace + ("\"trans_id\":\"" +  quizTranslationId + "." + quizAnswersIds[i] + "\"");
-				_startBrace = _startBrace + ("},");
+				_exerciseJson = _exerciseJson + ("\"answer_" + i + "\":{");
+				_exerciseJson = _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(quizAnswers[i]) + "\",");
+				_exerciseJson = _exerciseJson + ("\"trans_id\":\"" +  quizTranslationId + "." + quizAnswersIds[i] + "\"");
+				_exerciseJson = _exerciseJson + ("},");
 			}
 			
-			_startBrace = _startBrace + ("\"correct_answer\":" + quizCorrectAnswer[0]);
-			_startBrace = _startBrace + ("}");
+			_exerciseJson = _exerciseJson + ("\"correct_answer\":" + quizCorrectAnswer[0]);
+			_exerciseJson = _exerciseJson + ("}");
 			
-			resultStr = _startBrace;
+			resultStr = _exerciseJson;
 		}
 		else if(_type == ExerciseExportType.Choice) 
 		{
-			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
-			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
-			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
-			_startBrace = _startBrace + ("\"question_text\":\"");
+			_exerciseJson = _exerciseJson + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
+			_exerciseJson = _exerciseJson + ("\"question_text\":\"");
 			
 			if(kJson.JsonContainsKey(kData.language.service,"windows/exerciseExportItems/items/Choice/question")) 
-				_startBrace = _startBrace + (kConverter.ReplaceQuoteMarks(kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"])));
+				_exerciseJson = _exerciseJson + (kConverter.ReplaceQuoteMarks(kJson.JsonToString(kData.language.service["windows"]["exerciseExportItems"]["items"]["Choice"]["question"])));
 			
-			_startBrace = _startBrace + ("\",");
-			_startBrace = _startBrace + ("\"question_text_trans_id\":\"windows.exerciseExportItems.items.Choice.question\",");
-			_startBrace = _startBrace + ("\"num_of_answers\":" + (selectedTextWrong.Length + 1) + ",");
-			_startBrace = _startBrace + ("\"answer_0\":{");
+			_exerciseJson = _exerciseJson + ("\",");
+			_exerciseJson = _exerciseJson + ("\"question_text_trans_id\":\"windows.exerciseExportItems.items.Choice.question\",");
+			_exerciseJson = _exerciseJson + ("\"num_of_answers\":" + (selectedTextWrong.Length + 1) + ",");
+			_exerciseJson = _exerciseJson + ("\"answer_0\":{");
 			
 			string txtVar = string.Empty;
 			string transIdVar = string.Empty;
@@ -1558,14 +1558,14 @@ public class WindowExerciseExport : kWindow
 			if(selectedTextRight as kText2D != null) txtVar = (selectedTextRight as kText2D).GetRawText();
 			if(selectedTextRight as kText3D != null) txtVar = (selectedTextRight as kText3D).GetRawText();
 			
-			_startBrace = _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(txtVar) + "\",");
+			_exerciseJson = _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(txtVar) + "\",");
 			
 			if(selectedTextRight as kText2D != null) transIdVar = (selectedTextRight as kText2D).GetTranslationId();
 			if(selectedTextRight as kText3D != null) transIdVar = (selectedTextRight as kText3D).GetTranslationId();
 			
-			_startBrace = _startBrace + ("\"trans_id\":\"" + transIdVar + "\"");
+			_exerciseJson = _exerciseJson + ("\"trans_id\":\"" + transIdVar + "\"");
 			
-			_startBrace = _startBrace + ("},");
+			_exerciseJson = _exerciseJson + ("},");
 			
 			for(i = 0; i < selectedTextWrong.Length; i++)
 			{
@@ -1575,23 +1575,23 @@ public class WindowExerciseExport : kWindow
 				if(selectedTextWrong[i] as kText2D != null) transIdVar = (selectedTextWrong[i] as kText2D).GetTranslationId();
 				if(selectedTextWrong[i] as kText3D != null) transIdVar = (selectedTextWrong[i] as kText3D).GetTranslationId();
 				
-				_startBrace = _startBrace + ("\"answer_" + (i + 1) + "\":{");
-				_startBrace = _startBrace + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(txtVar) + "\",");
-				_startBrace = _startBrace + ("\"trans_id\":\"" + transIdVar + "\"");
-				_startBrace = _startBrace + ("},");
+				_exerciseJson = _exerciseJson + ("\"answer_" + (i + 1) + "\":{");
+				_exerciseJson = _exerciseJson + ("\"text\":\"" + kConverter.ReplaceQuoteMarks(txtVar) + "\",");
+				_exerciseJson = _exerciseJson + ("\"trans_id\":\"" + transIdVar + "\"");
+				_exerciseJson = _exerciseJson + ("},");
 			}
 			
-			_startBrace = _startBrace + ("\"correct_answer\":0");
-			_startBrace = _startBrace + ("}");
+			_exerciseJson = _exerciseJson + ("\"correct_answer\":0");
+			_exerciseJson = _exerciseJson + ("}");
 			
-			resultStr = _startBrace;
+			resultStr = _exerciseJson;
 		}
 		else if(_type == ExerciseExportType.Complete) 
 		{
-			_startBrace = _startBrace + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
-			_startBrace = _startBrace + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
-			_startBrace = _startBrace + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
-			_startBrace = _startBrace + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title\":\"" + kConverter.ReplaceQuoteMarks(k.toolBar.GetTitleRawText()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_title_trans_id\":\"" + "title" + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button\":\"" + kConverter.ReplaceQuoteMarks(k.controlButtons.GetCurrentButton().rawText) + "\",");
+			_exerciseJson = _exerciseJson + ("\"exercise_button_trans_id\":\"" + "controlButtons." + k.controlButtons.GetCurrentButton().id + "\",");
 			
 			// Question
 			if(kData.language.service != null && kJson.JsonContainsKey(kData.language.service, "external/exercise"))
@@ -1602,8 +1602,8 @@ public class WindowExerciseExport : kWindow
 				{
 					if(kJson.JsonContainsKey(_data[i], "type") && kJson.JsonContainsKey(_data[i], "question") && kUtils.StringsEqual(kJson.JsonToString(_data[i]["type"]), "Info"))
 					{
-						_startBrace = _startBrace + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
-						_startBrace = _startBrace + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text\":\"" + kConverter.ReplaceQuoteMarks(kJson.JsonToString(_data[i]["question"])) + "\",");
+						_exerciseJson = _exerciseJson + ("\"question_text_trans_id\":\"" + "external.exercise." + i + ".question" + "\",");
 						break;
 					}
 				}
@@ -1748,29 +1748,29 @@ public class WindowExerciseExport : kWindow
 				}
 			}
 
-			_startBrace = _startBrace + ("\"completion_text\":\"" + kConverter.ReplaceQuoteMarks(_completionText.Trim()) + "\",");
-			_startBrace = _startBrace + ("\"completion_text_trans_id\":\"" + "infos." + k.controlButtons.GetCurrentButton().infoId + ".text" + "\",");
+			_exerciseJson = _exerciseJson + ("\"completion_text\":\"" + kConverter.ReplaceQuoteMarks(_completionText.Trim()) + "\",");
+			_exerciseJson = _exerciseJson + ("\"completion_text_trans_id\":\"" + "infos." + k.controlButtons.GetCurrentButton().infoId + ".text" + "\",");
 			
 			if(_paragraphIds.Length > 0)
 			{
-				_startBrace = _startBrace + ("\"completion_text_paragraph_ids\":[");
+				_exerciseJson = _exerciseJson + ("\"completion_text_paragraph_ids\":[");
 				for(i = 0; i < _paragraphIds.Length; i++)
 				{
-					_startBrace = _startBrace + ("\"id_" + _paragraphIds[i] + (i >= _paragraphIds.Length - 1 ? "\"" : "\","));
+					_exerciseJson = _exerciseJson + ("\"id_" + _paragraphIds[i] + (i >= _paragraphIds.Length - 1 ? "\"" : "\","));
 				}
-				_startBrace = _startBrace + ("],");
+				_exerciseJson = _exerciseJson + ("],");
 			}
 			
-			_startBrace = _startBrace + ("\"num_of_answers\":" + _answers.Length + (_answers.Length > 0 ? "," : ""));
+			_exerciseJson = _exerciseJson + ("\"num_of_answers\":" + _answers.Length + (_answers.Length > 0 ? "," : ""));
 			
 			for(i = 0; i < _answers.Length; i++)
 			{
-				_startBrace = _startBrace + ("\"answer_" + i + "\":{\"text\":\"" + kConverter.ReplaceQuoteMarks(_answers[i]) + (i != _answers.Length - 1 ? "\"}," : "\"}"));
+				_exerciseJson = _exerciseJson + ("\"answer_" + i + "\":{\"text\":\"" + kConverter.ReplaceQuoteMarks(_answers[i]) + (i != _answers.Length - 1 ? "\"}," : "\"}"));
 			}
 			
-			_startBrace = _startBrace + ("}");
+			_exerciseJson = _exerciseJson + ("}");
 			
-			resultStr = _startBrace;
+			resultStr = _exerciseJson;
 		}
 		
 		return resultStr;
@@ -1968,10 +1968,6 @@ public class WindowExerciseExport : kWindow
 	// On control button click
 	public override void OnControlButtonClick(object[] _params)
 	{
-		ControlButtonStruct _button = (ControlButtonStruct) _params[0];
-		
-		
-		
 		CheckAvailableExercises();
 		hintLocked = false;
 	}

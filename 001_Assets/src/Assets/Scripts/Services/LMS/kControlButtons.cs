@@ -127,8 +127,8 @@ public class kControlButtons : kGUIBase
         if (btn != null && !kUtils.StringEmpty(btn.infoId) && kJson.JsonContainsKey(jsonData, "infos"))
         {
             try {
-                JsonData btns = jsonData["infos"];
-                foreach (KeyValuePair<string, JsonData> info in btns)
+                JsonData infos = jsonData["infos"];
+                foreach (KeyValuePair<string, JsonData> info in infos)
                 {
                     JsonData data = info.Value;
                     String key = info.Key;
@@ -289,18 +289,16 @@ public class kControlButtons : kGUIBase
 
     public override void UpdateFallbackButton()
     {
-        bool hide = true;
-        bool dontHide = false;
-		if (k.controlButtons.GetCurrentButton() != null && !k.controlButtons.GetCurrentButton().toggle && this.activateFallbackControlButton == hide && !k.controlButtons.GetCurrentButton().visible)
+		if (k.controlButtons.GetCurrentButton() != null && !k.controlButtons.GetCurrentButton().toggle && this.activateFallbackControlButton && !k.controlButtons.GetCurrentButton().visible)
 			k.controlBar.ClickOnButton(k.controlButtons.fallbackControlButton);
 		for (int i = 0; i < kControlButtons.buttons.Length; i++)
 		{
 			ControlButtonStruct btn = k.controlButtons.GetButton(kControlButtons.buttons[i].id);
-			if (btn.toggle == hide && this.activateFallbackToggleButton == hide && !btn.visible && btn.state == hide)
+			if (btn.toggle && this.activateFallbackToggleButton && !btn.visible && btn.state)
 			{
 				k.controlBar.ClickOnButton(k.controlButtons.GetButton(kControlButtons.buttons[i].id));
-				k.controlButtons.GetButton(kControlButtons.buttons[i].id).state = dontHide;
-				if (this.activateFallbackControlButton == hide && k.controlButtons.GetCurrentButton() != null && kGlobals.projectStarted)
+				k.controlButtons.GetButton(kControlButtons.buttons[i].id).state = false;
+				if (this.activateFallbackControlButton && k.controlButtons.GetCurrentButton() != null && kGlobals.projectStarted)
 					k.controlBar.ClickOnButton(k.controlButtons.GetCurrentButton().id);
 			}
 		}
