@@ -204,18 +204,17 @@ public class GalvoDexAppDetails : MonoBehaviour
 
 	private IEnumerator GetAndSetDetailsExtrasInfoFromDbInit(string dbinit, GalvoDex3DContainer container)
 	{
-		string dbText = dbinit;
-		if (dbText.Contains("narration")) container.narration = true;
-		if (dbText.Contains("animation")) container.animations = true;
-		if (dbText.Contains("narranim"))
+		if (dbinit.Contains("narration")) container.narration = true;
+		if (dbinit.Contains("animation")) container.animations = true;
+		if (dbinit.Contains("narranim"))
 		{
 			container.animAndNar = true;
 			container.animations = true;
 			container.narration = true;
 		}
-		if (dbText.Contains("walking")) container.walk = true;
-		if (dbText.Contains("quizgame")) container.exercise = true;
-		if (dbText.Contains("othergame")) container.game = true;
+		if (dbinit.Contains("walking")) container.walk = true;
+		if (dbinit.Contains("quizgame")) container.exercise = true;
+		if (dbinit.Contains("othergame")) container.game = true;
 		yield return StartCoroutine(SetDetailsExtrasInfo(container));
 	}
 
@@ -577,12 +576,12 @@ public class GalvoDexAppDetails : MonoBehaviour
 			if (relatedHolder.transform.childCount > 0) GalvoDexAppUtils.DestroyAllChildren(relatedHolder);
 			if (stack.containers.Length > 0)
 			{
-				int iterator = stack.containers.Length;
-				if (stack.containers.Length >= relatedNumber) iterator = relatedNumber;
+				int count = stack.containers.Length;
+				if (stack.containers.Length >= relatedNumber) count = relatedNumber;
 				GameObject prefab = null;
 				if (!app.views.IsDeviceTablet() || !app.views.tabletModeEnabled) prefab = (GameObject)Resources.Load(related_container_prefab_path, typeof(GameObject));
 				else if (app.views.tabletModeEnabled) prefab = (GameObject)Resources.Load(related_container_prefab_path_tablet, typeof(GameObject));
-				for (int i = 0; i < iterator; i++)
+				for (int i = 0; i < count; i++)
 				{
 					if (!waitUntilRelatedLoadingFinished && i > relatedLoadingTreshold) loading.relateds = true;
 					GameObject temp = (GameObject)UnityEngine.Object.Instantiate(prefab);
@@ -664,7 +663,7 @@ public class GalvoDexAppDetails : MonoBehaviour
 	private IEnumerator ClearScreenshotHolders()
 	{
 		ScreenshotHolder[] newArray = new ScreenshotHolder[0];
-		foreach (ScreenshotHolder uaa in screenshotHolders) if ((bool)uaa) newArray = (ScreenshotHolder[])RuntimeServices.AddArrays(typeof(ScreenshotHolder), newArray, new ScreenshotHolder[1] { uaa });
+		foreach (ScreenshotHolder holder in screenshotHolders) if ((bool)holder) newArray = (ScreenshotHolder[])RuntimeServices.AddArrays(typeof(ScreenshotHolder), newArray, new ScreenshotHolder[1] { holder });
 		screenshotHolders = newArray;
 		return UnityRuntimeServices.EmptyEnumerator;
 	}

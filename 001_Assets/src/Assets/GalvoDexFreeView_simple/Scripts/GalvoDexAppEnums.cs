@@ -289,8 +289,8 @@ public class GalvoDexAppProject : MonoBehaviour {
 
 	public void SetProjectTexts () {
 
-		m3DStatic.RevereseTextAlignment(title);
-		m3DStatic.RevereseTextAlignment(description);
+		m3DStatic.ReverseTextAlignment(title);
+		m3DStatic.ReverseTextAlignment(description);
 
 		if(app.language.isRTL) {
 			GUIStyle style = m3DStatic.GetDefaultStyle(description);

@@ -73,7 +73,7 @@ public partial class GalvoDexAppText : MonoBehaviour
 	// Right-to-left languages: aligned right, broken into lines that fit the text's width (when wrapping).
 	public void SetTextBasedOnReadingDirection(string value, Text target, bool wrap)
 	{
-		m3DStatic.RevereseTextAlignment(target);
+		m3DStatic.ReverseTextAlignment(target);
 		target.text = app.language.isRTL ? kConverter.TextToRTL(value, target.rectTransform.rect.width, m3DStatic.GetDefaultStyle(target), false, false, wrap) : value;
 	}
 }

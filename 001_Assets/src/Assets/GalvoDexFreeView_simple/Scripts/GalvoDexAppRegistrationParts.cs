@@ -95,7 +95,7 @@ public partial class GalvoDexAppLang
 	// The text of the id (the id itself where the language has none), placed for the reading direction in the Text.
 	public string GetLanguageItem(string id, Text text)
 	{
-		if (text) m3DStatic.RevereseTextAlignment(text);
+		if (text) m3DStatic.ReverseTextAlignment(text);
 		TextAsset texts = Resources.Load<TextAsset>("GalvoDexTexts/" + app.manager.languageId);
 		JsonData item = texts ? kJson.JsonGetData(JsonMapper.ToObject<JsonData>(texts.text), id) : null;
 		return item == null ? id : item.ToString();

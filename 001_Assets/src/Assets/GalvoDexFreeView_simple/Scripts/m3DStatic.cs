@@ -24,7 +24,7 @@ public partial class m3DStatic
 	}
 
 	// Puts the text on the reading direction's side: right for right-to-left languages, left otherwise.
-	public static void RevereseTextAlignment(Text text)
+	public static void ReverseTextAlignment(Text text)
 	{
 		int column = (int)text.alignment % 3;
 		if (column != 1 && (column == 2) != app.language.isRTL) text.alignment = (TextAnchor)((int)text.alignment - column + 2 - column);

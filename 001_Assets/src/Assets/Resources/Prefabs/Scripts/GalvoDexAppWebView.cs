@@ -216,12 +216,11 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     
     private string PrepareURL(string url, bool isLoginTokenRequired)
     {
-        bool flag = true;
         if (app.server.GetActiveServer().id == "eu" && LanguageData.GetUppercaseLanguageId(app.manager.languageId) == "hu")
         {
             url = url.Replace(".com", ".hu");
         }
-        if (!url.Contains("https") && url.Contains("http") == flag && !url.Contains("devapps"))
+        if (!url.Contains("https") && url.Contains("http") && !url.Contains("devapps"))
         {
             url = url.Replace("http", "https");
         }
@@ -456,12 +455,11 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     
     private IEnumerator BuildSite(string siteString, SiteType site)
     {
-        GalvoDexAppWebViewController self_ = this;
-        TextAsset webPrefab = (TextAsset)Resources.Load("HTML/template");
-        string resultString = webPrefab.text;
+        TextAsset htmlTemplate = (TextAsset)Resources.Load("HTML/template");
+        string resultString = htmlTemplate.text;
         string[] lines = siteString.Split(new char[] {"\n" [0]});
-        resultString = resultString.Replace("%TITLE%", self_.GetTitle(lines));
-        resultString = resultString.Replace("%TEXT%", self_.GetText(lines));
+        resultString = resultString.Replace("%TITLE%", GetTitle(lines));
+        resultString = resultString.Replace("%TEXT%", GetText(lines));
         File.WriteAllText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(Application.persistentDataPath, "/"), site.ToString()), ".html"), resultString);
         return UnityRuntimeServices.EmptyEnumerator;
     }
@@ -497,7 +495,6 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     
     private string GetText(string[] lines)
     {
-        GalvoDexAppWebViewController self_ = this;
         bool startRecord = false;
         int lineCount = 0;
         string resultString = null;
@@ -529,7 +526,7 @@ public class GalvoDexAppWebViewController : MonoBehaviour
             {
                 if (lines[i].Contains("<a"))
                 {
-                    lines[i] = self_.RemoveLink(lines[i]);
+                    lines[i] = RemoveLink(lines[i]);
                 }
                 resultString = RuntimeServices.op_Addition(resultString, RuntimeServices.op_Addition(lines[i], "\n"));
             }
@@ -541,9 +538,9 @@ public class GalvoDexAppWebViewController : MonoBehaviour
     {
         string result = null;
         Regex aTagRegex = new Regex("<a\\b[^>]+>");
-        Regex ta_aTagRegex = new Regex("</a>");
+        Regex closingATagRegex = new Regex("</a>");
         result = aTagRegex.Replace(link, string.Empty);
-        result = ta_aTagRegex.Replace(result, string.Empty);
+        result = closingATagRegex.Replace(result, string.Empty);
         return result;
     }
 }

@@ -232,8 +232,6 @@ public class GalvoDexAppRegistration : MonoBehaviour
             GameObject fieldObject = m3DStatic.FindObject(gameObject, "RCountryInput");
 			string registerCountryCode = gameObject.GetComponent<GalvoDexAppCountry>().GetCountryCode(fieldObject.GetComponent<Text>().text);
 
-            string[] temp = _email.Split("@"[0]);
-            string name = "User " +temp[0];
 
 
 
@@ -418,9 +416,9 @@ public class GalvoDexAppRegistration : MonoBehaviour
         errorOnlineText.gameObject.SetActive(true);
     }
 
-    public virtual IEnumerator LoginAfterRegistration(string _u , string _p)
+    public virtual IEnumerator LoginAfterRegistration(string _email, string _password)
     {
-        StartCoroutine(app.login.Login(_u, _p, LoginMethod.SemiSilent));
+        StartCoroutine(app.login.Login(_email, _password, LoginMethod.SemiSilent));
         yield return new WaitForSeconds(0.2f);
         StartCoroutine(app.panels.PanelTransitionAllOut());
         RegistrationPanelController("AgePanel");
@@ -485,7 +483,7 @@ public class GalvoDexAppRegistration : MonoBehaviour
     {
         string[] temp = s.Split(c[0]);
         int count = 0;
-        foreach (string t in temp) if (t != string.Empty && t != string.Empty && t != " ") count++;
+        foreach (string t in temp) if (t != string.Empty && t != " ") count++;
 
         return count;
     }
@@ -632,8 +630,6 @@ public class GalvoDexAppRegistration : MonoBehaviour
 
         m3DStatic.FindObject(gameObject, "RName").GetComponent<NativeEditBox>().SetInputTextFromNative();
         string name = m3DStatic.FindObject(gameObject, "RName").GetComponent<InputField>().text;
-        string[] word = new string[0];
-
         char[] whiteChar = { ' ' };
 
 
