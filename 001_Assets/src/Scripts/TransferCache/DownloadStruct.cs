@@ -157,7 +157,6 @@ public class DownloadStruct {
 		useCache = ( _fromCache && _url.IndexOf(kConstants.PROTOCOL_FILE) == -1 && _url.IndexOf("localhost:") == -1 );
 		cacheVersion = _version; cacheCrc = _crc;
 		
-		string tmpDir = kUtils.ExtractDirectory( kUtils.ClearUrlParameterListFromEnd(_url) );
 		string tmpName = kUtils.ExtractFileName( kUtils.ClearUrlParameterListFromEnd(_url) );
 		name = tmpName;
 		SetDownloadType( _url );
@@ -167,7 +166,7 @@ public class DownloadStruct {
 		url = _url;
 		string mwid = string.Empty;
 		mwid = RenderPlayer.renderPlayer.GetMwId();
-		string sessionId = string.Empty;
+		string userAgentInfo = string.Empty;
 		
 		startTime = UnityEngine.Time.time;
 
@@ -180,8 +179,8 @@ public class DownloadStruct {
             if (downloadManager.UseProxy(_url))
             {
                 client.Proxy = downloadManager.GetProxy();
-                sessionId = "UnityPlayer_Proxy";
-                client.Headers[HttpRequestHeader.UserAgent] = downloadManager.AssembleUserAgent(mwid, sessionId);
+                userAgentInfo = "UnityPlayer_Proxy";
+                client.Headers[HttpRequestHeader.UserAgent] = downloadManager.AssembleUserAgent(mwid, userAgentInfo);
                 client.Headers.Add("mwid", mwid);
             }
 			ServicePointManager.ServerCertificateValidationCallback = MyRemoteCertificateValidationCallback;
@@ -200,10 +199,10 @@ public class DownloadStruct {
 				try {
 					localFilePath = downloadManager.GetDownloadDirectory() + tmpName;
 					if ( File.Exists(localFilePath) ) {
-						string mD5 = downloadManager.GetDownloadDirectory() + kUtils.ExtractName(tmpName);
+						string pathWithoutExtension = downloadManager.GetDownloadDirectory() + kUtils.ExtractName(tmpName);
 						string extension = kUtils.ExtractExtension(tmpName);
 						int i = 1;
-						while ( File.Exists(localFilePath) ) { localFilePath = mD5 + "_" + i + "." + extension; i++; }
+						while ( File.Exists(localFilePath) ) { localFilePath = pathWithoutExtension + "_" + i + "." + extension; i++; }
 					}
 					Uri uri = new Uri( _url );
 					client.DownloadProgressChanged += DownloadProgressChanged;
@@ -410,12 +409,12 @@ public class DownloadStruct {
 					url = www.url;
 					error = www.error;
 					if (!RenderPlayer.renderPlayer.HasUrlSessionIdInPostFix() || useSpecialAccount) {
-						string so = GetSessionID();
-                        if (!kUtils.StringEmpty(so))
+						string sessionId = GetSessionID();
+                        if (!kUtils.StringEmpty(sessionId))
                         {
-							RenderPlayer.renderPlayer.SetSessionID( so );
-							if ( RenderPlayer.renderPlayer.GetUrlSessionPostFix().IndexOf("telrilia_query=") > -1 ) RenderPlayer.renderPlayer.SetUrlSessionPostFix( RenderPlayer.renderPlayer.GetUrlSessionPostFix() + "&PHPSESSID="+so+"&SID="+so+"&"+kConstants.RENDERPLAYER_VERSION_ID+"="+RenderPlayer.renderPlayer.versionNumberPrefix+"."+RenderPlayer.renderPlayer.versionNumber );
-							else RenderPlayer.renderPlayer.SetUrlSessionPostFix( "?PHPSESSID="+so+"&SID="+so+"&"+kConstants.RENDERPLAYER_VERSION_ID+"="+RenderPlayer.renderPlayer.versionNumberPrefix+"."+RenderPlayer.renderPlayer.versionNumber );
+							RenderPlayer.renderPlayer.SetSessionID( sessionId );
+							if ( RenderPlayer.renderPlayer.GetUrlSessionPostFix().IndexOf("telrilia_query=") > -1 ) RenderPlayer.renderPlayer.SetUrlSessionPostFix( RenderPlayer.renderPlayer.GetUrlSessionPostFix() + "&PHPSESSID="+sessionId+"&SID="+sessionId+"&"+kConstants.RENDERPLAYER_VERSION_ID+"="+RenderPlayer.renderPlayer.versionNumberPrefix+"."+RenderPlayer.renderPlayer.versionNumber );
+							else RenderPlayer.renderPlayer.SetUrlSessionPostFix( "?PHPSESSID="+sessionId+"&SID="+sessionId+"&"+kConstants.RENDERPLAYER_VERSION_ID+"="+RenderPlayer.renderPlayer.versionNumberPrefix+"."+RenderPlayer.renderPlayer.versionNumber );
 							useSpecialAccount = false;
 						}
 					}

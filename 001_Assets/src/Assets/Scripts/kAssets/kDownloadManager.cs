@@ -81,8 +81,7 @@ public class kDownloadManager : kAsset {
 
 
 	public override bool UseProxy(string _url) {
-		bool b = useProxy && (_url == null || _url != null && _url.IndexOf("localhost:") < 0);
-		return b;
+		return useProxy && (_url == null || _url != null && _url.IndexOf("localhost:") < 0);
 	}
 
 	public override System.Net.IWebProxy GetProxy() {
