@@ -31,56 +31,55 @@ public class GetColorDataPolitikaiGazdasagiTomorulesek : MonoBehaviour
 	{
 		int i = default(int);
 		int j = default(int);
-		string text = default(string);
-		bool flag = default(bool);
-		string[] array = default(string[]);
+		string buttonText = default(string);
+		bool matches = default(bool);
+		string[] values = default(string[]);
 		if (!enabled)
 		{
 			return;
 		}
-		Component[] array2 = null;
+		Component[] mapRenderers = null;
 		if ((bool)logic && (bool)logic.edit.meshParent)
 		{
-			array2 = logic.edit.meshParent.GetComponentsInChildren(typeof(Renderer));
+			mapRenderers = logic.edit.meshParent.GetComponentsInChildren(typeof(Renderer));
 		}
-		if (array2 == null) return;
+		if (mapRenderers == null) return;
 		eventGuiNode = kData.language.dataXML.children[eventGuiXmlIndex].children[eventGuiContentNum];
 		node = kData.language.dataXML.children[xmlChildNum];
 		for (i = 0; i < eventGuiNode.children.Length; i++)
 		{
 			logic.colorData[i].renderers = new Renderer[0];
-			text = eventGuiNode.children[i].attributes["button"];
+			buttonText = eventGuiNode.children[i].attributes["button"];
 			for (j = 0; j < node.children.Length; j++)
 			{
-				flag = false;
+				matches = false;
 				if (exactMatch)
 				{
 					if (matchDelimiter != string.Empty)
 					{
-						array = node.children[j].attributes[searchParameter].Split(new string[] { matchDelimiter }, StringSplitOptions.None);
-						if (IsStringInArray(text, array))
+						values = node.children[j].attributes[searchParameter].Split(new string[] { matchDelimiter }, StringSplitOptions.None);
+						if (IsStringInArray(buttonText, values))
 						{
-							flag = true;
+							matches = true;
 						}
 					}
-					else if (node.children[j].attributes[searchParameter] == text)
+					else if (node.children[j].attributes[searchParameter] == buttonText)
 					{
-						flag = true;
+						matches = true;
 					}
 				}
-				if (!exactMatch && node.children[j].attributes[searchParameter].Contains(text))
+				if (!exactMatch && node.children[j].attributes[searchParameter].Contains(buttonText))
 				{
-					flag = true;
+					matches = true;
 				}
-				if (flag)
+				if (matches)
 				{
-					int k = 0;
-					Component[] array3 = array2;
-					for (int l = array3.Length; k < l; k++)
+					int r = 0;
+					for (int l = mapRenderers.Length; r < l; r++)
 					{
-						if (node.children[j].attributes["nolang_obj"] == ((Renderer)array3[k]).name)
+						if (node.children[j].attributes["nolang_obj"] == ((Renderer)mapRenderers[r]).name)
 						{
-							logic.colorData[i].renderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), logic.colorData[i].renderers, new Renderer[1] { (Renderer)array3[k] });
+							logic.colorData[i].renderers = (Renderer[])RuntimeServices.AddArrays(typeof(Renderer), logic.colorData[i].renderers, new Renderer[1] { (Renderer)mapRenderers[r] });
 						}
 					}
 				}

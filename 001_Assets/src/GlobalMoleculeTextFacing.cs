@@ -17,12 +17,11 @@ public class GlobalMoleculeTextFacing : MonoBehaviour
 	{
 		Component[] componentsInChildren = base.gameObject.GetComponentsInChildren(typeof(Transform), true);
 		int i = 0;
-		Component[] array = componentsInChildren;
-		for (int j = array.Length; i < j; i++)
+		for (int j = componentsInChildren.Length; i < j; i++)
 		{
-			if (((Transform)array[i]).gameObject.name.IndexOf(textObjectPrefix) == 0)
+			if (((Transform)componentsInChildren[i]).gameObject.name.IndexOf(textObjectPrefix) == 0)
 			{
-				texts = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), texts, new GameObject[1] { ((Transform)array[i]).gameObject });
+				texts = (GameObject[])RuntimeServices.AddArrays(typeof(GameObject), texts, new GameObject[1] { ((Transform)componentsInChildren[i]).gameObject });
 			}
 		}
 	}

@@ -26,8 +26,7 @@ public class RenderSwitcherObjectData
 	{
 		objectVisible = false;
 		Component[] componentsInChildren = @object.GetComponentsInChildren(typeof(Renderer));
-		Component[] array = componentsInChildren;
-		foreach (Renderer renderer in array)
+		foreach (Renderer renderer in componentsInChildren)
 		{
 			if (!renderer.gameObject.GetComponent(typeof(LineRenderer)) && renderer.enabled)
 			{

@@ -26,8 +26,7 @@ public class RenderSwitcherTextData
 	{
 		textVisible = false;
 		Component[] componentsInChildren = text.GetComponentsInChildren(typeof(kText2D));
-		Component[] array = componentsInChildren;
-		foreach (kText2D text2D in array)
+		foreach (kText2D text2D in componentsInChildren)
 		{
 			if (text2D.enabled)
 			{

@@ -19,43 +19,43 @@ public class RenderlabRepaintVertexColors : MonoBehaviour {
     }
     
     public virtual void  DoPaint() {
-        var newMat = new Color[0]; //blank color array
+        var newColors = new Color[0]; //blank color array
     
         if (gameObject.GetComponent(typeof(MeshFilter))){
-            newMat = new Color[((MeshFilter)GetComponent(typeof(MeshFilter))).mesh.vertices.Length]; //resize color array to match new vert count
-            for(int i = 0; i < newMat.Length; i++){
-                newMat[i] = newColor;
+            newColors = new Color[((MeshFilter)GetComponent(typeof(MeshFilter))).mesh.vertices.Length]; //resize color array to match new vert count
+            for(int i = 0; i < newColors.Length; i++){
+                newColors[i] = newColor;
             }
-            ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh.colors = newMat;
+            ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh.colors = newColors;
         }
         
         if (!onlyThisMesh){
             MeshFilter[] childMeshFilts = (MeshFilter[])GetComponentsInChildren(typeof(MeshFilter));
             for (int i = 0; i < childMeshFilts.Length; i++){
-                newMat = new Color[childMeshFilts[i].mesh.vertices.Length]; //resize color array to match new vert count
-                for (int v = 0; v < newMat.Length; v++){
-                    newMat[v] = newColor;
+                newColors = new Color[childMeshFilts[i].mesh.vertices.Length]; //resize color array to match new vert count
+                for (int v = 0; v < newColors.Length; v++){
+                    newColors[v] = newColor;
                 }
-                childMeshFilts[i].mesh.colors = newMat;
+                childMeshFilts[i].mesh.colors = newColors;
             }
         }
         
         if (gameObject.GetComponent(typeof(SkinnedMeshRenderer))){
-            newMat = new Color[((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh.vertices.Length]; //resize color array to match new vert count
-            for(int i = 0; i < newMat.Length; i++){
-                newMat[i] = newColor;
+            newColors = new Color[((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh.vertices.Length]; //resize color array to match new vert count
+            for(int i = 0; i < newColors.Length; i++){
+                newColors[i] = newColor;
             }
-            ((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh.colors = newMat;
+            ((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh.colors = newColors;
         }
         
         if (!onlyThisMesh){
             SkinnedMeshRenderer[] childSkinnedRenders = (SkinnedMeshRenderer[])GetComponentsInChildren(typeof(SkinnedMeshRenderer));
             for (int i = 0; i < childSkinnedRenders.Length; i++){
-                newMat = new Color[childSkinnedRenders[i].sharedMesh.vertices.Length]; //resize color array to match new vert count
-                for (int v = 0; v < newMat.Length; v++){
-                    newMat[v] = newColor;
+                newColors = new Color[childSkinnedRenders[i].sharedMesh.vertices.Length]; //resize color array to match new vert count
+                for (int v = 0; v < newColors.Length; v++){
+                    newColors[v] = newColor;
                 }
-                childSkinnedRenders[i].sharedMesh.colors = newMat;
+                childSkinnedRenders[i].sharedMesh.colors = newColors;
             }
         }
     }

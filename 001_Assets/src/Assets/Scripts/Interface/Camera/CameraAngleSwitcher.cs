@@ -387,13 +387,11 @@ public class CameraAngleSwitcher : MonoBehaviour {
 		currentCameraRelativePosition.y = 0;
 		
 		Vector3 betaCameraRelativePosition = Vector3.zero;
-		Vector3 betaCameraRight = Vector3.zero;
 		for (int j = 0; j < groupData[groupIndex].cameraData.Length; j ++){
 			if (groupData[groupIndex].cameraData[j].cameraControl != _currentCamera){
 				betaCameraRelativePosition = groupData[groupIndex].cameraData[j].cameraControl.transform.position - groupData[groupIndex].cameraData[j].cameraControl.target.position;
 				betaCameraRelativePosition.y = 0;
 				
-				betaCameraRight = groupData[groupIndex].cameraData[j].cameraControl.transform.position + groupData[groupIndex].cameraData[j].cameraControl.transform.right - groupData[groupIndex].cameraData[j].cameraControl.target.position;
 				groupData[groupIndex].cameraData[j].SetCurrentAngle(Vector3.Angle(currentCameraRelativePosition, betaCameraRelativePosition));
 				groupData[groupIndex].cameraData[j].SetCurrentDistance(Vector3.Distance(_currentCamera.target.position, groupData[groupIndex].cameraData[j].cameraControl.target.position));
 			}
