@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 // The download manager's members on the k-component base.
 public partial class kAsset {
-	public virtual void SetCacheMaintanceNeeded(bool b) {}
+	public virtual void SetCacheMaintenanceNeeded(bool b) {}
 	public virtual string GetDownloadDirectory() { return string.Empty; }
 	public virtual void RequestNewMwId() {}
 	public virtual IEnumerator GetNewMwId() { yield break; }

@@ -37,7 +37,7 @@ public class FadeDistanceStruct {
 
 // The panel drawn behind a 3D label: its offsets, its tesselation along the text, and how much it grows around the text.
 [Serializable]
-public class Text3DBackroundStruct {
+public class Text3DBackgroundStruct {
 	public bool offsetXYRelativeToTextSize;
 	public Vector2 offsetXY = Vector2.zero;
 	public float shaderOffsetZ;

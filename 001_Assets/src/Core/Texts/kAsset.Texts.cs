@@ -64,7 +64,7 @@ public partial class kAsset {
 	public virtual Vector3 GetStuckPosition() { return Vector3.zero; }
 	public virtual void SkinSizeMultiply() {}
 	public virtual string GetTranslationId() { return string.Empty; }
-	public virtual void SetTranslationId(string _text) {}
+	public virtual void SetTranslationId(string _translationId) {}
 	public virtual void CheckLinks() {}
 	public virtual void OverrideFixedPositioning(HorizontalAlign _fixedHorzAlign, VerticalAlign _fixedVertAlign) {}
 	public virtual void SetBackgroundTexture(Texture2D texture) {}

@@ -18,17 +18,17 @@ public class kDownloadManager : kAsset {
 	private System.Net.ICredentials credentials;
 	private System.Net.WebProxy proxy;
 	private bool forceSecureProtocol;
-	private bool cacheMaintanceNeeded;
+	private bool cacheMaintenanceNeeded;
 	public kDownloadManager() {
 		downloads = new DownloadStruct[0];
 		editorProxySettings = new EditorProxySettingsStruct();
 		cdnUrl = String.Empty;
 		downloadDirectory = String.Empty;
 		forceSecureProtocol = true;
-		cacheMaintanceNeeded = true;
+		cacheMaintenanceNeeded = true;
 	}
-	public override void SetCacheMaintanceNeeded(bool b) {
-		cacheMaintanceNeeded = b;
+	public override void SetCacheMaintenanceNeeded(bool b) {
+		cacheMaintenanceNeeded = b;
 	}
 	public override void Start() {
 		downloadDirectory = Application.persistentDataPath + "/TempDownloadFiles/";

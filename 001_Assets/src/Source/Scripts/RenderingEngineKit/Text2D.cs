@@ -712,9 +712,9 @@ public class kText2D : kAsset
     {
         return translationId;
     }
-    public override void SetTranslationId(string _text)
+    public override void SetTranslationId(string _translationId)
     {
-        translationId = _text;
+        translationId = _translationId;
     }
     public override void CheckLinks()
     {

@@ -10,7 +10,7 @@ public class kText3D : kAsset
 {
 	public bool 					background						= false;
 	public Color					backgroundColor					= new Color(0.5f, 0.5f, 0.5f, 0.5f);
-	public Text3DBackroundStruct	backgroundSettings				= new Text3DBackroundStruct();
+	public Text3DBackgroundStruct	backgroundSettings				= new Text3DBackgroundStruct();
 	public float					bendValue						= 0;
 	public DataType					dataType						= DataType.XML;
 	public TextModeExclusion		excludedFrom					= TextModeExclusion.None;
@@ -801,9 +801,9 @@ public class kText3D : kAsset
 	}
 
 
-	public override void SetTranslationId(string _text)
+	public override void SetTranslationId(string _translationId)
 	{
-		translationId = _text;
+		translationId = _translationId;
 	}
 
 
