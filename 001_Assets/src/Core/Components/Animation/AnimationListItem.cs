@@ -75,37 +75,37 @@ public class AnimationListItem {
 	}
 
 	public virtual Animation GetLongestAnimation () {
-		Animation a = null;
+		Animation longest = null;
 		int i = 0;
-		Animation b;
+		Animation current;
 		for (i = 0 ; i < animations.Length ; i++) {
-			b = animations[i];
-			if (b && b.clip) {
-				if (a != null) {
-					if (a[a.clip.name].length < b[b.clip.name].length) {
-						a = b;
+			current = animations[i];
+			if (current && current.clip) {
+				if (longest != null) {
+					if (longest[longest.clip.name].length < current[current.clip.name].length) {
+						longest = current;
 					}
 				} else {
-					a = b;
+					longest = current;
 				}
 			}
 		}
-		return a;
+		return longest;
 	}
 
 	public virtual AudioSource GetLongestSound () {
-		AudioSource a = null;
+		AudioSource longest = null;
 		int i = 0;
-		AudioSource b;
+		AudioSource current;
 		for (i = 0 ; i < sounds.Length ; i++) {
-			b = sounds[i];
-			if (b && b.clip && b.clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME) {
-				if (a == null || (a != null && a.clip && b.clip.length > a.clip.length)) {
-					a = b;
+			current = sounds[i];
+			if (current && current.clip && current.clip.name != kConstants.DUMMY_AUDIO_CLIP_NAME) {
+				if (longest == null || (longest != null && longest.clip && current.clip.length > longest.clip.length)) {
+					longest = current;
 				}
 			}
 		}
-		return a;
+		return longest;
 	}
 
 	public virtual bool HasAnimationAttached () {
