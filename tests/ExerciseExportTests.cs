@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -10,9 +12,9 @@ using Xunit;
 public class ExerciseExportTests
 {
     // The player view in English (or the given language), the exercise window opened by the add-task icon, on the given control button.
-    static WindowExerciseExport Open(string button, string language = "en")
+    static WindowExerciseExport Open(string button, string language = "en", string folder = "../../../data/scene")
     {
-        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), "kData.languageId=" + language, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), folder)), "kData.languageId=" + language, Scene.Offline);
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         PlayerLoop.Frames(10);
         Press(Control("kControlIcons", "\"[ ] addTask\""));
@@ -115,6 +117,18 @@ public class ExerciseExportTests
         var json = Generate("matching");
         Assert.Equal("labels.budapest.text", json.GetProperty("answer_0").GetProperty("text_trans_id").GetString());
         Assert.Equal("labels.eu.text", json.GetProperty("answer_2").GetProperty("text_trans_id").GetString());
+
+        // A data.xml without the label's element: the label keeps the view's text, and the scene's start goes on.
+        string sample = System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), copy = Scene.TempFolder();
+        foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(copy + file.Substring(sample.Length)));
+            File.Copy(file, copy + file.Substring(sample.Length));
+        }
+        File.WriteAllText(Path.Combine(copy, "en/data.xml"), Regex.Replace(File.ReadAllText(Path.Combine(sample, "en/data.xml")), "<labels>.*</labels>", "", RegexOptions.Singleline));
+        Open("europe", "en", copy);
+        Assert.Equal("Vienna", texts()[1]);
+        Assert.Equal(new[] { "HU,FR", "HU,FR,NO", "NO,CH" }, Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz").colorData.Select(d => string.Join(",", d.renderers.Select(r => r.name))));
     }
 
     [Fact]

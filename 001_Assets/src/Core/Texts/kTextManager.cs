@@ -70,7 +70,10 @@ public partial class kTextManager : kAsset {
 	// the element of its data XML at the parent and child indexes. What the data does not hold stays the view's.
 	string Load(kAsset text, string content, DataType type, int parent, int child, string group, string id, int index) {
 		Dictionary<string, string> entry = new Dictionary<string, string>();
-		if (type == DataType.XML) entry = kData.language.dataXML.children[parent].children[child].attributes;
+		if (type == DataType.XML) {
+			XMLNode[] elements = kData.language.dataXML.children;
+			if (parent < elements.Length && child < elements[parent].children.Length) entry = elements[parent].children[child].attributes;
+		}
 		else {
 			JsonData data = kJson.JsonGetData(kData.language.dbinit, group + "/" + id);
 			if (data != null && data.IsArray) data = data[index];
