@@ -5,15 +5,10 @@ using Xunit;
 
 public class CameraSwitcherTests
 {
-    static string DataFolder()
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Views.FindFile("player")), "../../data/scene"));
-    }
-
     // The player view in play mode, run until the scene's data is in (the skin, and so the icons, come with it).
     static CameraAngleSwitcher Play()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder(), Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         for (int i = 0; i < 100 && !kService.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         Assert.True(kService.service.ready);
         PlayerLoop.Frame();

@@ -9,7 +9,7 @@ public class ControlButtonsTests
     // The player view started on its data folder, until its data is in.
     internal static void LoadPlayer()
     {
-        Scene.Load("player", "kService.dataFolder=" + Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../data/scene")), Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
     }
 

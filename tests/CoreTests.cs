@@ -18,16 +18,6 @@ public class CameraEventProbe : MonoBehaviour
 
 public class CoreTests
 {
-    static string DataFolder
-    {
-        get
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "001_Assets"))) dir = dir.Parent;
-            return Path.Combine(dir.FullName, "001_Assets", "data", "scene");
-        }
-    }
-
     // Starts the player view and runs frames until the scene's data is in (or has failed).
     static void Start(string folder, params string[] settings)
     {
@@ -44,10 +34,10 @@ public class CoreTests
     [Fact]
     public void ServiceStartLoadsTheSceneDataThenOnReadyFillsTheQuizCategories()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         PlayerLoop.Frame();
         Assert.Equal("", Names(Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz").colorData[0]));
-        Start(DataFolder);
+        Start(Scene.DataFolder);
         var quiz = Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz");
         Assert.True(kService.service.ready);
         Assert.Equal("politikai-gazdasagi-tomorulesek", kData.sceneId);
@@ -61,7 +51,7 @@ public class CoreTests
         Assert.Equal(new[] { "HU,FR", "HU,FR,NO", "NO,CH" }, quiz.colorData.Select(Names));
 
         // a language setting wins over dbinit's; the same language twice is loaded once
-        Start(DataFolder, "kData.languageId=en", "kData.secondaryLanguageId=en");
+        Start(Scene.DataFolder, "kData.languageId=en", "kData.secondaryLanguageId=en");
         Assert.Equal("Political and economic blocs", kData.language.dbinit["title"].ToString());
         Assert.Same(kData.language, kData.secondaryLanguage);
         Assert.Equal("Switzerland", kData.language.dataXML.children[1].children[3].attributes["name"]);
@@ -126,7 +116,7 @@ public class CoreTests
     [Fact]
     public void SmallComponentsDrawTheirIconReturnZeroAndCopyTheScreenSize()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         Gizmos.Icons.Clear();
         Scene.Get<kComment>("Misc").OnDrawGizmos();
         Assert.Equal(new KeyValuePair<Vector3, string>(Vector3.zero, "Gizmo Comment"), Gizmos.Icons.Single());
@@ -144,7 +134,7 @@ public class CoreTests
     [Fact]
     public void PathTilingFollowsTheCurrentCamerasDistanceToItsTarget()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         var material = Scene.Get<Renderer>("Paths/Lines").material;
         PlayerLoop.Frame();
         float lerp = (new Vector3(0, 20, -60).magnitude - 10f) / 180f;
@@ -162,7 +152,7 @@ public class CoreTests
     [Fact]
     public void FacingTurnsTheObjectToTheCurrentCameraWithItsAxisLocked()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         var sign = Scene.Get<Transform>("Sign");
         PlayerLoop.Frame();
         var toCamera = new Vector3(0, 20, -60) - sign.position;
@@ -181,7 +171,7 @@ public class CoreTests
     [Fact]
     public void MoleculeTextsFaceTheScreenUnlessOnLayer8OrFacingIsOff()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         var camera = Scene.Get<Transform>("Cameras/Main Camera");
         camera.rotation = Quaternion.Euler(20, 30, 0);
         PlayerLoop.Frame();
@@ -198,7 +188,7 @@ public class CoreTests
     [Fact]
     public void QuizCategoriesMatchExactlyWholeOrAsSubstring()
     {
-        Start(DataFolder);
+        Start(Scene.DataFolder);
         var quiz = Scene.Get<LogicQuizClickTortTopoCsatak>("Quiz");
         var data = Scene.Get<GetColorDataPolitikaiGazdasagiTomorulesek>("Quiz");
         data.matchDelimiter = "";
@@ -219,7 +209,7 @@ public class CoreTests
     [Fact]
     public void CamerasFlyAndFadeWithTheirEventsAndTheDepthTextureFollows()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         var probe = PlayerLoop.FindPath("Misc", true).AddComponent<CameraEventProbe>();
         var main = Scene.Get<kCameraControl>("Cameras/Main Camera");
         var top = Scene.Get<kCameraControl>("Cameras/Top Camera");
@@ -280,12 +270,12 @@ public class CoreTests
     [Fact]
     public void PathManagerRemovesThePreviewCameraOnlyInPlayMode()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
         Assert.Null(PlayerLoop.FindPath("Camera Path/Preview Camera", true));
         try
         {
             Application.isPlaying = false;
-            Scene.Load("player", "kService.dataFolder=" + DataFolder, Scene.Offline);
+            Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline);
             var preview = Scene.Get<Camera>("Camera Path/Preview Camera");
             Assert.True(preview.enabled && preview.targetTexture);
         }
@@ -295,7 +285,7 @@ public class CoreTests
     [Fact]
     public void QuitRequestsAndMessagesGoToTheRenderPlayerOrTheHost()
     {
-        Start(DataFolder);
+        Start(Scene.DataFolder);
         UnityEngine.Object.DestroyImmediate(GameObject.Find("RenderPlayer"));
         k.service.StartCoroutine(k.service.ApplicationQuitRequest(ApplicationQuitEvent.QuitDialogWindowYes));
         PlayerLoop.Frame();

@@ -25,7 +25,6 @@ public class DialogEventProbe : MonoBehaviour
 public class DialogTests
 {
     static readonly string Root = Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../.."));
-    static readonly string DataFolder = Path.Combine(Root, "001_Assets", "data", "scene");
 
     // The test's own access server: answers the access API paths with Answer(path) (null: 404, "500": a server error).
     static Func<string, string> Answer = path => null;
@@ -64,7 +63,7 @@ public class DialogTests
         Answer = path => path.EndsWith("log_open_event") ? "{\"ret\":true}" : null;
         lock (Requests) Requests.Clear();
         Screen.width = 1280; Screen.height = 720; Screen.dpi = 96f;
-        var all = new List<string> { "kService.dataFolder=" + DataFolder, "RenderPlayer.mwid=m1" };
+        var all = new List<string> { "kService.dataFolder=" + Scene.DataFolder, "RenderPlayer.mwid=m1" };
         all.Add(online ? "RenderPlayer.baseUrl=" + Base : Scene.Offline);
         Scene.Load("player", all.Concat(settings).ToArray());
         PlayerLoop.FindPath("RenderPlayer", true).AddComponent<DialogEventProbe>();
@@ -158,7 +157,7 @@ public class DialogTests
         PlayerLoop.Frame();
         Assert.Contains("Új verzió érhető el.", Texts());
 
-        kData.language.service = JsonMapper.ToObject(File.ReadAllText(Path.Combine(DataFolder, "en", "service.json")));
+        kData.language.service = JsonMapper.ToObject(File.ReadAllText(Path.Combine(Scene.DataFolder, "en", "service.json")));
         k.events.DoCustomEvent("OnLanguageChanged", new object[0]);
         Assert.Equal("This is premium content. You can open 2 more this week for free.", premium.GetDialogMsg());
         PlayerLoop.Frame();
@@ -340,7 +339,7 @@ public class DialogTests
         // the server stand-in refuses: access forbidden, the app stops; any button quits at once
         var server = WebServer.FreePort();
         WebServer.Start(Path.Combine(Root, "001_Assets", "data", "server"), server);
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, "RenderPlayer.baseUrl=http://127.0.0.1:" + server, "RenderPlayer.mwid=m1");
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, "RenderPlayer.baseUrl=http://127.0.0.1:" + server, "RenderPlayer.mwid=m1");
         Until(() => Shown(kConstants.WDIALOG_ACCESS_FORBIDDEN));
         Until(() => Time.timeScale == 0f);
         Press(kConstants.WDIALOG_ACCESS_FORBIDDEN, kConstants.WDIALOG_YESBUTTON);
@@ -388,7 +387,7 @@ public class DialogTests
     [Fact]
     public void APlainStartWithNoServerEndsInTheForbiddenDialogWithTheSceneHeld()
     {
-        Scene.Load("player", "kService.dataFolder=" + DataFolder);
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder);
         Until(() => Shown(kConstants.WDIALOG_ACCESS_FORBIDDEN));
         Until(() => Time.timeScale == 0f);
         Assert.Equal(kConstants.GALVODEX_LOG_OPEN_EVENT_RETRY_COUNT, k.downloadManager.downloads.Count(d => d.url.Contains("log_open_event")));
@@ -400,7 +399,7 @@ public class DialogTests
         RenderPlayerSelfUpdater.updateChecked = false;
         var server = WebServer.FreePort();
         WebServer.Start(Path.Combine(Root, "001_Assets", "data", "server"), server);
-        Scene.Load("player", "kService.dataFolder=" + DataFolder, "RenderPlayer.baseUrl=http://127.0.0.1:" + server, "RenderPlayer.mwid=m1");
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, "RenderPlayer.baseUrl=http://127.0.0.1:" + server, "RenderPlayer.mwid=m1");
         Until(() => Shown(kConstants.WDIALOG_COMMON_UPDATE));
         Assert.Equal("Frissítés érhető el", Texts()[Array.IndexOf(Texts(), "Új verzió érhető el.") - 1]);
     }

@@ -12,9 +12,9 @@ using Xunit;
 public class ExerciseExportTests
 {
     // The player view in English (or the given language), the exercise window opened by the add-task icon, on the given control button.
-    static WindowExerciseExport Open(string button, string language = "en", string folder = "../../../data/scene")
+    static WindowExerciseExport Open(string button, string language = "en", string folder = null)
     {
-        Scene.Load("player", "kService.dataFolder=" + System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), folder)), "kData.languageId=" + language, Scene.Offline);
+        Scene.Load("player", "kService.dataFolder=" + (folder ?? Scene.DataFolder), "kData.languageId=" + language, Scene.Offline);
         for (int i = 0; i < 100 && !k.service.ready; i++) { WWW.WaitForPending(2000); PlayerLoop.Frame(); }
         PlayerLoop.Frames(10);
         Press(Control("kControlIcons", "\"[ ] addTask\""));
@@ -119,7 +119,7 @@ public class ExerciseExportTests
         Assert.Equal("labels.eu.text", json.GetProperty("answer_2").GetProperty("text_trans_id").GetString());
 
         // A data.xml without the label's element: the label keeps the view's text, and the scene's start goes on.
-        string sample = System.IO.Path.GetFullPath(System.IO.Path.Combine(Views.FindFile("player"), "../../../data/scene")), copy = Scene.TempFolder();
+        string sample = Scene.DataFolder, copy = Scene.TempFolder();
         foreach (string file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
         {
             Directory.CreateDirectory(Path.GetDirectoryName(copy + file.Substring(sample.Length)));

@@ -151,7 +151,7 @@ public class GalvoDexDetailsTests
         Assert.StartsWith("file://", k.downloadManager.downloads.Last().url);
 
         // a scene whose bundle the server lacks: the failure's details and the load-failed dialog
-        Scene.Load("player", "kService.dataFolder=" + Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../data/scene")), Scene.Offline, "RenderPlayer.baseUrl=" + local + "/galvodex.eu");
+        Scene.Load("player", "kService.dataFolder=" + Scene.DataFolder, Scene.Offline, "RenderPlayer.baseUrl=" + local + "/galvodex.eu");
         Wait.Until(() => k.service.ready);
         k.service.SendMessageToRenderPlayer("LoadBundle", new object[] { "scenes/volcano", "volcano" });
         Wait.Until(() => k.windowDialogManager.GetWindowDialog(kConstants.WDIALOG_LOAD_FAILED_WINDOW) != null);

@@ -19,6 +19,12 @@ static class Scene
         Views.LoadScene(view, settings);
     }
 
+    // The sample scene data, 001_Assets/data/scene.
+    public static string DataFolder
+    {
+        get { return Path.GetFullPath(Path.Combine(Views.FindFile("player"), "../../../data/scene")); }
+    }
+
     public static T Get<T>(string path) where T : Component
     {
         return PlayerLoop.FindPath(path, true).GetComponent<T>();
